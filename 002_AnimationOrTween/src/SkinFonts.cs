@@ -1,0 +1,25 @@
+using garvoTia.PreDefine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Keys are the template numbers that Languager uses as skin slot indexes.
+/// </summary>
+public class SkinFonts : XmlDataReader
+{
+	public Dictionary<int, SkinFont> skinFonts = new Dictionary<int, SkinFont>();
+	
+	protected override void readDataImpl()
+	{
+		base.readDataImpl();
+		
+		foreach (XmlNode skinFontNode in mXmlParser.root.childs)
+		{
+			SkinFont sf = new SkinFont();
+			sf.tmpl = int.Parse(skinFontNode.attrValues[0] as string);
+			sf.skin = skinFontNode.attrValues[1] as string;
+			sf.font = skinFontNode.attrValues[2] as string;
+			
+			skinFonts.Add(sf.tmpl, sf);
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class YJPartInfo : MonoBehaviour
+{
+	public TankGoods tg;
+}
