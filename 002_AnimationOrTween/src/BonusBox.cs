@@ -48,8 +48,8 @@ public class BonusBox : MonoBehaviour
 				Destroy( gameObject );
 
 			curAlpha = tarAlpha;
-			MeshRenderer[] mrs = GetComponentsInChildren<MeshRenderer>();
-			foreach ( MeshRenderer mr in mrs ) {
+			MeshRenderer[] renderers = GetComponentsInChildren<MeshRenderer>();
+			foreach ( MeshRenderer mr in renderers ) {
 				Color c = mr.material.GetColor("_BlendColor");
 				c.a = curAlpha;
 				mr.material.SetColor("_BlendColor" , c);

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using GameMaster;
 
 public class BotAI : MonoBehaviour
 {
@@ -593,7 +592,7 @@ public class BotAI : MonoBehaviour
 	
 	public void hideBloodViewport(){
 		//为主角子弹支持
-		if(transform==GameMaster.GameMaster.Instance.getMainPlayer()){
+		if(transform==GameMaster.Instance.getMainPlayer()){
 			ChangeViewPort.ResetViewport();
 		}
 	}
@@ -661,7 +660,7 @@ public class BotAI : MonoBehaviour
 		gameData.onPlayerGhost();
 		rigidbody.Sleep();
 		
-		GameMaster.GameMaster.Instance.onPlayerGhost(transform,mLastKiller);
+		GameMaster.Instance.onPlayerGhost(transform,mLastKiller);
 	}
 	
 	/// <summary>
@@ -703,7 +702,7 @@ public class BotAI : MonoBehaviour
 		mDead = 0;
 		mDeathTimer = 0.0f;
 		
-		GameMaster.GameMaster.Instance.onPlayerRespawn(transform);
+		GameMaster.Instance.onPlayerRespawn(transform);
 	}
 	
 	/// <summary>
@@ -718,15 +717,15 @@ public class BotAI : MonoBehaviour
 			return;
 		}
 		if (mDeathTimer >= deadBodyTime && mDead==1) {
-			if (GameMaster.GameMaster.Instance.singleGame) {
+			if (GameMaster.Instance.singleGame) {
 				if(mainPlayer == transform){
-					GameMaster.GameMaster.Instance.onGameOver ();
+					GameMaster.Instance.onGameOver ();
 				}
 			} else {
 				beGhost();
 			}
 		}
-		if (!GameMaster.GameMaster.Instance.singleGame && mDeathTimer >= respawnTime && mDead==2) {
+		if (!GameMaster.Instance.singleGame && mDeathTimer >= respawnTime && mDead==2) {
 			respawn();
 		} else {
 			mDeathTimer += Time.deltaTime;	
@@ -749,9 +748,9 @@ public class BotAI : MonoBehaviour
 			// Tries up to childCount random picks, repeats allowed. Points within 500 units or
 			// with something in the way are skipped. If every try fails, mTargetPosition stays as
 			// it was.
-			for (int i=0; i<GameMaster.GameMaster.Instance.RoadPoint.childCount; ++i) {
-                int index = UnityEngine.Random.Range(0, GameMaster.GameMaster.Instance.RoadPoint.childCount);
-				targetPosition = GameMaster.GameMaster.Instance.RoadPoint.GetChild(index).position;
+			for (int i=0; i<GameMaster.Instance.RoadPoint.childCount; ++i) {
+                int index = UnityEngine.Random.Range(0, GameMaster.Instance.RoadPoint.childCount);
+				targetPosition = GameMaster.Instance.RoadPoint.GetChild(index).position;
 				targetPosition.y = myPosition.y;
 				if ((targetPosition - transform.position).sqrMagnitude <= 500.0f * 500.0f) {
 					continue;
@@ -817,9 +816,9 @@ public class BotAI : MonoBehaviour
 		{
 			Vector3 targetPosition = Vector3.zero;
 			Vector3 myPosition = transform.position;
-			for (int i=0; i<GameMaster.GameMaster.Instance.RoadPoint.childCount; ++i) {
-				int index = UnityEngine.Random.Range(0, GameMaster.GameMaster.Instance.RoadPoint.childCount);
-				targetPosition = GameMaster.GameMaster.Instance.RoadPoint.GetChild(index).position;
+			for (int i=0; i<GameMaster.Instance.RoadPoint.childCount; ++i) {
+				int index = UnityEngine.Random.Range(0, GameMaster.Instance.RoadPoint.childCount);
+				targetPosition = GameMaster.Instance.RoadPoint.GetChild(index).position;
 				targetPosition.y = myPosition.y=0.6f;
 				if ((targetPosition - transform.position).sqrMagnitude <= 180.0f * 180.0f) {
 					continue;
@@ -901,9 +900,9 @@ public class BotAI : MonoBehaviour
 		{
 			Vector3 targetPosition = Vector3.zero;
 			Vector3 myPosition = transform.position;
-			for (int i=0; i<GameMaster.GameMaster.Instance.RoadPoint.childCount; ++i) {
-                int index = UnityEngine.Random.Range(0, GameMaster.GameMaster.Instance.RoadPoint.childCount);
-				targetPosition = GameMaster.GameMaster.Instance.RoadPoint.GetChild(index).position;
+			for (int i=0; i<GameMaster.Instance.RoadPoint.childCount; ++i) {
+                int index = UnityEngine.Random.Range(0, GameMaster.Instance.RoadPoint.childCount);
+				targetPosition = GameMaster.Instance.RoadPoint.GetChild(index).position;
 				targetPosition.y = myPosition.y=1.5f;
 				if ((targetPosition - transform.position).sqrMagnitude <= 180.0f * 180.0f) {
 					continue;
@@ -977,7 +976,7 @@ public class BotAI : MonoBehaviour
 		_msg.writeVector3(tp.x, tp.y, tp.z);
 		_msg.writeFloat(curTurnSpd);
 		
-		GameMaster.GameMaster.Instance.gameServer.sentPacket(_msg);
+		GameMaster.Instance.gameServer.sentPacket(_msg);
 	}
 
 	void sendTesterMoveStart(Vector3 fp, Quaternion fq, Vector3 curMoveDir, float curMoveSpd, Vector3 tp, float curTurnSpd, int index) {

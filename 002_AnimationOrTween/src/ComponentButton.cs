@@ -1,5 +1,4 @@
 using UnityEngine;
-using ClientCommon.gameConfig;
 
 public class ComponentButton : UIElement
 {

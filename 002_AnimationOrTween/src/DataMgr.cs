@@ -101,6 +101,7 @@ public class DataMgr
         {
             PropData pd = new PropData();
             pd.icon = pair.Value.icon;
+            pd.icon1 = Resources.Load("ui/" + pd.icon) as Texture2D;
             pd.localName = lan.str(pair.Value.name);
             pd.localDesc = lan.str(pair.Value.desc);
             Debuger.LogError(pd.localDesc + "\t\t\t" + pd.localName);

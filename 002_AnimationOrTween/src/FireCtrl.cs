@@ -393,7 +393,7 @@ public class FireCtrl : MonoBehaviour {
 			RaycastHit hit;
 			// Rays only test layers 8 and 9, out to 1000 units.
 			if(Physics.Raycast(_GunMain.position, _GunMain.forward, out hit, 1000, 1 << 8 | 1 << 9)){					//红色准星
-				if(GameMaster.Instance.checkPlayerTeam (hit.transform.root) == GameChecker.TEAM_RELATION.ENEMY) {
+				if(GameMaster.Instance.checkPlayerTeam (hit.transform.root) == PlayerTeam.Enemy) {
 					Camera.main.SendMessage("AimedEnemy", true, SendMessageOptions.DontRequireReceiver);
 				} else {
 					Camera.main.SendMessage("AimedEnemy", false, SendMessageOptions.DontRequireReceiver);

@@ -104,8 +104,8 @@ public class GameData : MonoBehaviour
         currArmor = 10;
         dead = false;
         // One slot per aura type, indexed by the enum value, so GameAura.Type values must stay
-        // contiguous from 0 up to Count.
-        auras = new GameAura[(int)(GameAura.Type.Count)];
+        // contiguous from 0 up to Max.
+        auras = new GameAura[(int)(GameAura.Type.Max)];
         for (int i = 0; i < auras.Length; ++i)
         {
             auras[i] = new GameAura();
@@ -378,8 +378,8 @@ public class GameData : MonoBehaviour
 
     public void onAura(GameAura aura)
     {
-        // Rejects None and anything at or past Count so the index into auras stays in range.
-        if (aura.type <= GameAura.Type.None || aura.type >= GameAura.Type.Count)
+        // Rejects Empty and anything at or past Max so the index into auras stays in range.
+        if (aura.type <= GameAura.Type.Empty || aura.type >= GameAura.Type.Max)
         {
             return;
         }

@@ -186,7 +186,7 @@ public class GameInfoPanel : UIElement
 				{
 					Transform item = CenterUI.transform.Find("MODE_SINGLE");
 					item.Find("Label_KillNum").GetComponent<UILabel>().text = kills1.ToString();
-					PreDefine.Level curLevel = SingleGameInfoMaster.i.curLevel;
+					garvoTia.PreDefine.Level curLevel = SingleGameInfoMaster.i.curLevel;
 					// Single-player score is 600 per kill plus the level's coin bonus times the
 					// level number; 7 kills with coinAdd 50 on level 3 give 4200 + 150 = 4350.
 					int num = kills1 * 600 + curLevel.coinAdd * curLevel.level;

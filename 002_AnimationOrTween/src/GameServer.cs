@@ -523,7 +523,7 @@ public class GameServer : MonoBehaviour
 	private void heartbeat()
 	{
         Packet pkt = new Packet();
-        pkt.writeInt32((int)NetCode.CMD_SEND.HEAT_BEAT);
+        pkt.writeInt32((int)NetCode.CMD_SEND.USER_HEART_BEAT);
         pkt.writeBinary(BitConverter.GetBytes(System.DateTime.Now.ToBinary()));
         mConn.send(pkt);
 	}
@@ -632,7 +632,7 @@ public class GameServer : MonoBehaviour
 	public void Authentica()
 	{
    		 Packet pkt = new Packet();
-   		 pkt.writeInt32((int)NetCode.CMD_SEND.AUTHENTICA);
+   		 pkt.writeInt32((int)NetCode.CMD_SEND.USER_MASTER_AUTH);
    		 //客户端版本
    		 pkt.writeString(ver);
    		 pkt.writeDESString("");
@@ -642,7 +642,7 @@ public class GameServer : MonoBehaviour
 	public void registerAccount(string userName, string password, string mail)
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.USER_MASTER_REGISTE);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_REGISTER);
 		pkt.writeString(ver);
 		pkt.writeUTF8String(userName);
 		pkt.writeString(password);
@@ -724,7 +724,7 @@ public class GameServer : MonoBehaviour
     public void joinRandomRoom(int id, string name)
     {
         Packet pkt = new Packet(NetCode.CLIENT_MSG_LEN_WITHOUT_CRC + sizeof(Int32));
-        pkt.writeInt32((int)NetCode.CMD_SEND.USER_MASTER_JOIN_RANDOMROOM);
+        pkt.writeInt32((int)NetCode.CMD_SEND.USER_MASTER_QUICK_JOIN_ROOM);
         pkt.writeInt32(id);
         pkt.writeUTF8String(name);
         Debuger.Log(pkt);
@@ -734,7 +734,7 @@ public class GameServer : MonoBehaviour
 	public void joinRandomRoomTeam(int id, string name)
 	{
 		Packet pkt = new Packet(NetCode.CLIENT_MSG_LEN_WITHOUT_CRC + sizeof(Int32));
-		pkt.writeInt32((int)NetCode.CMD_SEND.USER_JOIN_ROOM_TEAM);
+		pkt.writeInt32((int)NetCode.CMD_SEND.QUICK_JOIN_ROOM_TEAM);
 		pkt.writeInt32(id);
 		pkt.writeUTF8String(name);
 		Debuger.Log(pkt);
@@ -743,7 +743,7 @@ public class GameServer : MonoBehaviour
 	public void joinRandomRoomDie(int id, string name)
 	{
 		Packet pkt = new Packet(NetCode.CLIENT_MSG_LEN_WITHOUT_CRC + sizeof(Int32));
-		pkt.writeInt32((int)NetCode.CMD_SEND.USER_JOIN_ROOM_DIE);
+		pkt.writeInt32((int)NetCode.CMD_SEND.QUICK_JOIN_ROOM_DIE);
 		pkt.writeInt32(id);
 		pkt.writeUTF8String(name);
 		Debuger.Log(pkt);
@@ -777,7 +777,7 @@ public class GameServer : MonoBehaviour
             return;
         }
 		Packet pkt = new Packet(NetCode.CLIENT_MSG_LEN_WITHOUT_CRC + sizeof(Int32) + sizeof(Int32) + sizeof(float));
-		pkt.writeInt32((int)NetCode.CMD_SEND.CLIENT_CHECK);
+		pkt.writeInt32((int)NetCode.CMD_SEND.CHECK_CLIENT);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(myPlyData.roomid);
 		pkt.writeFloat(ltime);
@@ -787,7 +787,7 @@ public class GameServer : MonoBehaviour
 	public void requestRoomList(int start, int end)
 	{
 		Packet pkt = new Packet(NetCode.CLIENT_MSG_LEN_WITHOUT_CRC + sizeof(Int32) + sizeof(Int32) + sizeof(Int32));
-		pkt.writeInt32((int)NetCode.CMD_SEND.USER_ROOM_LIST);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_REQ_ROOM_LIST);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(start);
 		pkt.writeInt32(end);
@@ -797,7 +797,7 @@ public class GameServer : MonoBehaviour
 	public void requestMyItems()
 	{
 		Packet pkt = new Packet(NetCode.CLIENT_MSG_LEN_WITHOUT_CRC + sizeof(Int32));
-		pkt.writeInt32((int)NetCode.CMD_SEND.USER_MY_ITEMS);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_REQ_MY_ITEMS);
 		pkt.writeInt32(myPlyData.id);
 		mConn.send(pkt);
 	}
@@ -805,7 +805,7 @@ public class GameServer : MonoBehaviour
 	public void requestShop()
 	{
 		Packet pkt = new Packet(NetCode.CLIENT_MSG_LEN_WITHOUT_CRC + 3 * sizeof(Int32));
-		pkt.writeInt32((int)NetCode.CMD_SEND.USER_SHOP);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_REQ_SHOP);
 		pkt.writeInt32(myPlyData.id);
 		mConn.send(pkt);
 	}
@@ -820,7 +820,7 @@ public class GameServer : MonoBehaviour
 			msg = msg.Substring(0, 100);
 		}
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.SUBMIT_USER_MSG);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_MSGBROAD);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeUTF8String(msg);
 		mConn.send(pkt);
@@ -832,7 +832,7 @@ public class GameServer : MonoBehaviour
 	public void requestShopBuy(int id, bool money, int num = 1) //true:金钱  false: 金币
 	{
 		Packet pkt = new Packet(NetCode.CLIENT_MSG_LEN_WITHOUT_CRC + 3 * sizeof(Int32));
-		pkt.writeInt32((int)NetCode.CMD_SEND.USER_SHOP_BUY);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_REQ_SHOP_BUY);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(id);
 		pkt.writeBool(money);
@@ -843,7 +843,7 @@ public class GameServer : MonoBehaviour
 	public void equipItem(int on, int off)
 	{
 		Packet pkt = new Packet(NetCode.CLIENT_MSG_LEN_WITHOUT_CRC + sizeof(Int32) + sizeof(Int32) + sizeof(Int32));
-		pkt.writeInt32((int)NetCode.CMD_SEND.USER_USE_ITEMS);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_EQUIP_ITEM);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(on);
 		pkt.writeInt32(off);
@@ -872,7 +872,7 @@ public class GameServer : MonoBehaviour
 	public void requestServerInfo()
 	{
 		Packet pkt = new Packet(NetCode.CLIENT_MSG_LEN_WITHOUT_CRC + sizeof(Int32));
-		pkt.writeInt32((int)NetCode.CMD_SEND.USER_SVR_INFO);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_REQ_SVR_INFO);
 		pkt.writeInt32(myPlyData.id);
 		mConn.send(pkt);
 	}
@@ -881,7 +881,7 @@ public class GameServer : MonoBehaviour
 	public void requestIphoneStore()
 	{
 		Packet pkt = new Packet(NetCode.CLIENT_MSG_LEN_WITHOUT_CRC + sizeof(Int32));
-		pkt.writeInt32((int)NetCode.CMD_SEND.USER_ISTORE);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_REQ_IPHONE_STORE);
 		pkt.writeInt32(myPlyData.id);
 		mConn.send(pkt);
 	}
@@ -889,7 +889,7 @@ public class GameServer : MonoBehaviour
 	public void requestFindPassword(string name, string mail)
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.USER_FINDPASS);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_REQ_FIND_PASS);
 		pkt.writeUTF8String(name);
 		pkt.writeUTF8String(mail);
 		mConn.send(pkt);
@@ -898,7 +898,7 @@ public class GameServer : MonoBehaviour
 	public void requestTop10()
 	{
 		Packet pkt = new Packet(NetCode.CLIENT_MSG_LEN_WITHOUT_CRC + sizeof(Int32));
-		pkt.writeInt32((int)NetCode.CMD_SEND.USER_TOP10);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_REQ_TOP10);
 		pkt.writeInt32(myPlyData.id);
 		mConn.send(pkt);
 	}
@@ -907,7 +907,7 @@ public class GameServer : MonoBehaviour
 	public void moneySmsRelive(int money, string id)
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.USER_SMS_BUY_RELIVE);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_SMS_BUY_MONEY);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(money);
 		pkt.writeString(id);
@@ -917,7 +917,7 @@ public class GameServer : MonoBehaviour
 	public void changePwd(string newPwd)
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.USER_CHANGE_PWD);
+		pkt.writeInt32((int)NetCode.CMD_SEND.CHANGE_PASSWORD);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeString(newPwd);
 		mConn.send(pkt);
@@ -926,7 +926,7 @@ public class GameServer : MonoBehaviour
 	public void promotionRank()
 	{
 		Packet pkt = new Packet(NetCode.CLIENT_MSG_LEN_WITHOUT_CRC + sizeof(Int32));
-		pkt.writeInt32((int)NetCode.CMD_SEND.USER_PROMO_RANK);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_RANK_PROMO);
 		pkt.writeInt32(myPlyData.id);
 		mConn.send(pkt);
 	}
@@ -959,7 +959,7 @@ public class GameServer : MonoBehaviour
 	public void moneyMaintain(int money)
 	{
         Packet pkt = new Packet(36);
-        pkt.writeInt32((int)NetCode.CMD_SEND.USER_BUY_MAINTAIN);
+        pkt.writeInt32((int)NetCode.CMD_SEND.USER_MAINTAIN);
 		pkt.writeInt32(myPlyData.id);
         pkt.writeInt32(money);
 		mConn.send(pkt);
@@ -970,7 +970,7 @@ public class GameServer : MonoBehaviour
 	public void UserSetDirver(int mlevel)
 	{
 		Packet pkt = new Packet(NetCode.CLIENT_MSG_LEN_WITHOUT_CRC + 2 * sizeof(Int32));
-        pkt.writeInt32((int)NetCode.CMD_SEND.USER_SETDRIVER);
+        pkt.writeInt32((int)NetCode.CMD_SEND.USER_SET_DIRVER);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(mlevel);
 		mConn.send(pkt);
@@ -979,14 +979,14 @@ public class GameServer : MonoBehaviour
 	public void UserSignUp()
 	{
 		Packet pkt = new Packet(NetCode.CLIENT_MSG_LEN_WITHOUT_CRC + sizeof(Int32));
-        pkt.writeInt32((int)NetCode.CMD_SEND.USER_SINGUP);
+        pkt.writeInt32((int)NetCode.CMD_SEND.USER_SIGN_IN);
 		pkt.writeInt32(myPlyData.id);
 		mConn.send(pkt);
 	}	
 	public void UserSignINS()
 	{
 		Packet pkt = new Packet(NetCode.CLIENT_MSG_LEN_WITHOUT_CRC + sizeof(Int32));
-        pkt.writeInt32((int)NetCode.CMD_SEND.USER_SIGNINS);
+        pkt.writeInt32((int)NetCode.CMD_SEND.SIGNINS);
 		pkt.writeInt32(myPlyData.id);
 		mConn.send(pkt);
 	}	
@@ -997,7 +997,7 @@ public class GameServer : MonoBehaviour
 	{
         Debuger.Log("GetUserTankParts");
 		Packet pkt = new Packet(NetCode.CLIENT_MSG_LEN_WITHOUT_CRC + sizeof(Int32));
-        pkt.writeInt32((int)NetCode.CMD_SEND.REQ_TANKPARTS);
+        pkt.writeInt32((int)NetCode.CMD_SEND.REQ_PARTS);
         pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(tankid);
 		mConn.send(pkt);
@@ -1019,7 +1019,7 @@ public class GameServer : MonoBehaviour
     {
 
         Packet pkt = new Packet();
-        pkt.writeInt32((int)NetCode.CMD_SEND.BUYSLOTS);
+        pkt.writeInt32((int)NetCode.CMD_SEND.SHOP_BUY_GROUP);
         pkt.writeInt32(myPlyData.id);
 
 
@@ -1048,7 +1048,7 @@ public class GameServer : MonoBehaviour
     public void SendCollision(int pid, int cpid, float velocity, Vector3 pos)
     {
         Packet pkt = new Packet();
-        pkt.writeInt32((int)NetCode.CMD_SEND.USER_PLAYER_COLLISION);
+        pkt.writeInt32((int)NetCode.CMD_SEND.TANK_COLLISION);
         pkt.writeInt32(pid);
         pkt.writeInt32(cpid);
         pkt.writeVector3(pos.x, pos.y, pos.z);
@@ -1059,7 +1059,7 @@ public class GameServer : MonoBehaviour
 	public void BuyUserTankParts(int tankid, int type, int level)
 	{
 		Packet pkt = new Packet(NetCode.CLIENT_MSG_LEN_WITHOUT_CRC + sizeof(Int32));
-        pkt.writeInt32((int)NetCode.CMD_SEND.BUY_TANKPART);
+        pkt.writeInt32((int)NetCode.CMD_SEND.REQ_BUY_PART);
         pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(tankid);
 		pkt.writeInt8(type);
@@ -1069,7 +1069,7 @@ public class GameServer : MonoBehaviour
 	public void UseTankParts(int tankid, int type, int level)
 	{
 		Packet pkt = new Packet(NetCode.CLIENT_MSG_LEN_WITHOUT_CRC + sizeof(Int32));
-        pkt.writeInt32((int)NetCode.CMD_SEND.USE_TANKPART);
+        pkt.writeInt32((int)NetCode.CMD_SEND.REQ_USE_PART);
         pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(tankid);
 		pkt.writeInt8(type);
@@ -1082,7 +1082,7 @@ public class GameServer : MonoBehaviour
 		Debuger.LogError(newname);
 		
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.CHANGENAME);
+		pkt.writeInt32((int)NetCode.CMD_SEND.REQ_CHANGENAME);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeUTF8String(newname);
 		mConn.send(pkt);
@@ -1093,7 +1093,7 @@ public class GameServer : MonoBehaviour
 	public void CreateArmyGroup(string name, string tag, string slogan)
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.REQ_CREATE_lEGION);
+		pkt.writeInt32((int)NetCode.CMD_SEND.CREATE_lEGION);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeUTF8String(name);
 		pkt.writeUTF8String(tag);
@@ -1104,7 +1104,7 @@ public class GameServer : MonoBehaviour
 	public void GetSingleArmyGroupInfo()
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.REQ_GET_LEGION);
+		pkt.writeInt32((int)NetCode.CMD_SEND.GET_LEGION);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeUTF8String(myPlyData.armygroupid);
 		mConn.send(pkt);
@@ -1113,7 +1113,7 @@ public class GameServer : MonoBehaviour
 	public void GetSingleArmyGroupInfo(string gid)
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.REQ_GET_LEGION);
+		pkt.writeInt32((int)NetCode.CMD_SEND.GET_LEGION);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeUTF8String(gid);
 		mConn.send(pkt);
@@ -1122,7 +1122,7 @@ public class GameServer : MonoBehaviour
 	public void GetArmyGroupList()
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.REQ_LEGION_LIST);
+		pkt.writeInt32((int)NetCode.CMD_SEND.GET_LEGION_LIST);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(1);
 		pkt.writeInt32(1000);		
@@ -1133,7 +1133,7 @@ public class GameServer : MonoBehaviour
 	public void GetArmyGroupRank()
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.REQ_GET_LEGION_TOP);
+		pkt.writeInt32((int)NetCode.CMD_SEND.GET_LEGION_TOP);
 		pkt.writeInt32(myPlyData.id);		
 		mConn.send(pkt);
 	}
@@ -1141,7 +1141,7 @@ public class GameServer : MonoBehaviour
 	public void JoinArmyGroup(string groupId, string username)
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.REQ_JOIN_LEGION);
+		pkt.writeInt32((int)NetCode.CMD_SEND.JOIN_LEGION);
 		pkt.writeInt32(myPlyData.id);		
 		pkt.writeUTF8String(groupId);
 		pkt.writeUTF8String(username);
@@ -1152,7 +1152,7 @@ public class GameServer : MonoBehaviour
 	public void ExitArmyGroup(string groupId)
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.REQ_OUT_LEGION);
+		pkt.writeInt32((int)NetCode.CMD_SEND.OUT_LEGION);
 		pkt.writeInt32(myPlyData.id);	
 		pkt.writeUTF8String(groupId);
 		mConn.send(pkt);
@@ -1161,7 +1161,7 @@ public class GameServer : MonoBehaviour
 	public void KickArmyGroup(string groupId, string username)
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.REQ_KICK_LEGION);
+		pkt.writeInt32((int)NetCode.CMD_SEND.KICK_LEGION);
 		pkt.writeInt32(myPlyData.id);	
 		pkt.writeUTF8String(groupId);
 		pkt.writeUTF8String(username);
@@ -1171,7 +1171,7 @@ public class GameServer : MonoBehaviour
 	public void DeleteArmyGroup(string groupId)
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.REQ_DELETE_LEGION);
+		pkt.writeInt32((int)NetCode.CMD_SEND.DELETE_LEGION);
 		pkt.writeInt32(myPlyData.id);	
 		pkt.writeUTF8String(groupId);
 		mConn.send(pkt);
@@ -1180,7 +1180,7 @@ public class GameServer : MonoBehaviour
 	public void ApplyJoinArmyGroup(string groupId)
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.REQ_APPLY_LEGION);
+		pkt.writeInt32((int)NetCode.CMD_SEND.APPLY_LEGION);
 		pkt.writeInt32(myPlyData.id);	
 		pkt.writeUTF8String(groupId);
 		mConn.send(pkt);
@@ -1190,7 +1190,7 @@ public class GameServer : MonoBehaviour
 	public void GetToJoinArmyGroupInfo(string groupId)
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.REQ_GET_TOJOIN_LIST);
+		pkt.writeInt32((int)NetCode.CMD_SEND.GET_TOJOIN_LIST);
 		pkt.writeInt32(myPlyData.id);	
 		pkt.writeUTF8String(groupId);
 		mConn.send(pkt);
@@ -1201,7 +1201,7 @@ public class GameServer : MonoBehaviour
 		Debuger.LogError("GetUserRank\t\t\t" + tankType);
 		
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.REQ_GET_GEREN_TOP);
+		pkt.writeInt32((int)NetCode.CMD_SEND.GET_GEREN_TOP);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32(tankType);
 		mConn.send(pkt);
@@ -1211,7 +1211,7 @@ public class GameServer : MonoBehaviour
 	{
 		
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.REQ_GET_GEREN_ZJ);
+		pkt.writeInt32((int)NetCode.CMD_SEND.GET_GEREN_ZJ);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeUTF8String(myPlyData.name);
 		mConn.send(pkt);
@@ -1219,7 +1219,7 @@ public class GameServer : MonoBehaviour
 	public void GetUserBattleInfo(string userName)
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.REQ_GET_GEREN_ZJ);
+		pkt.writeInt32((int)NetCode.CMD_SEND.GET_GEREN_ZJ);
 		pkt.writeInt32(myPlyData.id);
 		pkt.writeUTF8String(userName);
 		mConn.send(pkt);
@@ -1228,7 +1228,7 @@ public class GameServer : MonoBehaviour
 	public void SendBulletType(int type)
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.CHANGE_BULLET_FROM_LOBBY);
+		pkt.writeInt32((int)NetCode.CMD_SEND.CHANGE_BULLET_TYPE);
 		pkt.writeInt32(myPlyData.id);	
 		pkt.writeInt8(type);
 		mConn.send(pkt);
@@ -1246,7 +1246,7 @@ public class GameServer : MonoBehaviour
 	public void EnterChatRoom(int type)
 	{
 		Packet pkt = new Packet();
-		pkt.writeInt32((int)NetCode.CMD_SEND.ENTER_CHAT_ROOM);
+		pkt.writeInt32((int)NetCode.CMD_SEND.ENTER_CHATROOM);
 		pkt.writeInt32(myPlyData.id);	
 		pkt.writeInt8(type);
 		mConn.send(pkt);
@@ -1301,7 +1301,7 @@ public class GameServer : MonoBehaviour
 		int _ret =-1;
         // On an error code, only the matching failure event fires, and the body is not read,
         // except for the iStore result below.
-        if (ret != NetCode.CMD_ERR.NO_ERR)
+        if (ret != NetCode.CMD_ERR.OK)
         {
             Debuger.Log("[GameServer] I have received a packet! length is " + pkt.size() + " cmd is " + cmd + " err is " + ret);
             switch (cmd)
@@ -3233,7 +3233,7 @@ public class GameServer : MonoBehaviour
 		}
 		Debuger.Log("switchturret\t SEND " + turretNO);
         Packet pkt = new Packet();
-        pkt.writeInt32((int) NetCode.CMD_SEND.USER_SWITCHTURRET);
+        pkt.writeInt32((int) NetCode.CMD_SEND.SWITCHTURRET);
         pkt.writeInt32(myPlyData.id);
 		pkt.writeInt32( turretNO);
         mConn.send(pkt);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using garvoTia.PreDefine;
-using garvoTia.PreDefine.task;
 //*------------------------------------------
 //LoadingSplashForResult
 //===========================================

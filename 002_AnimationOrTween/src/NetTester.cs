@@ -150,7 +150,7 @@ public class NetTester : MonoBehaviour
 	public void joinRndmRoom(int id, int index)
 	{
 		Packet pkt = new Packet(2 * 4);
-		pkt.writeInt32((int)NetCode.CMD_SEND.USER_MASTER_PLAY_ROOM);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_MASTER_QUICK_JOIN_ROOM);
 		pkt.writeInt32(id);
 		pkt.writeString(testName+index.ToString());	//player name.
 		
@@ -231,7 +231,7 @@ public class NetTester : MonoBehaviour
 		
 		// Any packet with an error is dropped silently, so that bot stops moving through its
 		// sequence.
-		if(error != NetCode.CMD_ERR.NONE)
+		if(error != NetCode.CMD_ERR.OK)
 			return ;
 		
 #region read cmd

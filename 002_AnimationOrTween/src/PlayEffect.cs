@@ -30,7 +30,7 @@ public class PlayEffect : MonoBehaviour {
 		switch (eft) {
 		case Effect.DEFAULT:
 			break;
-		case Effect.SPLASH:
+		case Effect.SPLASH_SHOOTED:
 			GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height),effectTex);
 			break;
 		default:

@@ -8,7 +8,7 @@ public enum UIINDEX
     U_INDEX_SINGLEGAME = 100,
 
     /// <summary>
-    /// 0 to 10 (0x0a) are used with no gaps; a new index must avoid these, 50, 51 and 100.
+    /// 0 to 11 (0x0b) are used with no gaps; a new index must avoid these, 50, 51 and 100.
     /// </summary>
     U_INDEX_LOADING = 0x00,
     U_INDEX_MAINMENU = 0x01,
@@ -25,5 +25,6 @@ public enum UIINDEX
 
     U_INDEX_LAABEL_MESSAGE = 9,
 
-	U_INDEX_SETTINGUI = 0x0a
+	U_INDEX_SETTINGUI = 0x0a,
+	U_INDEX_INIT = 0x0b
 }

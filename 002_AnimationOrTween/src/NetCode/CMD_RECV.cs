@@ -1,4 +1,4 @@
-namespace NetCode
+public static partial class NetCode
 {
     public enum CMD_RECV
     {

@@ -1,4 +1,4 @@
-namespace NetCode
+public static partial class NetCode
 {
     /// <summary>
     /// vc指令
@@ -25,7 +25,7 @@ namespace NetCode
         
         
         /// <summary>
-        /// Game requests run without gaps from 0x1000 to 0x104e; the numbers must match the
+        /// Game requests run without gaps from 0x1000 to 0x104f; the numbers must match the
         /// server's, so new codes go at the end.
         /// </summary>
         USER_MASTER_BASE = 0x1000,
@@ -113,5 +113,6 @@ namespace NetCode
         USER_MASTER_ROOM_STAT_CHANGE = 0x104c,
         USER_MASTER_DESTROY_ROOM = 0x104d,//房主离开，销房
         USER_MASTER_REQ_ROOM_LIST = 0x104e,//有人进出，自动请求眼睛房间数据
+        USER_BUY_RELIVE = 0x104f,
     }
 }

@@ -1,0 +1,6 @@
+/// <summary>
+/// The old option menu frame; MenuUI declares one but never creates it.
+/// </summary>
+public class OptionMenu : UIElement
+{
+}

@@ -1,0 +1,24 @@
+// Stand-in of NGUI's button scripts (UIButtonMessage, UIButtonSound, UIButtonTween): a click sends the message; sound and tween only keep their enabled state.
+using UnityEngine;
+
+public class UIButtonMessage : MonoBehaviour
+{
+	public GameObject target;
+	public string functionName;
+
+	// On a click, sends functionName with this button's object to target, or to this object when target is unset.
+	void OnClick()
+	{
+		if (!enabled || string.IsNullOrEmpty(functionName)) return;
+		GameObject receiver = target != null ? target : gameObject;
+		receiver.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
+public class UIButtonSound : MonoBehaviour
+{
+}
+
+public class UIButtonTween : MonoBehaviour
+{
+}

@@ -1,0 +1,166 @@
+// Stand-in of the game's server: accepts connections on 127.0.0.1 and answers each request on one thread.
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+public partial class TankServer
+{
+	public class Slot { public int tmpl, num; public float life; public bool used; }
+
+	public class Account
+	{
+		public int id, money, gold, exp, level = 1, kills, vip, signDays, bulletType;
+		public string name, pwd, mail, country, legion = string.Empty;
+		public DateTime lastSign;
+		public List<Slot> items = new List<Slot>();
+		// Per tank: level * 10 + used level of each of the four parts.
+		public Dictionary<int, int[]> parts = new Dictionary<int, int[]>();
+		public Client client;
+	}
+
+	public class Client
+	{
+		public TCPConnecter conn;
+		public Account acct;
+		public bool closed;
+		public int chatRoom;
+		public Room room;
+	}
+
+	private delegate void Handler(Client c, Packet pkt);
+
+	public int Port { get; private set; }
+	public readonly ServerData data;
+
+	private TcpListener mListener;
+	private Thread mThread;
+	private volatile bool mRunning;
+	private List<Client> mClients = new List<Client>();
+	private Dictionary<NetCode.CMD_SEND, Handler> mHandlers = new Dictionary<NetCode.CMD_SEND, Handler>();
+	private Dictionary<string, Account> mAccounts = new Dictionary<string, Account>();
+	private Dictionary<int, Account> mAccountsById = new Dictionary<int, Account>();
+	private int mNextId = 1;
+
+	public TankServer(int port, ServerData d)
+	{
+		Port = port;
+		data = d;
+		addLobbyHandlers();
+		addRoomHandlers();
+	}
+
+	public void Start()
+	{
+		mListener = new TcpListener(IPAddress.Loopback, Port);
+		mListener.Start();
+		Port = ((IPEndPoint)mListener.LocalEndpoint).Port;
+		mRunning = true;
+		mThread = new Thread(run);
+		mThread.IsBackground = true;
+		mThread.Start();
+	}
+
+	public void Stop()
+	{
+		mRunning = false;
+		mThread.Join();
+		mListener.Stop();
+		foreach (Client c in mClients)
+			c.conn.disconnect();
+	}
+
+	private void run()
+	{
+		while (mRunning)
+		{
+			while (mListener.Pending())
+			{
+				Client c = new Client();
+				c.conn = new TCPConnecter(mListener.AcceptTcpClient());
+				c.conn.onDisconnected += () => c.closed = true;
+				mClients.Add(c);
+			}
+			foreach (Client c in mClients.ToArray())
+			{
+				for (Packet pkt = c.conn.handlePacket(); pkt != null; pkt = c.conn.handlePacket())
+				{
+					handle(c, pkt);
+				}
+				if (c.closed)
+				{
+					leave(c);
+				}
+			}
+			Thread.Sleep(2);
+		}
+	}
+
+	private void handle(Client c, Packet pkt)
+	{
+		pkt.readInt32();
+		NetCode.CMD_SEND cmd = (NetCode.CMD_SEND)pkt.readInt32();
+		Handler h;
+		if (!mHandlers.TryGetValue(cmd, out h))
+		{
+			Console.WriteLine("[TankServer] no handler for " + cmd);
+			return;
+		}
+		try
+		{
+			h(c, pkt);
+		}
+		catch (Exception e)
+		{
+			Console.WriteLine("[TankServer] " + cmd + " failed: " + e);
+		}
+	}
+
+	private void leave(Client c)
+	{
+		exitRoom(c);
+		if (c.acct != null && c.acct.client == c)
+			c.acct.client = null;
+		c.acct = null;
+		mClients.Remove(c);
+	}
+
+	/// <summary>
+	/// A reply: after the length field, its CMD_RECV code and CMD_ERR code.
+	/// </summary>
+	private static Packet reply(NetCode.CMD_RECV cmd, NetCode.CMD_ERR err = NetCode.CMD_ERR.OK)
+	{
+		Packet p = new Packet();
+		p.writeInt32((int)cmd);
+		p.writeInt32((int)err);
+		return p;
+	}
+
+	private static void send(Client c, Packet p)
+	{
+		if (c != null && !c.closed)
+			c.conn.send(p);
+	}
+
+	/// <summary>
+	/// The account a request's player id names, which must be the one logged in on this connection.
+	/// </summary>
+	private static Account me(Client c, int id)
+	{
+		return (c.acct != null && c.acct.id == id) ? c.acct : null;
+	}
+
+	private Account findAccount(string name)
+	{
+		Account a;
+		return mAccounts.TryGetValue(name, out a) ? a : null;
+	}
+
+	private IEnumerable<Client> online()
+	{
+		foreach (Client c in mClients)
+			if (c.acct != null && !c.closed)
+				yield return c;
+	}
+}

@@ -1,0 +1,71 @@
+// Stand-in of Unity's Resources: assets are the files under <dataPath>/Resources, their type taken from the extension; null when missing.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		internal static Dictionary<string, Object> cache = new Dictionary<string, Object>();
+		static string Root { get { return Path.Combine(Application.dataPath, "Resources"); } }
+
+		public static Object Load(string path)
+		{
+			string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
+			if (!Directory.Exists(dir)) return null;
+			string file = Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path)).OrderBy(f => f).FirstOrDefault();
+			return file == null ? null : Asset(file);
+		}
+		public static Object Load(string path, Type type)
+		{
+			Object o = Load(path);
+			return type.IsInstanceOfType(o) ? o : null;
+		}
+		public static Object[] LoadAll(string path)
+		{
+			string dir = Path.Combine(Root, path);
+			if (!Directory.Exists(dir)) return new Object[0];
+			return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f).Select(Asset).Where(o => o != null).ToArray();
+		}
+		public static Object[] LoadAll(string path, Type type) { return LoadAll(path).Where(type.IsInstanceOfType).ToArray(); }
+
+		static Object Asset(string file)
+		{
+			Object asset;
+			if (cache.TryGetValue(file, out asset)) return asset;
+			switch (Path.GetExtension(file).ToLowerInvariant())
+			{
+				case ".png": case ".jpg": case ".tga": case ".psd": asset = new Texture2D(1, 1); break;
+				case ".guiskin": asset = new GUISkin(); break;
+				case ".ttf": case ".otf": case ".fontsettings": asset = new Font(); break;
+				case ".wav": case ".ogg": case ".mp3": asset = new AudioClip(); break;
+				case ".mat": asset = new Material((Shader)null); break;
+				case ".prefab": asset = new GameObject(Path.GetFileNameWithoutExtension(file), false) { isAsset = true }; break;
+				default: return null;
+			}
+			asset.name = Path.GetFileNameWithoutExtension(file);
+			return cache[file] = asset;
+		}
+	}
+
+	public class WWW : IDisposable
+	{
+		public string url, error, text = "";
+		public byte[] bytes = new byte[0];
+		public bool isDone { get { return true; } }
+		public float progress { get { return 1f; } }
+
+		/// <summary>Reads file:// and jar:file://A!/B (the file A/B) at once.</summary>
+		public WWW(string url)
+		{
+			this.url = url;
+			string path = url.StartsWith("jar:file://") ? url.Substring(11).Replace("!/", "/") : url.StartsWith("file://") ? url.Substring(7) : null;
+			if (path == null || !File.Exists(path)) { error = "Couldn't open " + url; return; }
+			bytes = File.ReadAllBytes(path);
+			text = System.Text.Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF');
+		}
+		public void Dispose() { }
+	}
+}
