@@ -551,6 +551,8 @@ public class GameServer : MonoBehaviour
         }
         
         // A connect call that fails immediately reports failure and skips the timeout watchdog.
+        // Cleared before connecting: onConnectOK may come on the connecting thread at once.
+		hasConnected = false;
         if (!mConn.connect(ip, port))
 		{
     	    if (onConnectedFailed != null)
@@ -567,7 +569,6 @@ public class GameServer : MonoBehaviour
 	/// </summary>
 	private IEnumerator checkOnline()
 	{
-		hasConnected = false;
     	yield return new WaitForSeconds(10.0f);
         if (!hasConnected)
         {

@@ -47,7 +47,11 @@ namespace UnityEngine
 
 		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
 		/// <summary>A click at a GUI position (top left origin) that GUI.Button sees during the next frame.</summary>
-		public static void Click(Vector2 guiPosition) { click = guiPosition; }
+		public static void Click(Vector2 guiPosition)
+		{
+			click = guiPosition;
+			Input.mousePosition = new Vector3(guiPosition.x, Screen.height - guiPosition.y, 0f);
+		}
 		public static bool ClickIn(Rect r) { return click.HasValue && r.Contains(click.Value); }
 		public static void SetKey(KeyCode key, bool down) { if (down) keys.Add(key); else keys.Remove(key); }
 		public static void SetAxis(string name, float value) { axes[name] = value; }

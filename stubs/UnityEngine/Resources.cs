@@ -1,4 +1,4 @@
-// Stand-in of Unity's Resources: assets are the files under <dataPath>/Resources, their type taken from the extension; null when missing.
+// Stand-in of Unity's Resources: assets are the files under <dataPath>/Resources, their type taken from the extension (a .guiskin file lists one custom style a line); null when missing.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,7 +38,7 @@ namespace UnityEngine
 			switch (Path.GetExtension(file).ToLowerInvariant())
 			{
 				case ".png": case ".jpg": case ".tga": case ".psd": asset = new Texture2D(1, 1); break;
-				case ".guiskin": asset = new GUISkin(); break;
+				case ".guiskin": asset = new GUISkin { customStyles = File.ReadAllLines(file).Where(l => l.Trim() != "").Select(l => new GUIStyle()).ToArray() }; break;
 				case ".ttf": case ".otf": case ".fontsettings": asset = new Font(); break;
 				case ".wav": case ".ogg": case ".mp3": asset = new AudioClip(); break;
 				case ".mat": asset = new Material((Shader)null); break;
