@@ -137,6 +137,7 @@ public class BotAI : MonoBehaviour
 			mAITimer += Time.deltaTime;
 			return;
 		}
+		mAITimer = 0;
 		// Level 2 or 3 moves along paths, and level 1 or 3 fires, so level 3 does both. Level 0
 		// never gets here because Update returns first.
 		if(aiLevel==2 || aiLevel==3){

@@ -131,6 +131,7 @@ public class GameMaster : MonoBehaviour
 
         // BotAI reads this same dictionary, so players added later are visible to it.
         BotAI.players = mPlayers;
+        EnemyRenderCtrl.mTransform = mTransforms;
 
         if (singleGame) {
             preLoad();
@@ -776,7 +777,7 @@ public class GameMaster : MonoBehaviour
                     // (compared as 15 squared, 225) are hit. At distance 0 it deals 120*20/15 =
                     // 160; at the 15-unit edge it still deals 120*5/15 = 40. The owner is skipped,
                     // and so are dead tanks.
-                    t.onDamaged(mPlayers[owner].ts, 120 * (20 - md.magnitude) / 15, 0);
+                    t.onDamaged(mPlayers[owner].ts, 120 * (20 - md.magnitude) / 15, 1);
                 }
             }
         } else {
@@ -808,11 +809,6 @@ public class GameMaster : MonoBehaviour
             GameData a = att.gameObject.GetComponent<GameData>();
             GameData t = ts.gameObject.GetComponent<GameData>();
             Debuger.LogError(att.name + "\t\tonPlayerDead\t\t" + ts.name);
-            if (mMainPlayer.Equals(att)) {
-                SingleGameInfoMaster.i.UpdateKillDeath(1, 0);
-            } else if (mMainPlayer.Equals(ts)) {
-                SingleGameInfoMaster.i.UpdateKillDeath(0, 1);
-            }
 
             // Subtracting 7 turns a tank layer back into its team number, so layer 8 gives 1 and
             // layer 9 gives 2.
@@ -820,6 +816,11 @@ public class GameMaster : MonoBehaviour
             int temj = ts.gameObject.layer - 7;
 
             gameUI.onPlayerKillDeath(a.playerID, t.playerID, att.name, ts.name, temi, temj, "zz", "zz");
+            if (mMainPlayer.Equals(att)) {
+                SingleGameInfoMaster.i.UpdateKillDeath(1, 0);
+            } else if (mMainPlayer.Equals(ts)) {
+                SingleGameInfoMaster.i.UpdateKillDeath(0, 1);
+            }
 
             ts.GetComponent<BotAI>().onDead(att);
             // Freeing the constraints lets the destroyed tank tumble from the impulse.

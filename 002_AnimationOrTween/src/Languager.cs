@@ -115,7 +115,6 @@ public class Languager : XmlDataReader
     protected override void readDataImpl()
     {
         base.readDataImpl();
-        strs.Clear();
 
         foreach (XmlNode strsNode in mXmlParser.root.childs)
         {

@@ -11,7 +11,6 @@ using System.Collections.Generic;
         protected override void readDataImpl()
         {
             base.readDataImpl();
-            clear();
 
             // Attributes are read by index rather than name, so their order in Levels.xml must
             // match these positions.

@@ -299,6 +299,9 @@ public class MenuUI : MonoBehaviour
 
     public void playBgMusic(bool bTrue, float time = 0.0f)
     {
+		if (!bTrue) { bgMusic.Stop(); return; }
+		bgMusic.time = time;
+		bgMusic.Play();
 	}
 
     /// <summary>

@@ -109,10 +109,14 @@ public class PlayMusic : MonoBehaviour
     #region 大厅背景音乐播放
     public void PlayHOF3Sound()
     {
+        StopCoroutine("PlayAudioHOF3");
+        StartCoroutine("PlayAudioHOF3");
     }
 
     public void StopHOFAudioSource()
     {
+        StopCoroutine("PlayAudioHOF3");
+        HOFAudio.Stop();
     }
 
 

@@ -12,7 +12,6 @@ public class PropsData : XmlDataReader
 	protected override void readDataImpl()
 	{
 		base.readDataImpl();
-		props.Clear();
 		
 		foreach (XmlNode propNode in mXmlParser.root.childs)
 		{

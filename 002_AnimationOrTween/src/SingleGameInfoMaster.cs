@@ -265,8 +265,7 @@ public class SingleGameInfoMaster : MonoBehaviour
     //刷新玩家金币数量
 	private void UpdateMyCoin(int coin)
 	{
-		// Battle coins go into money, not into coin.
-		_MyInfo.money += coin;
+		_MyInfo.ReCalMyCoin(coin);
 	}
     // 结算并写入玩家数据
 	public void LoadData(Transform root)
@@ -379,8 +378,6 @@ public class SingleGameInfoMaster : MonoBehaviour
         _MyInfo.vipInfo.beginTime = PlayerPrefs.GetString("ZJIAN_VIP_BEGINTIME", string.Empty);
         _MyInfo.vipInfo.lastGetCoinTIme = PlayerPrefs.GetString("ZJIAN_VIP_LASTGETPRIZETIME", string.Empty);
         _MyInfo.vipInfo.bGetPrizeForTorday = PlayerPrefs.GetInt("ZJIAN_GETTED_PRIZE", 0) == 1 ? true : false;
-        // Needs the coin and VIP fields already loaded.
-        GetVipPrize();
 
         _MyInfo.money = PlayerPrefs.GetInt("ZJIAN_MONEY", 0);
         _MyInfo.auras[0].num = PlayerPrefs.GetInt("ZJIAN_TYPE_WX", 0);
@@ -397,6 +394,8 @@ public class SingleGameInfoMaster : MonoBehaviour
             // Only a stored 1 counts as bought.
             zjs[i].bBuyed = PlayerPrefs.GetInt(key, 0) == 1;
         }
+        // Needs everything already loaded, as it saves it all.
+        GetVipPrize();
 	}
 
     // 设置对应战船模版为可获取状态， bTrue表示可获取状态
@@ -419,8 +418,8 @@ public class SingleGameInfoMaster : MonoBehaviour
 	// 检测玩家 剩余Vip时间，并领取Vip时间
     private void GetVipPrize()
     {
-        // Skipped with no VIP, or when the prize is already taken.
-        if (_MyInfo.vipInfo.Mode == 0 || _MyInfo.vipInfo.bGetPrizeForTorday)
+        // Skipped with no VIP, or when today's prize is already taken.
+        if (_MyInfo.vipInfo.Mode == 0 || _MyInfo.vipInfo.bGetPrizeForTorday && Convert.ToDateTime(_MyInfo.vipInfo.lastGetCoinTIme).Date == DateTime.Today)
             return;
 
         // 剩余Vip时间
@@ -444,9 +443,8 @@ public class SingleGameInfoMaster : MonoBehaviour
 	{
 		zjInfo.kills += kill;
 		zjInfo.deaths += death;
-        // Adds the running kill total times 600, not just the new kills. Two single-kill calls add
-        // 600 and then 1200.
-        updateZJInfoCoin(zjInfo.kills * 600);
+        // 600 per new kill, as the result screen's score counts them.
+        updateZJInfoCoin(kill * 600);
 	}
     
     //每次战斗结束后清理数据

@@ -11,7 +11,6 @@ public class SkinFonts : XmlDataReader
 	protected override void readDataImpl()
 	{
 		base.readDataImpl();
-		skinFonts.Clear();
 		
 		foreach (XmlNode skinFontNode in mXmlParser.root.childs)
 		{

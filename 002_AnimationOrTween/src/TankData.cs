@@ -12,7 +12,6 @@ public class TankData : XmlDataReader
 	protected override void readDataImpl()
 	{
 		base.readDataImpl();
-		tanks.Clear();
 		
 		foreach (XmlNode meshNode in mXmlParser.root.childs)
 		{

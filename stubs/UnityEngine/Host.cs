@@ -27,6 +27,8 @@ namespace UnityEngine
 		public static string[] SceneNames = new string[0];
 		public static string LoadedLevel;
 		public static bool QuitRequested;
+		/// <summary>The exceptions scripts threw since the last Reset (each also logged, as Unity does).</summary>
+		public static List<Exception> Exceptions = new List<Exception>();
 
 		class Invocation { public MonoBehaviour target; public string method; public float time, repeat; }
 
@@ -34,7 +36,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in scene.ToArray()) go.destroyed = true;
-			scene.Clear(); invokes.Clear(); routines.Clear(); doomed.Clear();
+			scene.Clear(); invokes.Clear(); Exceptions.Clear(); routines.Clear(); doomed.Clear();
 			pendingLevel = null; pendingOp = null; click = null; LoadedLevel = null; QuitRequested = false;
 			keys.Clear(); keysBefore.Clear(); axes.Clear();
 			Time.time = 0f; Time.deltaTime = 0f; Time.frameCount = 0; Time.timeScale = 1f;
@@ -56,17 +58,31 @@ namespace UnityEngine
 		public static void SetKey(KeyCode key, bool down) { if (down) keys.Add(key); else keys.Remove(key); }
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 
-		/// <summary>Loads a scene now: clears what is not kept, builds it, and sends OnLevelWasLoaded.</summary>
-		public static void LoadScene(string name)
+		/// <summary>Loads the first scene now: clears what is not kept and builds it (Unity sends no OnLevelWasLoaded for it).</summary>
+		public static void LoadScene(string name) { Load(name, false); }
+		static void Load(string name, bool notify)
 		{
 			foreach (GameObject go in scene.ToArray())
 				if (go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
 			LoadedLevel = name;
-			if (SceneBuilder != null) SceneBuilder(name);
+			if (SceneBuilder != null) Build(() => SceneBuilder(name));
 			int index = Array.IndexOf(SceneNames, name);
-			foreach (GameObject go in scene.ToArray())
-				if (go.activeInHierarchy) SendToObject(go, "OnLevelWasLoaded", index);
+			if (notify)
+				foreach (GameObject go in scene.ToArray())
+					if (go.activeInHierarchy) SendToObject(go, "OnLevelWasLoaded", index);
 		}
+
+		/// <summary>Makes objects as a scene file would: fields are set before any Awake, which all come when make returns.</summary>
+		public static void Build(Action make)
+		{
+			building = true;
+			try { make(); }
+			finally { building = false; }
+			foreach (GameObject go in scene.ToArray())
+				if (go.activeInHierarchy) foreach (Component c in go.components.ToArray()) if (!c.awoken && !c.destroyed) Wake(c);
+		}
+		static bool building;
+
 		internal static AsyncOperation RequestLoad(string name)
 		{
 			pendingLevel = name;
@@ -100,7 +116,7 @@ namespace UnityEngine
 			{
 				string name = pendingLevel; AsyncOperation op = pendingOp;
 				pendingLevel = null; pendingOp = null;
-				LoadScene(name);
+				Load(name, true);
 				op.isDone = true; op.progress = 1f;
 			}
 		}
@@ -126,7 +142,7 @@ namespace UnityEngine
 		internal static Component Add(GameObject go, Type type)
 		{
 			Component c = Attach(go, type);
-			if (go.activeInHierarchy && !go.isAsset) Wake(c);
+			if (go.activeInHierarchy && !go.isAsset && !building) Wake(c);
 			return c;
 		}
 		static void Wake(Component c)
@@ -141,7 +157,7 @@ namespace UnityEngine
 		{
 			foreach (Component c in go.components.ToArray())
 			{
-				if (nowActive) { if (!c.awoken) Wake(c); else if (c is Behaviour && ((Behaviour)c).enabled) Send(c, "OnEnable", null); }
+				if (nowActive) { if (!c.awoken) { if (!building) Wake(c); } else if (c is Behaviour && ((Behaviour)c).enabled) Send(c, "OnEnable", null); }
 				else if (c.awoken && c is Behaviour && ((Behaviour)c).enabled) { Send(c, "OnDisable", null); StopCoroutines(c as MonoBehaviour, null); }
 			}
 			foreach (Transform t in go.transform)
@@ -273,7 +289,13 @@ namespace UnityEngine
 			ParameterInfo[] ps = m.GetParameters();
 			object[] args = ps.Length == 0 ? null : new object[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
 			try { return m.Invoke(c, args); }
-			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); return null; }
+			catch (TargetInvocationException e)
+			{
+				// As in Unity, a script's exception is logged and the frame goes on.
+				Exceptions.Add(e.InnerException);
+				Debug.LogError(e.InnerException);
+				return null;
+			}
 		}
 		static MethodInfo Find(Type type, string name, object arg)
 		{
@@ -352,7 +374,10 @@ namespace UnityEngine
 			while (co.stack.Count > 0)
 			{
 				IEnumerator top = co.stack.Peek();
-				if (!top.MoveNext()) { co.stack.Pop(); continue; }
+				bool more;
+				try { more = top.MoveNext(); }
+				catch (Exception e) { Exceptions.Add(e); Debug.LogError(e); break; }
+				if (!more) { co.stack.Pop(); continue; }
 				object y = top.Current;
 				if (y is IEnumerator) { co.stack.Push((IEnumerator)y); continue; }
 				if (y is WaitForSeconds) ((WaitForSeconds)y).until = Time.time + ((WaitForSeconds)y).seconds;

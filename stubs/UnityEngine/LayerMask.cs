@@ -8,6 +8,9 @@ namespace UnityEngine
 			null, null, null, null, null, null, null, null, null, null, null,
 			null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null };
 
+		/// <summary>Host: names a layer, as the project's layer table (Unity's tag manager) does.</summary>
+		public static void SetLayerName(int layer, string layerName) { names[layer] = layerName; }
+
 		// -1 when no layer has that name, as Unity.
 		public static int NameToLayer(string layerName)
 		{

@@ -14,5 +14,8 @@ static class World
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
 		Host.SceneBuilder = null;
 		Host.Reset();
+		// The data tables are loaded once per process in the game; a fresh player starts with empty ones.
+		DataMgr.lan = new Languager(); DataMgr.sfs = new SkinFonts(); DataMgr.ppd = new PropsData();
+		DataMgr.tkd = new TankData(); DataMgr.lsd = new LevelsData();
 	}
 }

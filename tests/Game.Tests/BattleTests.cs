@@ -1,0 +1,332 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// The offline battle as GameMaster runs it: a level scene built in code with the game's own
+// components, entered through GameServer.OnLevelWasLoaded, and the rules under it.
+public class BattleTests
+{
+	// The ship meshes are art the data only names: every tank gets the body built below.
+	class Tanks : DataMgr { public static void Mesh(GameObject body) { foreach (TankSkin ts in mTankDatas.Values) ts.mesh = body; } }
+
+	static GameObject Go(GameObject parent, string path)
+	{
+		GameObject go = parent;
+		foreach (string name in path.Split('/'))
+		{
+			Transform t = go == null ? null : go.transform.Find(name);
+			if (t == null) { GameObject n = new GameObject(name); if (go != null) n.transform.parent = go.transform; t = n.transform; }
+			go = t.gameObject;
+		}
+		return go;
+	}
+	static T Add<T>(GameObject parent, string path) where T : Component { return Go(parent, path).AddComponent<T>(); }
+	static GameObject Root(string name, string tag)
+	{
+		GameObject go = new GameObject(name);
+		if (tag != null) go.tag = tag;
+		go.SetActive(false);
+		return go;
+	}
+
+	static GameServer server;
+	static SingleGameInfoMaster single;
+	static GameUI ui;
+	static UILabel scoreLabel;
+
+	// The level's scene: GameMaster, the main camera with GameUI, the singletons the battle calls,
+	// and the prefabs (tank, body, missile, blood bar) kept under an inactive holder.
+	static void BuildLevel(string scene)
+	{
+		if (scene == "Result")
+		{
+			GameObject r = Root("Result", null);
+			r.AddComponent<LoadingSplashForResult>().resultRoot = Go(r, "Root").transform;
+			r.SetActive(true);
+		}
+		if (!scene.StartsWith("Stage")) return;
+		GameObject prefabs = Root("Prefabs", null);
+		GameObject body = Go(prefabs, "body");
+		Add<BoxCollider>(body, "Body");
+		foreach (string t in new[] { "Turret_1", "Turret_2", "Turret_3" })
+		{
+			Go(body, "Body/" + t + "/GunMain/FP").transform.localPosition = Vector3.forward;
+			Go(body, "Body/" + t + "/pos"); Go(body, "Body/" + t + "/rot");
+		}
+		foreach (string t in new[] { "FIREPOS", "CameraPos", "_WarterEffect/Pos1", "_WarterEffect/Pos2", "_WarterEffect/_POS1", "_WarterEffect/_POS2" }) Go(body, t);
+		Tanks.Mesh(body);
+		Missile missile = Add<Missile>(prefabs, "Missile");
+		GameObject tank = Go(prefabs, "Tank");
+		tank.AddComponent<Rigidbody>(); tank.AddComponent<BoxCollider>();
+		GameData data = tank.AddComponent<GameData>();
+		BotAI ai = tank.AddComponent<BotAI>();
+		ai.gameData = data; ai.smashMaterial = new Material((Shader)null);
+		ai.moveCtrl = tank.AddComponent<MoveCtrl>();
+		ai.moveSimulator = tank.AddComponent<MoveSimulator>();
+		ai.fireCtrl = tank.AddComponent<FireCtrl>();
+		ai.fireCtrl.missileObj = missile;
+		ai.moveCtrl.moveAudio = tank.AddComponent<AudioSource>();
+		data.head = Go(tank, "head").transform;
+		data.mark = Add<MeshRenderer>(tank, "mark");
+		data.auraBoard = Go(tank, "auraBoard").transform;
+		data.damageSmoke = Go(tank, "damageSmoke").transform;
+		data.bigFireSys = Add<ParticleSystem>(tank, "bigFire");
+		data.fireSoundPos = Go(tank, "fireSound").transform;
+		data.unrotates = Go(tank, "unrotates").transform;
+		data.charName = Add<TextMesh>(tank, "unrotates/name");
+		Add<MeshRenderer>(tank, "unrotates/name");
+		data.charRank = Add<MeshRenderer>(tank, "unrotates/rank").transform;
+		GameObject blood = Go(prefabs, "Blood");
+		Add<UISprite>(blood, "blood_fg");
+
+		GameObject cam = Root("Main Camera", "MainCamera");
+		cam.AddComponent<Camera>(); cam.AddComponent<UICamera>();
+		cam.AddComponent<SmoothFollow>().cameraTran = cam.transform;
+		ui = cam.AddComponent<GameUI>();
+		ui.gameTitle = Add<GUIText>(cam, "Title");
+		ui.FireButton = Go(cam, "Fire/Button");
+		Add<UISprite>(ui.FireButton, "Sprite");
+		ui.AliveUIGO = Go(cam, "Alive"); ui.DeadUIGO = Go(cam, "Dead"); ui.CenterUI = Go(cam, "Center");
+		foreach (string t in new[] { "LEFT", "_Blood_Root", "Top", "Center/_OFFSET/viewport1", "Center/_OFFSET/viewport2" }) Go(ui.AliveUIGO, t);
+		Add<UISprite>(ui.AliveUIGO, "RightBottom/BattleBTN/BloodUI_MAINPLAYER/blood_fg");
+		Add<UILabel>(ui.AliveUIGO, "RightBottom/BattleBTN/BloodUI_MAINPLAYER/Label");
+		foreach (string t in new[] { "NEWMODE", "MODE_3", "MODE_4", "BackGround", "MODE_SINGLE/Label_KILLED", "MODE_SINGLE/Label_SCORE" }) Go(ui.CenterUI, t);
+		Add<UILabel>(ui.CenterUI, "MODE_SINGLE/Label_KillNum");
+		scoreLabel = Add<UILabel>(ui.CenterUI, "MODE_SINGLE/Label_ScoreNum");
+		Add<UILabel>(ui.CenterUI, "MODE_SINGLE/RESULT/Label_Result");
+		ui.Label_Kill = Add<UILabel>(cam, "Kill"); ui.Label_Time = Add<UILabel>(cam, "Time"); ui.label_SYSMSG = Add<UILabel>(cam, "Sys");
+		ui.resultSound = ui.easeInSound = cam.AddComponent<AudioSource>();
+		ui.sound = new AudioClip[2];
+		ui.mJoyStickNGUI = Add<JoyStickNGUI>(cam, "Stick");
+		ui.mJoyStickNGUI.DIR_FG = Go(cam, "Stick/FG").transform;
+
+		GameObject sys = Root("Systems", null);
+		sys.AddComponent<PlayMusic>().source = sys.AddComponent<AudioSource>();
+		PlayChineseSound voice = sys.AddComponent<PlayChineseSound>();
+		voice.audio1 = voice.audio2 = voice.audio3 = voice.audio4 = voice.audio5 = voice.audio6 = voice.audio7 = sys.GetComponent<AudioSource>();
+		voice.soundClip = voice.soundClip2 = new AudioClip[12];
+		sys.AddComponent<BloodMgr>();
+		sys.AddComponent<AuraMgr>().auras = new Transform[0];
+		GameObject label = Go(prefabs, "Damage");
+		label.AddComponent<UILabel>(); label.AddComponent<TweenPosition>(); label.AddComponent<TweenAlpha>();
+		sys.AddComponent<LabelDamageMgr>().labelDamagePrefab = label.transform;
+		new GameObject("Labels").tag = "LabelDamageRoot";
+		GameObject mini = new GameObject("Minimap"); mini.tag = "MinimapCamera";
+		mini.AddComponent<Camera>(); mini.AddComponent<Minimap>();
+		Go(null, "Port/warship_port2").transform.parent.tag = "CARPORT";
+
+		GameObject gmGo = Root("GameMaster", null);
+		GameMaster gm = gmGo.AddComponent<GameMaster>();
+		gm.posTran = Go(gmGo, "Pos").transform;
+		gm.scaleHTran = Go(gmGo, "ScaleH").transform;
+		gm.gameUI = ui;
+		gm.Character = tank.transform;
+		gm.BloodPrefab = blood.transform;
+		gm.warterRingPrefab = Go(prefabs, "Ring");
+		gm._BASE = Go(gmGo, "_BASE").transform;
+		Go(gmGo, "_BASE/_LOCALGAME2/MODE1/RESPAWN");
+		Go(gmGo, "_BASE/_LOCALGAME2/MODE1/EnemySpawn/P1").transform.position = new Vector3(0f, 0f, 500f);
+		gm.labelTask = Add<UILabel>(gmGo, "Task/Label");
+		Add<TweenScale>(gmGo, "Task/Sprite_Bg");
+		foreach (GameObject go in new[] { cam, sys, gmGo }) go.SetActive(true);
+	}
+
+	// From the single-player garage into level 1 of Stage1: the level starts and its bot appears.
+	static GameMaster EnterLevel(System.Action<Level> edit)
+	{
+		World.Fresh();
+		LayerMask.SetLayerName(8, "Group1"); LayerMask.SetLayerName(9, "Group2"); LayerMask.SetLayerName(13, "StopEnemy");
+		DataMgr.loadAllData();
+		PlayerPrefs.SetString("com.jc.zjiansingleandroid-reset", "YES");
+		GameObject garage = new GameObject("Camera"); garage.tag = "MainCamera";
+		garage.AddComponent<Camera>(); garage.AddComponent<CameraCtrl>()._POSS = new Transform[0];
+		single = new GameObject("_SingleGameMaster").AddComponent<SingleGameInfoMaster>();
+		GameObject gs = new GameObject("GameServer");
+		server = GameServer.i = gs.AddComponent<GameServer>();
+		server.enabled = false;
+		server.cfg = gs.AddComponent<ConfigParser>();
+		server.singleGameHardLevel = 1;
+		server.plyTmpl = new PlayerTmpl { meshID = 1000, damage = 500, armor = 5, health = 100, maxHealth = 100, speed = 0 };
+		Object.DontDestroyOnLoad(gs);
+		Host.Step(0.1f);
+		single.map = "Stage1"; single.level = 1;
+		single.curLevel = DataMgr.getLevelInfo("Stage1", 1);
+		if (edit != null) edit(single.curLevel);
+		Host.SceneBuilder = BuildLevel;
+		Host.LoadScene("Stage1");
+		Host.Frames(2, 0.1f);
+		return GameMaster.Instance;
+	}
+
+	static Transform Bot() { return GameObject.Find("Bot11").transform; }
+
+	[Fact]
+	public void LevelEndsWhenTheFireButtonKillsTheLevelsEnemyAndSavesCoinsAndBestLevel()
+	{
+		GameMaster gm = EnterLevel(null);
+		Transform me = gm.getMainPlayer();
+		GameData bot = Bot().GetComponent<GameData>();
+		Assert.True(gm.isGameStarted());
+		Assert.Equal(9, bot.gameObject.layer);
+
+		ui.SendMessage("ON_BUTTON_CLICKED_SIGHT_FORWARD_HANDLER");
+		ui.SendMessage("ON_BUTTON_CLICKED_FIRE_HANDLER");
+		FireCtrl fire = me.GetComponent<FireCtrl>();
+		Missile shell = fire.getFreeMissile();
+		fire.autoFire(Vector3.zero);                   // cooling down: no second shell
+		Assert.True(fire.cding());
+		Assert.NotSame(shell, fire.getFreeMissile());
+		Assert.Same(fire.getFreeMissile(), fire.getFreeMissile());
+
+		Host.Frames(12, 0.1f);                         // the shell bursts 1 s out, beside the bot
+		Assert.True(bot.dead);
+		Assert.True(gm.isGameEnded());
+		Host.Frames(80, 0.1f);                         // result after 2 s, back to the garage 5 s later
+		Assert.Equal("650", scoreLabel.text);          // 600 a kill + 50 x level 1
+		Assert.Equal("Garage-SingleGame", Host.LoadedLevel);
+		Assert.Equal(650, PlayerPrefs.GetInt("ZJIAN_COIN"));
+		Assert.Equal(1, PlayerPrefs.GetInt("Stage1_Level"));
+	}
+
+	[Fact]
+	public void BotWalksTheNodesOfItsPath()
+	{
+		EnterLevel(l => { l.mEnemys[0].aiLevel = 2; l.mEnemys[0].rank = 0; l.mEnemys[0].speed = 40; });
+		GameObject root = new GameObject("Path");
+		BuildPath path = root.AddComponent<BuildPath>();
+		for (int i = 0; i < 3; ++i)
+		{
+			GameObject n = Go(root, "N" + i);
+			n.transform.position = new Vector3(0f, 0f, 540f + 60f * i);
+			n.AddComponent<PathNode>();
+		}
+		path.BeginBuildPath();
+		new GameObject("PathManager").AddComponent<PathManager>().pathManager = new List<BuildPath> { path };
+		BotAI ai = Bot().GetComponent<BotAI>();
+
+		List<PathNode> seen = new List<PathNode>();
+		for (int f = 0; f < 60; ++f)
+		{
+			Host.Step(0.1f);
+			if (ai.curNode != null && (seen.Count == 0 || seen[seen.Count - 1] != ai.curNode)) seen.Add(ai.curNode);
+		}
+		Assert.Equal(new[] { path.pathNodeList[0], path.pathNodeList[1], path.pathNodeList[2], path.pathNodeList[0] }, seen.GetRange(0, 4).ToArray());
+		Assert.True(Bot().position.z > 640f);
+	}
+
+	[Fact]
+	public void DamageFallsOnArmorAndHealthThresholdsAndOffWithDistance()
+	{
+		GameMaster gm = EnterLevel(null);
+		Transform me = gm.getMainPlayer();
+		GameData bot = Bot().GetComponent<GameData>();   // armor 4, health 110
+		bot.onDamaged(me, 4f, 1f);                        // not above armor: nothing
+		Assert.Equal(110f, bot.template.health);
+		bot.onDamaged(me, 44f, 0.5f);                     // (44 - 4) x 0.5
+		Assert.Equal(90f, bot.template.health);
+		Assert.False(bot.bigFireSys.gameObject.activeSelf);
+
+		Missile shell = me.GetComponent<FireCtrl>().getFreeMissile();
+		shell.transform.position = Bot().position + new Vector3(0f, 0f, 60f);
+		me.GetComponent<GameData>().template.damage = 54f;
+		gm.onMissileBoom(shell);                          // (54 - 4) x (1 - 60/100)
+		Assert.Equal(70f, bot.template.health, 3);
+		shell.transform.position = Bot().position + new Vector3(0f, 0f, 101f);
+		gm.onMissileBoom(shell);                          // out of reach
+		Assert.Equal(70f, bot.template.health, 3);
+
+		GameObject mine = new GameObject("Mine");
+		mine.transform.position = Bot().position + new Vector3(5f, 0f, 0f);
+		mine.AddComponent<LandMine>();
+		gm.onLandMineUsed(Bot(), mine.transform, 0, 8);   // 120 x (20 - 5) / 15 - 4 = 116: below half, then dead
+		Assert.True(bot.bigFireSys.gameObject.activeSelf);
+		Assert.Equal(0f, bot.template.health);
+		Assert.True(bot.dead);
+		Assert.True(gm.isGameEnded());                    // the level's one enemy
+	}
+
+	[Fact]
+	public void BonusBoxAurasStartActAndExpire()
+	{
+		GameMaster gm = EnterLevel(null);
+		Transform me = gm.getMainPlayer();
+		GameData data = me.GetComponent<GameData>();
+		System.Func<GameAura.Type, BonusBox> box = type =>
+		{
+			GameObject go = new GameObject("Box");
+			go.AddComponent<BoxCollider>();
+			BonusBox b = go.AddComponent<BonusBox>();
+			b.auraType = type; b.propTmpl = (int)type;
+			b.createAura(false);
+			b.SendMessage("OnTriggerEnter", me.GetComponent<BoxCollider>());
+			return b;
+		};
+		box(GameAura.Type.Powerful);
+		box(GameAura.Type.Powerful);                   // again: the timer is refreshed, no second bonus
+		box(GameAura.Type.Invincible);
+		Assert.Equal(600f, data.template.damage);
+		Assert.Equal(105f, data.template.armor);
+		Assert.True(data.hasAura(GameAura.Type.Invincible));
+		data.onDamaged(Bot(), 100f, 1f);               // within the raised armor
+		Assert.Equal(100f, data.template.health);
+		data.onDamaged(Bot(), 125f, 1f);
+		Assert.Equal(80f, data.template.health);
+		box(GameAura.Type.Restore);
+		Assert.Equal(100f, data.template.health);
+
+		Host.Frames(41, 0.5f);                          // 20 s
+		Assert.Equal(500f, data.template.damage);
+		Assert.Equal(5f, data.template.armor);
+		Assert.False(data.hasAura(GameAura.Type.Powerful));
+	}
+
+	[Fact]
+	public void TeamsGoByLayerAndModeAndTheGameEndsByMode()
+	{
+		GameMaster gm = EnterLevel(null);
+		Transform me = gm.getMainPlayer(), bot = Bot();
+		Transform mate = Object.Instantiate(gm.Character) as Transform;
+		mate.gameObject.layer = 8;
+		Assert.Equal(PlayerTeam.Self, gm.checkPlayerTeam(me));
+		Assert.Equal(PlayerTeam.Enemy, gm.checkPlayerTeam(bot));
+		Assert.Equal(PlayerTeam.Friend, gm.checkPlayerTeam(mate));
+		Assert.Equal(PlayerTeam.Enemy, gm.checkPlayerTeam(bot, mate));
+		Assert.Equal(PlayerTeam.Friend, gm.checkPlayerTeam(me, mate));
+		gm.winMode = 2;                                // PK: everyone else is an enemy
+		Assert.Equal(PlayerTeam.Enemy, gm.checkPlayerTeam(mate));
+		Assert.Equal(PlayerTeam.Enemy, gm.checkPlayerTeam(me, mate));
+
+		// mode, team 1 kills, kill limit, time limit, time left: ended?
+		object[][] rounds = {
+			new object[] { 0, 59, 60, 600f, 100f, false }, new object[] { 0, 60, 60, 600f, 100f, true },
+			new object[] { 1, 0, 60, 600f, 1f, false }, new object[] { 1, 0, 60, 600f, 0f, true },
+			new object[] { 2, 99, 60, 600f, 0f, true }, new object[] { 3, 0, 60, 600f, 100f, true },
+			new object[] { 4, 0, 60, 600f, 599f, false }, new object[] { 4, 0, 60, 600f, 600f, true } };
+		foreach (object[] r in rounds)
+		{
+			gm.gameStarted((int)r[0], (int)r[1], 0, (int)r[2], (float)r[3], (float)r[4]);
+			Assert.Equal((bool)r[5], gm.checkGameEnd());
+			Assert.Equal((bool)r[5], gm.isGameEnded());
+		}
+	}
+
+	[Fact]
+	public void ReportedMovesPullTheSimulatedTankTowardThem()
+	{
+		EnterLevel(null);
+		Transform bot = Bot();
+		MoveSimulator sim = bot.GetComponent<MoveSimulator>();
+		Vector3 at = bot.position;
+		sim.runStart(at + new Vector3(0.1f, 0f, 0f), Quaternion.identity, Vector3.forward, 0f, at, 0f);   // within 0.14: kept
+		Assert.Equal(at, bot.position);
+		sim.runStart(at + new Vector3(10f, 0f, 0f), Quaternion.identity, Vector3.forward, 10f, at, 0f);   // 20% of the way
+		Assert.Equal(at.x + 2f, bot.position.x, 3);
+		Vector3 before = bot.position;
+		Host.Step(0.1f);                                  // runs on toward where the report will be in 1 s
+		Assert.True(bot.position.z > before.z);
+		Assert.True(bot.position.x > before.x);
+		sim.runStop(at, Quaternion.identity);
+		Assert.Equal(at, bot.position);
+		Assert.False(sim.isRunning());
+	}
+}

@@ -1,0 +1,336 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The lobby jobs through the game's GameServer, joined as the scene joins it, against the server
+/// stand-in on a free loopback port.
+/// </summary>
+public class NetworkTests : IDisposable
+{
+	readonly TankServer server;
+	readonly List<GameServer> players = new List<GameServer>();
+
+	public NetworkTests()
+	{
+		World.Fresh();
+		DataMgr.loadAllData();
+		server = new TankServer(0, ServerData.Load(ServerData.DefaultPath()));
+		server.Start();
+	}
+
+	public void Dispose()
+	{
+		foreach (GameServer gs in players)
+			gs.disconnect();
+		server.Stop();
+	}
+
+	GameServer Player(int port = 0)
+	{
+		GameObject go = new GameObject("GameServer" + players.Count);
+		go.SetActive(false);
+		GameServer gs = go.AddComponent<GameServer>();
+		gs.cfg = go.AddComponent<ConfigParser>();
+		gs.ip = "127.0.0.1";
+		gs.port = port > 0 ? port : server.Port;
+		go.SetActive(true);
+		Host.Step(0.05f);
+		players.Add(gs);
+		return gs;
+	}
+
+	static void Until(Func<bool> done)
+	{
+		Stopwatch sw = Stopwatch.StartNew();
+		while (!done())
+		{
+			Assert.True(sw.ElapsedMilliseconds < 5000, "timed out");
+			Host.Step(0.05f);
+			Thread.Sleep(2);
+		}
+	}
+
+	GameServer LoggedIn(string name)
+	{
+		GameServer gs = Player();
+		bool ok = false;
+		gs.onLoginOK += m => ok = true;
+		gs.onConnected += m => gs.registerAccount(name, "pw", name + "@mail");
+		gs.connect();
+		Until(() => ok);
+		return gs;
+	}
+
+	[Fact]
+	public void ConnectsAndMeasuresPingFromTheHeartbeatEcho()
+	{
+		GameServer gs = Player();
+		string connected = null;
+		gs.onConnected += m => connected = m;
+		gs.connect();
+		Until(() => gs.online);
+		Assert.Equal(string.Empty, connected);
+		Until(() => gs.ping != 0);
+		Assert.True(gs.ping < 0 && gs.ping > -20);
+	}
+
+	[Fact]
+	public void ClosedPortReportsConnectFailed()
+	{
+		System.Net.Sockets.TcpListener l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		l.Start();
+		int closed = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		GameServer gs = Player(closed);
+		string failed = null;
+		gs.onConnectedFailed += m => failed = m;
+		gs.connect();
+		Until(() => failed != null);
+		Assert.Equal("Can't Connect Server", failed);
+		Assert.False(gs.online);
+	}
+
+	[Fact]
+	public void RegisterThenLogOutAndLogInAgain()
+	{
+		GameServer gs = LoggedIn("tom");
+		int id = gs.myPlyData.id;
+		Assert.True(id > 0);
+		Assert.Equal("tom", gs.cfg.userName);
+		Assert.Equal(5000, gs.myPlyData.money);
+		Assert.Equal(1, gs.iAuras[0].tmpl);
+		Assert.Equal(DataMgr.prop(1).localName, gs.iAuras[0].localName);
+		gs.logout();
+		bool ok = false;
+		gs.onLoginOK += m => ok = true;
+		gs.loginAccount("tom", "pw", 0);
+		Until(() => ok);
+		Assert.Equal(id, gs.myPlyData.id);
+	}
+
+	[Fact]
+	public void WrongPasswordIsRefused()
+	{
+		LoggedIn("ann");
+		GameServer gs = Player();
+		string failed = null;
+		gs.onLoginFailed += m => failed = m;
+		gs.onConnected += m => gs.loginAccount("ann", "nope", 0);
+		gs.connect();
+		Until(() => failed != null);
+		Assert.Equal("WRONG_PASSWORD", failed);
+		Assert.Equal(0, gs.myPlyData.id);
+	}
+
+	[Fact]
+	public void DailySignInGivesTheDaysReward()
+	{
+		GameServer gs = LoggedIn("sam");
+		bool list = false, signed = false;
+		gs.onGetSignUpInfoSuccess += m => list = true;
+		gs.onSignUpSuccess += m => signed = true;
+		gs.UserSignINS();
+		Until(() => list);
+		Assert.Equal(7, gs.mDaySignedItems.Count);
+		Assert.Equal(0, gs.myPlyData.iSigned);
+		gs.UserSignUp();
+		Until(() => signed && gs.myPlyData.money == 5500);
+		Assert.Equal(1, gs.myPlyData.iSigned);
+		Assert.Equal(1, gs.myPlyData.nays);
+	}
+
+	[Fact]
+	public void MyItemsAndEquip()
+	{
+		GameServer gs = LoggedIn("eve");
+		int changed = 0;
+		gs.onMyItemsChanged += m => changed++;
+		gs.requestMyItems();
+		Until(() => changed == 1);
+		Assert.Equal(2, gs.slots.Count);
+		Assert.Equal(1000, gs.myPlyData.tmpl.meshID);
+		Assert.Equal(100f, gs.myPlyData.tmpl.maxHealth);
+		gs.equipItem(-1, 2000);
+		Until(() => changed == 2);
+		Assert.False(((Slot)gs.slots[1]).used);
+	}
+
+	[Fact]
+	public void ShopBuyCountsQuantityExchangesGoldAndRefusesTooLittleMoney()
+	{
+		GameServer gs = LoggedIn("bob");
+		string bought = null;
+		gs.onShopBuy += m => bought = m;
+		gs.requestShopBuy(9, true, 3);
+		Until(() => bought != null);
+		Assert.Equal("BUY_SUCCESSED", bought);
+		Assert.Equal(4700, gs.myPlyData.money);
+		gs.ChangeMoney(0, 50);
+		Until(() => gs.myPlyData.gold == 50);
+		Assert.Equal(5200, gs.myPlyData.money);
+		bought = null;
+		gs.requestShopBuy(7, true, 1);
+		Until(() => bought != null);
+		Assert.Equal("MONEY_LEAK", bought);
+		bool items = false;
+		gs.onMyItemsChanged += m => items = true;
+		gs.requestMyItems();
+		Until(() => items);
+		Assert.Equal(3, ((Slot)gs.slots.ToArray()[2]).num);
+	}
+
+	[Fact]
+	public void ShipPartsBuyUseAndAttributes()
+	{
+		GameServer gs = LoggedIn("ivy");
+		bool listed = false, attrs = false;
+		string bought = null, used = null;
+		gs.onResearchChanged += m => listed = true;
+		gs.onBuyComponentSuccess += m => bought = m;
+		gs.onUseComponentSuccess += m => used = m;
+		gs.onGetAttributeSuccess += m => attrs = true;
+		gs.GetUserTankParts(1000);
+		Until(() => listed);
+		Assert.Equal(8, gs.mTankCmpGoods.Count);
+		Assert.Equal(1, gs.existTank);
+		gs.BuyUserTankParts(1000, 1, 1);
+		Until(() => bought != null);
+		Assert.Equal("1,1", bought);
+		gs.UseTankParts(1000, 1, 1);
+		gs.GetTankAttributes(1000);
+		Until(() => used != null && attrs);
+		Assert.Equal(1, gs.curTankAtts.part1);
+		Assert.Equal(100f, gs.curTankAtts.hp);
+	}
+
+	[Fact]
+	public void RanksAndBattleRecords()
+	{
+		GameServer gs = LoggedIn("max");
+		bool rank = false, record = false;
+		gs.onGetUserRankSuccess += r => rank = true;
+		gs.onGetUserBattleInfoSuccess += r => record = true;
+		gs.GetUserRank(0);
+		gs.GetUserBattleInfo();
+		Until(() => rank && record);
+		Assert.Single(gs.mUserRank);
+		Assert.Equal("max", gs.myPlyData.mMyPlayerInfo.userName);
+		Assert.Equal(1, gs.myPlyData.mMyPlayerInfo.no);
+		Assert.Single(gs.myPlyData.mGameRecord.mTankZJ);
+	}
+
+	[Fact]
+	public void ArmyGroupCreateApplyAcceptKickLeaveDelete()
+	{
+		GameServer a = LoggedIn("lead"), b = LoggedIn("mate");
+		int done = 0;
+		string failed = null;
+		a.onCreateArmyGroupSuccess += r => done++;
+		b.onGetArmyGroupListSuccess += r => done++;
+		b.onApplyJoinArmyGroupSuccess += r => done++;
+		a.onGetToJoinArmyGroupInfoSuccess += r => done++;
+		a.onJoinArmyGroupSuccess += r => done++;
+		a.onGetSingleArmyGroupInfoSuccess += r => done++;
+		a.onGetArmyGroupRankSuccess += r => done++;
+		a.onKickArmyGroupSuccess += r => done++;
+		b.onExitArmyGroupGroupFailed += m => failed = m;
+		a.onDeleteArmyGroupSuccess += r => done++;
+		a.CreateArmyGroup("Navy", "NV", "Sail");
+		Until(() => done == 1 && a.myPlyData.bJoinGroup);
+		string gid = a.myPlyData.armygroupid;
+		b.GetArmyGroupList();
+		Until(() => done == 2);
+		Assert.Equal(gid, ((TopArmyGroup)b.mArmyList[0]).groupId);
+		b.ApplyJoinArmyGroup(gid);
+		Until(() => done == 3);
+		a.GetToJoinArmyGroupInfo(gid);
+		Until(() => done == 4);
+		Assert.Equal("mate", ((ArmyMember)a.mApplyCurArmyGroupMemberList[0]).name);
+		a.JoinArmyGroup(gid, "mate");
+		Until(() => done == 5 && b.myPlyData.armygroupid == gid);
+		a.GetSingleArmyGroupInfo();
+		Until(() => done == 6);
+		Assert.Equal(2, a.myPlyData.mMyArmyGroupInfo.num);
+		Assert.True(a.myPlyData.bMaster);
+		a.GetArmyGroupRank();
+		Until(() => done == 7);
+		Assert.Equal(1, a.myPlyData.mTopArmyGroup.rank);
+		a.KickArmyGroup(gid, "mate");
+		Until(() => done == 8 && !b.myPlyData.bJoinGroup);
+		b.ExitArmyGroup(gid);
+		Until(() => failed != null);
+		Assert.Equal("Legion_NoJoind", failed);
+		a.DeleteArmyGroup(gid);
+		Until(() => done == 9 && !a.myPlyData.bJoinGroup);
+	}
+
+	[Fact]
+	public void LobbyChatIsPassedToTheChatRoom()
+	{
+		GameServer a = LoggedIn("ping");
+		a.EnterChatRoom(1);
+		// The receiver is a bare connection of the game's own TCPConnecter, since the menu's chat
+		// list needs the garage prefabs.
+		TCPConnecter c = new TCPConnecter();
+		bool up = false;
+		c.onConnectOK += () => up = true;
+		c.connect("127.0.0.1", server.Port);
+		Until(() => up);
+		Packet register = new Packet();
+		register.writeInt32((int)NetCode.CMD_SEND.USER_REGISTER);
+		foreach (string field in new[] { a.ver, "pong", "pw", "", "" })
+			register.writeString(field);
+		c.send(register);
+		Packet got = null;
+		Func<NetCode.CMD_RECV, bool> next = cmd => (got = c.handlePacket()) != null && BitConverter.ToInt32(got.bytes(), 4) == (int)cmd;
+		Until(() => next(NetCode.CMD_RECV.USER_MASTER_LOGIN));
+		got.readInt32(); got.readInt32(); got.readInt32();
+		Packet chatRoom = new Packet();
+		chatRoom.writeInt32((int)NetCode.CMD_SEND.ENTER_CHATROOM);
+		chatRoom.writeInt32(got.readInt32());
+		chatRoom.writeInt8(1);
+		c.sendAndBlock(chatRoom);
+		Thread.Sleep(50);
+		a.SendChatMsg("hello");
+		Until(() => next(NetCode.CMD_RECV.USER_CHAT_MSG));
+		got.readInt32(); got.readInt32(); got.readInt32();
+		Assert.Equal(a.myPlyData.id, got.readInt32());
+		Assert.Equal(0, got.readInt32());
+		Assert.Equal("hello", got.readUTF8String());
+		Assert.Equal("ping", got.readUTF8String());
+		c.disconnect();
+	}
+
+	[Fact]
+	public void NewsAndActivities()
+	{
+		GameServer gs = LoggedIn("kim");
+		string news = null, acts = null;
+		gs.onGetInfoNewsSuccess += m => news = m;
+		gs.onGetInfoActivitiesSuccess += m => acts = m;
+		gs.GetInfoNews();
+		gs.GetInfoActive();
+		Until(() => news != null && acts != null);
+		Assert.Equal(2, gs.mNews.Count);
+		Assert.Equal("Update", gs.mNews[0].theme);
+		Assert.Equal(2, gs.mActivities.Count);
+	}
+
+	[Fact]
+	public void QuickJoinReachesOnJoinRoom()
+	{
+		GameServer gs = LoggedIn("joe");
+		string joined = null;
+		gs.onJoinRoom += m => joined = m;
+		gs.joinRandomRoomDie(gs.myPlyData.id, "joe");
+		Until(() => joined != null);
+		Assert.Equal(string.Empty, joined);
+		Assert.True(gs.myPlyData.roomid > 0);
+		Assert.Equal((int)RoomMode.HZ, gs.myPlyData.roomMode);
+		Assert.Equal(100f, gs.myPlyData.tmpl.maxHealth);
+	}
+}
