@@ -62,6 +62,16 @@ public static class Scenes
 		go.transform.parent = parent.transform;
 		return go;
 	}
+	/// <summary>The object at a path below a parent, made where missing.</summary>
+	static GameObject At(GameObject parent, string path)
+	{
+		foreach (string name in path.Split('/'))
+		{
+			Transform t = parent.transform.Find(name);
+			parent = t != null ? t.gameObject : Child(parent, name);
+		}
+		return parent;
+	}
 	/// <summary>A prefab: kept under an inactive holder, so only its copies wake.</summary>
 	static GameObject Prefab(string name)
 	{
@@ -133,12 +143,16 @@ public static class Scenes
 		{
 			cam.AddComponent<Camera>();
 			cam.AddComponent<UICamera>();
-			SingleEventController sec = cam.AddComponent<SingleEventController>();
-			sec.bgMusic = cam.AddComponent<AudioSource>();
-			sec.soundMusic = Child(cam, "Sound").AddComponent<AudioSource>();
+			GameObject root = Child(cam, "Order 1 SingleGame");
+			// The menu buttons its Start shows or hides.
+			foreach (string button in new[] { "OFFSET_LEFTBOTTOM/BTN_ABOUT", "OFFSET_RIGHTBOTTOM/BTN_MORE", "OFFSET_RIGHTTOP/BTN_HELP" })
+				At(root, "MainMenu/" + button);
+			SingleEventController sec = root.AddComponent<SingleEventController>();
+			sec.bgMusic = root.AddComponent<AudioSource>();
+			sec.soundMusic = Child(root, "Sound").AddComponent<AudioSource>();
 			sec.gameServerObj = gameServer;
 			sec.SingleGameObj = single;
-			sec._UIROOT = Child(cam, "Order 1 SingleGame").transform;
+			sec._UIROOT = root.transform;
 		});
 	}
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using garvoTia.PreDefine;
 using Xunit;
 
 // The offline battle as GameMaster runs it: a level scene built in code with the game's own
@@ -135,6 +136,7 @@ public class BattleTests
 	static GameMaster EnterLevel(System.Action<Level> edit)
 	{
 		World.Fresh();
+		GameMaster.Instance = null;
 		LayerMask.SetLayerName(8, "Group1"); LayerMask.SetLayerName(9, "Group2"); LayerMask.SetLayerName(13, "StopEnemy");
 		DataMgr.loadAllData();
 		PlayerPrefs.SetString("com.jc.zjiansingleandroid-reset", "YES");

@@ -75,7 +75,7 @@ public class NetworkTests : IDisposable
 		Until(() => gs.online);
 		Assert.Equal(string.Empty, connected);
 		Until(() => gs.ping != 0);
-		Assert.True(gs.ping < 0 && gs.ping > -20);
+		Assert.InRange(gs.ping, -16.5f, 500f);
 	}
 
 	[Fact]

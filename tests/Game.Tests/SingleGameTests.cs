@@ -259,6 +259,10 @@ public class SingleGameTests
 		Assert.Equal(3, Me.auras[1].num);
 		Assert.True(Me.meshList.meshs[1].bBuyed);
 
+		// The next start the same day: a new player process on the same saved prefs.
+		string saved = Application.persistentDataPath;
+		World.Fresh();
+		Application.persistentDataPath = saved;
 		Host.Reset();
 		Garage();
 		Assert.Equal(125, Me.GetMyCoin());
