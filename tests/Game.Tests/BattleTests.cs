@@ -155,8 +155,9 @@ public class BattleTests
 		single.curLevel = DataMgr.getLevelInfo("Stage1", 1);
 		if (edit != null) edit(single.curLevel);
 		Host.SceneBuilder = BuildLevel;
-		Host.LoadScene("Stage1");
-		Host.Frames(2, 0.1f);
+		Application.LoadLevel("Stage1");
+		Host.Frames(3, 0.1f);
+		System.Console.WriteLine("DBG " + (GameMaster.Instance != null) + " " + GameMaster.Instance.getMainPlayer() + " " + string.Join(",", System.Linq.Enumerable.Select(Object.FindObjectsOfType(typeof(GameData)), o => o.name)));
 		return GameMaster.Instance;
 	}
 
