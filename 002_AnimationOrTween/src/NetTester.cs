@@ -81,10 +81,8 @@ public class NetTester : MonoBehaviour
 		}
 		
 		mConns[mCounter] = new TCPConnecter();
-		mConns[mCounter].connect(ip,port);
-		// The handler is attached after connect, so a connection that completes during connect
-		// itself would not be counted.
 		mConns[mCounter].onConnectOK += onConnectOK;
+		mConns[mCounter].connect(ip,port);
 		
 		++mCounter;
 	}
@@ -122,11 +120,13 @@ public class NetTester : MonoBehaviour
 	private void loginAccount(string userName, string password, TCPConnecter con, int tno)
 	{
 		Packet pkt = new Packet();	
-		pkt.writeInt32((int)NetCode.CMD_SEND.USER_LOGIN);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_MASTER_LOGIN);
 		pkt.writeString(gs.ver);	//verison
-		pkt.writeString(userName);
+		pkt.writeUTF8String(userName);
 		pkt.writeString(password);
-		pkt.writeString(tno.ToString());
+		pkt.writeInt8(tno);
+		pkt.writeString(string.Empty);
+		pkt.writeString(string.Empty);
 
 		con.send(pkt);
 	}
@@ -256,7 +256,8 @@ public class NetTester : MonoBehaviour
 				int id = pkt.readInt32();  						//play_id
 				pkt.readInt32();
 				pkt.readInt8();
-				string rolename = pkt.readString();				//rolename
+				string rolename = pkt.readUTF8String();			//rolename
+				pkt.readString();
 				pkt.readInt8();
 				pkt.readInt8();
 								

@@ -1,4 +1,4 @@
-// Stand-in of the game's server: rooms (quick join, join, exit, room list and info); a room's round is added here.
+// Stand-in of the game's server: rooms (quick join, join, exit, room list and info); their round is in TankServer.Round.cs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +11,17 @@ public partial class TankServer
 		public DateTime started = DateTime.Now;
 		public List<Client> players = new List<Client>();
 		public Dictionary<Client, int> teams = new Dictionary<Client, int>();
+		// The round: kills of teams 0 and 1, the players in the scene, bonus boxes (id: aura), land
+		// mines (id: owner and place), auras on players; ids of boxes, mines and auras are one count.
+		public int[] kills = new int[2];
+		public int nextId;
+		public Dictionary<Client, Fighter> fighters = new Dictionary<Client, Fighter>();
+		public Dictionary<int, int> boxes = new Dictionary<int, int>();
+		public Dictionary<int, KeyValuePair<Fighter, UnityEngine.Vector3>> mines = new Dictionary<int, KeyValuePair<Fighter, UnityEngine.Vector3>>();
+		public List<Aura> auras = new List<Aura>();
 	}
+
+	public class Aura { public Fighter f; public int id, tmpl; public DateTime until; }
 
 	private List<Room> mRooms = new List<Room>();
 
@@ -25,6 +35,7 @@ public partial class TankServer
 		mHandlers[NetCode.CMD_SEND.USER_MASTER_EXIT_ROOM] = (c, p) => { if (me(c, p.readInt32()) != null) exitRoom(c); };
 		mHandlers[NetCode.CMD_SEND.USER_REQ_ROOM_LIST] = onRoomList;
 		mHandlers[NetCode.CMD_SEND.REQ_ROOM_INFO] = onRoomInfo;
+		addRoundHandlers();
 	}
 
 	/// <summary>
@@ -107,6 +118,10 @@ public partial class TankServer
 		c.room = null;
 		room.players.Remove(c);
 		room.teams.Remove(c);
+		room.auras.RemoveAll(a => a.f.c == c);
+		foreach (int id in room.mines.Where(m => m.Value.Key.c == c).Select(m => m.Key).ToList())
+			room.mines.Remove(id);
+		room.fighters.Remove(c);
 		if (c.acct != null)
 		{
 			Packet r = reply(NetCode.CMD_RECV.USER_EXIT_ROOM);

@@ -93,6 +93,7 @@ public partial class TankServer
 					leave(c);
 				}
 			}
+			tickRounds();
 			Thread.Sleep(2);
 		}
 	}

@@ -35,7 +35,7 @@ namespace UnityEngine
 		/// <summary>Destroys every object and clears the clock, input and prefs cache: a fresh player.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in scene.ToArray()) go.destroyed = true;
+			foreach (GameObject go in scene.ToArray()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
 			scene.Clear(); invokes.Clear(); Exceptions.Clear(); routines.Clear(); doomed.Clear();
 			pendingLevel = null; pendingOp = null; click = null; LoadedLevel = null; QuitRequested = false;
 			keys.Clear(); keysBefore.Clear(); axes.Clear();

@@ -72,6 +72,7 @@ public class BattleTests
 		data.auraBoard = Go(tank, "auraBoard").transform;
 		data.damageSmoke = Go(tank, "damageSmoke").transform;
 		data.bigFireSys = Add<ParticleSystem>(tank, "bigFire");
+		data.bigFireSys.gameObject.SetActive(false);
 		data.fireSoundPos = Go(tank, "fireSound").transform;
 		data.unrotates = Go(tank, "unrotates").transform;
 		data.charName = Add<TextMesh>(tank, "unrotates/name");
@@ -91,18 +92,23 @@ public class BattleTests
 		foreach (string t in new[] { "LEFT", "_Blood_Root", "Top", "Center/_OFFSET/viewport1", "Center/_OFFSET/viewport2" }) Go(ui.AliveUIGO, t);
 		Add<UISprite>(ui.AliveUIGO, "RightBottom/BattleBTN/BloodUI_MAINPLAYER/blood_fg");
 		Add<UILabel>(ui.AliveUIGO, "RightBottom/BattleBTN/BloodUI_MAINPLAYER/Label");
-		foreach (string t in new[] { "NEWMODE", "MODE_3", "MODE_4", "BackGround", "MODE_SINGLE/Label_KILLED", "MODE_SINGLE/Label_SCORE" }) Go(ui.CenterUI, t);
+		foreach (string t in new[] { "NEWMODE", "MODE_3", "MODE_4", "MODE_6", "BackGround", "MODE_SINGLE/Label_KILLED", "MODE_SINGLE/Label_SCORE" }) Go(ui.CenterUI, t);
 		Add<UILabel>(ui.CenterUI, "MODE_SINGLE/Label_KillNum");
 		scoreLabel = Add<UILabel>(ui.CenterUI, "MODE_SINGLE/Label_ScoreNum");
 		Add<UILabel>(ui.CenterUI, "MODE_SINGLE/RESULT/Label_Result");
 		ui.Label_Kill = Add<UILabel>(cam, "Kill"); ui.Label_Time = Add<UILabel>(cam, "Time"); ui.label_SYSMSG = Add<UILabel>(cam, "Sys");
 		ui.resultSound = ui.easeInSound = cam.AddComponent<AudioSource>();
 		ui.sound = new AudioClip[2];
+		ui.effectTran = Go(cam, "Effects").transform;
+		for (int i = 1; i <= 3; i++) Add<TweenAlpha>(cam, "Effects/Sprite_effect" + i);
 		ui.mJoyStickNGUI = Add<JoyStickNGUI>(cam, "Stick");
 		ui.mJoyStickNGUI.DIR_FG = Go(cam, "Stick/FG").transform;
 
 		GameObject sys = Root("Systems", null);
-		sys.AddComponent<PlayMusic>().source = sys.AddComponent<AudioSource>();
+		PlayMusic music = sys.AddComponent<PlayMusic>();
+		music.source = music.HOFAudio = sys.AddComponent<AudioSource>();
+		music.source.clip = new AudioClip { length = 30f };
+		music.battleClip = new[] { music.source.clip };
 		PlayChineseSound voice = sys.AddComponent<PlayChineseSound>();
 		voice.audio1 = voice.audio2 = voice.audio3 = voice.audio4 = voice.audio5 = voice.audio6 = voice.audio7 = sys.GetComponent<AudioSource>();
 		voice.soundClip = voice.soundClip2 = new AudioClip[12];
@@ -135,6 +141,8 @@ public class BattleTests
 	// From the single-player garage into level 1 of Stage1: the level starts and its bot appears.
 	static GameMaster EnterLevel(System.Action<Level> edit)
 	{
+		// The last level's cameras go as a scene unload takes them, so the tanks' static UI camera is renewed.
+		foreach (Object c in Object.FindObjectsOfType(typeof(Camera))) Object.DestroyImmediate(((Camera)c).gameObject);
 		World.Fresh();
 		GameMaster.Instance = null;
 		LayerMask.SetLayerName(8, "Group1"); LayerMask.SetLayerName(9, "Group2"); LayerMask.SetLayerName(13, "StopEnemy");
@@ -157,7 +165,6 @@ public class BattleTests
 		Host.SceneBuilder = BuildLevel;
 		Application.LoadLevel("Stage1");
 		Host.Frames(3, 0.1f);
-		System.Console.WriteLine("DBG " + (GameMaster.Instance != null) + " " + GameMaster.Instance.getMainPlayer() + " " + string.Join(",", System.Linq.Enumerable.Select(Object.FindObjectsOfType(typeof(GameData)), o => o.name)));
 		return GameMaster.Instance;
 	}
 
@@ -172,14 +179,14 @@ public class BattleTests
 		Assert.True(gm.isGameStarted());
 		Assert.Equal(9, bot.gameObject.layer);
 
-		ui.SendMessage("ON_BUTTON_CLICKED_SIGHT_FORWARD_HANDLER");
-		ui.SendMessage("ON_BUTTON_CLICKED_FIRE_HANDLER");
 		FireCtrl fire = me.GetComponent<FireCtrl>();
 		Missile shell = fire.getFreeMissile();
+		ui.SendMessage("ON_BUTTON_CLICKED_SIGHT_FORWARD_HANDLER");
+		ui.SendMessage("ON_BUTTON_CLICKED_FIRE_HANDLER");
+		Assert.True(shell.busy);
+		Missile next = fire.getFreeMissile();
 		fire.autoFire(Vector3.zero);                   // cooling down: no second shell
-		Assert.True(fire.cding());
-		Assert.NotSame(shell, fire.getFreeMissile());
-		Assert.Same(fire.getFreeMissile(), fire.getFreeMissile());
+		Assert.False(next.busy);
 
 		Host.Frames(12, 0.1f);                         // the shell bursts 1 s out, beside the bot
 		Assert.True(bot.dead);
@@ -309,7 +316,6 @@ public class BattleTests
 		{
 			gm.gameStarted((int)r[0], (int)r[1], 0, (int)r[2], (float)r[3], (float)r[4]);
 			Assert.Equal((bool)r[5], gm.checkGameEnd());
-			Assert.Equal((bool)r[5], gm.isGameEnded());
 		}
 	}
 

@@ -33,7 +33,7 @@ public class FramesTests
 
     static ExposedGameUI BattleUI(out GameObject fireButton, out UISprite fireSprite)
     {
-        Host.Reset();
+        World.Fresh();
         GameObject uiGo = new GameObject("GameUI");
         ExposedGameUI ui = uiGo.AddComponent<ExposedGameUI>();
         ui.gameTitle = new GameObject("Title").AddComponent<GUIText>();
@@ -53,7 +53,7 @@ public class FramesTests
     [Fact]
     public void StartSplashEndsInBeginSplashShowingTheGarage()
     {
-        Host.Reset();
+        World.Fresh();
         GameObject root = new GameObject("UI Root");
         root.AddComponent<Camera>();
         DataManager dm = root.AddComponent<DataManager>();
