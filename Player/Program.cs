@@ -29,6 +29,7 @@ public static class Program
 			Host.Step(1f / 30f);
 			System.Threading.Thread.Sleep(10);
 		}
+		Host.Quit();
 		return 0;
 	}
 }

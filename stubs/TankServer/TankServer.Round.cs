@@ -87,8 +87,9 @@ public partial class TankServer
 	}
 
 	/// <summary>
-	/// The player enters the battle scene with its mesh and skin: the round starts if it has not,
-	/// the room hears of the player, and the player of those already in and of the round.
+	/// The player enters the battle scene with its mesh and skin (those it owns, else its ship and a
+	/// first skin): the round starts if it has not, the room hears of the player, and the player
+	/// of those already in and of the round.
 	/// </summary>
 	private void onEnterScene(Client c, Packet pkt)
 	{
@@ -96,7 +97,10 @@ public partial class TankServer
 		Room room = c.room;
 		if (a == null || room == null)
 			return;
-		Fighter f = new Fighter { c = c, team = room.teams[c], mesh = pkt.readInt32(), skin = pkt.readInt32(), t = tankOf(equippedMesh(a)) };
+		int mesh = pkt.readInt32(), skin = pkt.readInt32();
+		mesh = a.items.Exists(s => s.tmpl == mesh) ? mesh : equippedMesh(a);
+		skin = a.items.Exists(s => s.tmpl == skin) ? skin : data.startSkin;
+		Fighter f = new Fighter { c = c, team = room.teams[c], mesh = mesh, skin = skin, t = tankOf(mesh) };
 		f.hp = f.t.hp;
 		f.pos = spawn(room, c);
 		room.fighters[c] = f;

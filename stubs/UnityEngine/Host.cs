@@ -90,6 +90,12 @@ namespace UnityEngine
 			return pendingOp;
 		}
 
+		/// <summary>The player closing: every object gets OnApplicationQuit.</summary>
+		public static void Quit()
+		{
+			foreach (GameObject go in scene.ToArray()) SendToObject(go, "OnApplicationQuit", null);
+		}
+
 		/// <summary>Runs frames with a fixed deltaTime.</summary>
 		public static void Frames(int count, float deltaTime) { for (int i = 0; i < count; i++) Step(deltaTime); }
 

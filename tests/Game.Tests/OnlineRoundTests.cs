@@ -69,7 +69,7 @@ public class OnlineRoundTests : IDisposable
 			Go(body, "Body/" + t + "/GunMain/FP").transform.localPosition = Vector3.forward;
 			Go(body, "Body/" + t + "/pos"); Go(body, "Body/" + t + "/rot");
 		}
-		foreach (string t in new[] { "FIREPOS", "CameraPos", "_WarterEffect/Pos1", "_WarterEffect/Pos2" }) Go(body, t);
+		foreach (string t in new[] { "FIREPOS", "CameraPos", "_WarterEffect/Pos1", "_WarterEffect/Pos2", "_WarterEffect/_POS1", "_WarterEffect/_POS2" }) Go(body, t);
 		Tanks.Mesh(body);
 		GameObject tank = Go(prefabs, "Tank");
 		tank.AddComponent<Rigidbody>(); tank.AddComponent<BoxCollider>();
