@@ -265,7 +265,8 @@ public class SingleGameInfoMaster : MonoBehaviour
     //刷新玩家金币数量
 	private void UpdateMyCoin(int coin)
 	{
-		_MyInfo.ReCalMyCoin(coin);
+		// Battle coins go into money, not into coin.
+		_MyInfo.money += coin;
 	}
     // 结算并写入玩家数据
 	public void LoadData(Transform root)

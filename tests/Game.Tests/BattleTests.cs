@@ -194,7 +194,7 @@ public class BattleTests
 		Host.Frames(80, 0.1f);                         // result after 2 s, back to the garage 5 s later
 		Assert.Equal("650", scoreLabel.text);          // 600 a kill + 50 x level 1
 		Assert.Equal("Garage-SingleGame", Host.LoadedLevel);
-		Assert.Equal(650, PlayerPrefs.GetInt("ZJIAN_COIN"));
+		Assert.Equal(650, PlayerPrefs.GetInt("ZJIAN_MONEY"));
 		Assert.Equal(1, PlayerPrefs.GetInt("Stage1_Level"));
 	}
 
