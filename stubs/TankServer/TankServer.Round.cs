@@ -16,12 +16,14 @@ public partial class TankServer
 		public int team, mesh, skin, kills, deaths;
 		public float hp, damages;
 		public bool dead;
+		public DateTime died;
 		public Vector3 pos;
 		public Quaternion rot = Quaternion.identity;
 	}
 
-	// An explosion hits the enemies within this distance; an aura lasts as the game's own (20 s).
-	private const float HIT_RANGE = 10f, AURA_LIFE = 20f;
+	// An explosion hits the enemies within this distance; an aura lasts as the game's own (20 s), and
+	// a dead tank comes back after the game's respawnTime (BotAI, 20 s).
+	private const float HIT_RANGE = 10f, AURA_LIFE = 20f, RESPAWN_TIME = 20f;
 
 	private void addRoundHandlers()
 	{
@@ -87,8 +89,8 @@ public partial class TankServer
 	}
 
 	/// <summary>
-	/// The player enters the battle scene with its mesh and skin (those it owns, else its ship and a
-	/// first skin): the round starts if it has not, the room hears of the player, and the player
+	/// The player enters the battle scene with its mesh and skin (those it owns, else its ship and the
+	/// starting skin): the round starts if it has not, the room hears of the player, and the player
 	/// of those already in and of the round.
 	/// </summary>
 	private void onEnterScene(Client c, Packet pkt)
@@ -239,6 +241,7 @@ public partial class TankServer
 			if (f.hp <= 0)
 			{
 				f.dead = true;
+				f.died = DateTime.Now;
 				f.deaths++;
 				att.kills++;
 				room.kills[att.team]++;
@@ -268,8 +271,12 @@ public partial class TankServer
 	private void respawn(Client c, Packet pkt, bool bought)
 	{
 		Fighter f = fighter(c, pkt);
-		if (f == null || !f.dead)
-			return;
+		if (f != null && f.dead)
+			respawn(c, f, bought);
+	}
+
+	private void respawn(Client c, Fighter f, bool bought)
+	{
 		f.dead = false;
 		f.hp = f.t.hp;
 		f.pos = spawn(c.room, c);
@@ -397,12 +404,14 @@ public partial class TankServer
 	}
 
 	/// <summary>
-	/// Run by the server's loop: auras run out, rounds end on time.
+	/// Run by the server's loop: auras run out, the dead come back, rounds end on time.
 	/// </summary>
 	private void tickRounds()
 	{
 		foreach (Room room in mRooms.ToList())
 		{
+			foreach (Fighter f in room.fighters.Values.Where(f => f.dead && (DateTime.Now - f.died).TotalSeconds >= RESPAWN_TIME).ToList())
+				respawn(f.c, f, false);
 			foreach (Aura a in room.auras.Where(a => a.until <= DateTime.Now).ToList())
 			{
 				room.auras.Remove(a);

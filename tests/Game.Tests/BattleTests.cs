@@ -2,26 +2,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using garvoTia.PreDefine;
 using Xunit;
+using static World;
 
 // The offline battle as GameMaster runs it: a level scene built in code with the game's own
 // components, entered through GameServer.OnLevelWasLoaded, and the rules under it.
 public class BattleTests
 {
-	// The ship meshes are art the data only names: every tank gets the body built below.
-	class Tanks : DataMgr { public static void Mesh(GameObject body) { foreach (TankSkin ts in mTankDatas.Values) ts.mesh = body; } }
-
-	static GameObject Go(GameObject parent, string path)
-	{
-		GameObject go = parent;
-		foreach (string name in path.Split('/'))
-		{
-			Transform t = go == null ? null : go.transform.Find(name);
-			if (t == null) { GameObject n = new GameObject(name); if (go != null) n.transform.parent = go.transform; t = n.transform; }
-			go = t.gameObject;
-		}
-		return go;
-	}
-	static T Add<T>(GameObject parent, string path) where T : Component { return Go(parent, path).AddComponent<T>(); }
 	static GameObject Root(string name, string tag)
 	{
 		GameObject go = new GameObject(name);

@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static World;
 
 /// <summary>
 /// The lobby jobs through the game's GameServer, joined as the scene joins it, against the server
@@ -43,16 +44,6 @@ public class NetworkTests : IDisposable
 		return gs;
 	}
 
-	static void Until(Func<bool> done)
-	{
-		Stopwatch sw = Stopwatch.StartNew();
-		while (!done())
-		{
-			Assert.True(sw.ElapsedMilliseconds < 5000, "timed out");
-			Host.Step(0.05f);
-			Thread.Sleep(2);
-		}
-	}
 
 	GameServer LoggedIn(string name)
 	{

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static World;
 
 /// <summary>
 /// An online round through the server stand-in: the game's GameServer in a battle scene built in
@@ -10,7 +11,6 @@ using Xunit;
 /// </summary>
 public class OnlineRoundTests : IDisposable
 {
-	class Tanks : DataMgr { public static void Mesh(GameObject body) { foreach (TankSkin ts in mTankDatas.Values) ts.mesh = body; } }
 
 	readonly TankServer server;
 	GameServer gs;
@@ -35,28 +35,7 @@ public class OnlineRoundTests : IDisposable
 		server.Stop();
 	}
 
-	static void Until(Func<bool> done)
-	{
-		Stopwatch sw = Stopwatch.StartNew();
-		while (!done())
-		{
-			Assert.True(sw.ElapsedMilliseconds < 5000, "timed out " + string.Join("\n", Host.Exceptions));
-			Host.Step(0.1f);
-			Thread.Sleep(2);
-		}
-	}
 
-	static GameObject Go(GameObject parent, string path)
-	{
-		foreach (string name in path.Split('/'))
-		{
-			Transform t = parent == null ? null : parent.transform.Find(name);
-			if (t == null) { GameObject n = new GameObject(name); if (parent != null) n.transform.parent = parent.transform; t = n.transform; }
-			parent = t.gameObject;
-		}
-		return parent;
-	}
-	static T Add<T>(GameObject parent, string path) where T : Component { return Go(parent, path).AddComponent<T>(); }
 
 	// The battle map's roots: GameMaster, the camera with GameUI, the singletons the battle calls,
 	// and the prefabs (tank, body, missile, blood bar) kept under an inactive holder.
@@ -64,6 +43,10 @@ public class OnlineRoundTests : IDisposable
 	{
 		GameObject prefabs = new GameObject("Prefabs"); prefabs.SetActive(false);
 		GameObject body = Go(prefabs, "body");
+		Add<BoxCollider>(body, "Body");
+		AnimationSink sink = body.AddComponent<AnimationSink>();
+		sink.aniCurve = sink.aniRotX = sink.aniRotZ = body.AddComponent<AnimationFloat>().aniCurve = new AnimationCurve();
+		sink.enabled = false;
 		foreach (string t in new[] { "Turret_1", "Turret_2", "Turret_3" })
 		{
 			Go(body, "Body/" + t + "/GunMain/FP").transform.localPosition = Vector3.forward;
@@ -174,19 +157,23 @@ public class OnlineRoundTests : IDisposable
 		gs.joinRandomRoomDie(gs.myPlyData.id, "host");
 		Until(() => joined);
 
+		// The tester joins the host's room and enters first (the round starts), so the host's
+		// GameServer, entering after, is told of it and makes the second player.
+		tester = new GameObject("NetTester").AddComponent<NetTester>();
+		tester.ip = "127.0.0.1"; tester.port = server.Port; tester.maxConn = 1; tester.gs = gs;
+		UnityEngine.Object.DontDestroyOnLoad(tester.gameObject);
+		Host.Step(0.1f);
+		tester.startBot();
+		Until(() => { gs.GetRoomInfo(); Thread.Sleep(10); return gs.mRoomInfo != null && (int)gs.mRoomInfo.gameState == 1; });
+		Until(() => { Thread.Sleep(20); return Time.frameCount % 5 == 0; });
+
 		Host.SceneBuilder = Battle;
 		gs.loadScene("Stage1");
 		GameMaster gm = null;
-		Until(() => (gm = GameMaster.Instance) != null && gm.isGameStarted() && gm.getMainPlayer() != null);
+		GameObject other = null;
+		Until(() => (gm = GameMaster.Instance) != null && gm.isGameStarted() && (other = GameObject.Find(NetTester.testName + "0")) != null);
 		Assert.False(gm.singleGame);
 		Transform me = gm.getMainPlayer();
-
-		tester = new GameObject("NetTester").AddComponent<NetTester>();
-		tester.ip = "127.0.0.1"; tester.port = server.Port; tester.maxConn = 1; tester.gs = gs;
-		Host.Step(0.1f);
-		tester.startBot();
-		GameObject other = null;
-		Until(() => (other = GameObject.Find(NetTester.testName + "0")) != null);
 		GameData foe = other.GetComponent<GameData>();
 		int foeId = foe.playerID;
 		Assert.Equal(new Vector3(20f, gm.posTran.position.y, 0f), other.transform.position);
@@ -195,11 +182,12 @@ public class OnlineRoundTests : IDisposable
 		FireCtrl fire = me.GetComponent<FireCtrl>();
 		Action shoot = () =>
 		{
-			Until(() => !fire.cding());
+			Until(() => !fire.cding() && !fire.missileAllBusy());
 			fire.autoFire(Vector3.zero);
 			Missile shell = null;
 			Until(() => (shell = (Missile)Array.Find(UnityEngine.Object.FindObjectsOfType(typeof(Missile)), m => ((Missile)m).busy && ((Missile)m).creater == me)) != null);
-			shell.transform.position = other.transform.position;
+			shell.shoot(other.transform.position, Vector3.zero);     // the flight: no physics here
+			Until(() => !shell.busy);
 		};
 		shoot();
 		Until(() => foe.template.health == 50f);
