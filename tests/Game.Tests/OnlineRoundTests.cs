@@ -37,95 +37,6 @@ public class OnlineRoundTests : IDisposable
 
 
 
-	// The battle map's roots: GameMaster, the camera with GameUI, the singletons the battle calls,
-	// and the prefabs (tank, body, missile, blood bar) kept under an inactive holder.
-	static void Battle(string scene)
-	{
-		GameObject prefabs = new GameObject("Prefabs"); prefabs.SetActive(false);
-		GameObject body = Go(prefabs, "body");
-		Add<BoxCollider>(body, "Body");
-		AnimationSink sink = body.AddComponent<AnimationSink>();
-		sink.aniCurve = sink.aniRotX = sink.aniRotZ = body.AddComponent<AnimationFloat>().aniCurve = new AnimationCurve();
-		sink.enabled = false;
-		foreach (string t in new[] { "Turret_1", "Turret_2", "Turret_3" })
-		{
-			Go(body, "Body/" + t + "/GunMain/FP").transform.localPosition = Vector3.forward;
-			Go(body, "Body/" + t + "/pos"); Go(body, "Body/" + t + "/rot");
-		}
-		foreach (string t in new[] { "FIREPOS", "CameraPos", "_WarterEffect/Pos1", "_WarterEffect/Pos2", "_WarterEffect/_POS1", "_WarterEffect/_POS2" }) Go(body, t);
-		Tanks.Mesh(body);
-		GameObject tank = Go(prefabs, "Tank");
-		tank.AddComponent<Rigidbody>(); tank.AddComponent<BoxCollider>();
-		GameData data = tank.AddComponent<GameData>();
-		BotAI ai = tank.AddComponent<BotAI>();
-		ai.gameData = data; ai.smashMaterial = new Material((Shader)null);
-		ai.moveCtrl = tank.AddComponent<MoveCtrl>();
-		ai.moveSimulator = tank.AddComponent<MoveSimulator>();
-		ai.fireCtrl = tank.AddComponent<FireCtrl>();
-		ai.fireCtrl.missileObj = Add<Missile>(prefabs, "Missile");
-		ai.moveCtrl.moveAudio = tank.AddComponent<AudioSource>();
-		foreach (string t in new[] { "head", "auraBoard", "damageSmoke", "fireSound", "unrotates" }) Go(tank, t);
-		data.head = tank.transform.Find("head"); data.auraBoard = tank.transform.Find("auraBoard");
-		data.damageSmoke = tank.transform.Find("damageSmoke"); data.fireSoundPos = tank.transform.Find("fireSound");
-		data.unrotates = tank.transform.Find("unrotates");
-		data.mark = Add<MeshRenderer>(tank, "mark");
-		data.bigFireSys = Add<ParticleSystem>(tank, "bigFire");
-		data.charName = Add<TextMesh>(tank, "unrotates/name");
-		Add<MeshRenderer>(tank, "unrotates/name");
-		data.charRank = Add<MeshRenderer>(tank, "unrotates/rank").transform;
-		GameObject blood = Go(prefabs, "Blood");
-		Add<UISprite>(blood, "blood_fg");
-
-		GameObject cam = Go(null, "Main Camera"); cam.tag = "MainCamera";
-		cam.AddComponent<Camera>(); cam.AddComponent<UICamera>();
-		cam.AddComponent<SmoothFollow>().cameraTran = cam.transform;
-		GameUI ui = cam.AddComponent<GameUI>();
-		ui.gameTitle = Add<GUIText>(cam, "Title");
-		ui.FireButton = Go(cam, "Fire/Button");
-		Add<UISprite>(ui.FireButton, "Sprite");
-		ui.AliveUIGO = Go(cam, "Alive"); ui.DeadUIGO = Go(cam, "Dead"); ui.CenterUI = Go(cam, "Center");
-		foreach (string t in new[] { "LEFT", "_Blood_Root", "Top", "Center/_OFFSET/viewport1", "Center/_OFFSET/viewport2" }) Go(ui.AliveUIGO, t);
-		Add<UISprite>(ui.AliveUIGO, "RightBottom/BattleBTN/BloodUI_MAINPLAYER/blood_fg");
-		Add<UILabel>(ui.AliveUIGO, "RightBottom/BattleBTN/BloodUI_MAINPLAYER/Label");
-		foreach (string t in new[] { "NEWMODE", "MODE_3", "MODE_4", "BackGround" }) Go(ui.CenterUI, t);
-		ui.Label_Kill = Add<UILabel>(cam, "Kill"); ui.Label_Time = Add<UILabel>(cam, "Time"); ui.label_SYSMSG = Add<UILabel>(cam, "Sys");
-		ui.resultSound = ui.easeInSound = cam.AddComponent<AudioSource>();
-		ui.sound = new AudioClip[2];
-		ui.mJoyStickNGUI = Add<JoyStickNGUI>(cam, "Stick");
-		ui.mJoyStickNGUI.DIR_FG = Go(cam, "Stick/FG").transform;
-
-		GameObject sys = Go(null, "Systems");
-		PlayMusic music = sys.AddComponent<PlayMusic>();
-		music.source = music.HOFAudio = sys.AddComponent<AudioSource>();
-		music.source.clip = new AudioClip { length = 30f };
-		music.battleClip = new[] { music.source.clip };
-		PlayChineseSound voice = sys.AddComponent<PlayChineseSound>();
-		voice.audio1 = voice.audio2 = voice.audio3 = voice.audio4 = voice.audio5 = voice.audio6 = voice.audio7 = music.source;
-		voice.soundClip = voice.soundClip2 = new AudioClip[12];
-		sys.AddComponent<BloodMgr>();
-		sys.AddComponent<AuraMgr>().auras = new Transform[0];
-		GameObject label = Go(prefabs, "Damage");
-		label.AddComponent<UILabel>(); label.AddComponent<TweenPosition>(); label.AddComponent<TweenAlpha>();
-		sys.AddComponent<LabelDamageMgr>().labelDamagePrefab = label.transform;
-		Go(null, "Labels").tag = "LabelDamageRoot";
-		GameObject mini = Go(null, "Minimap"); mini.tag = "MinimapCamera";
-		mini.AddComponent<Camera>(); mini.AddComponent<Minimap>();
-		Go(null, "LocalGame").tag = "LocalGame";
-
-		GameObject gmGo = Go(null, "GameMaster");
-		gmGo.SetActive(false);
-		GameMaster gm = gmGo.AddComponent<GameMaster>();
-		gm.posTran = Go(gmGo, "Pos").transform;
-		gm.scaleHTran = Go(gmGo, "ScaleH").transform;
-		gm.gameUI = ui;
-		gm.Character = tank.transform;
-		gm.BloodPrefab = blood.transform;
-		gm.warterRingPrefab = Go(prefabs, "Ring");
-		gm._BASE = Go(gmGo, "_BASE").transform;
-		Go(gmGo, "_BASE/_LOCALGAME2");
-		gmGo.SetActive(true);
-	}
-
 	GameServer LoggedIn(string name, string pwd)
 	{
 		GameObject go = new GameObject("GameServer");
@@ -167,7 +78,7 @@ public class OnlineRoundTests : IDisposable
 		Until(() => { gs.GetRoomInfo(); Thread.Sleep(10); return gs.mRoomInfo != null && (int)gs.mRoomInfo.gameState == 1; });
 		Until(() => { Thread.Sleep(20); return Time.frameCount % 5 == 0; });
 
-		Host.SceneBuilder = Battle;
+		Host.SceneBuilder = BattleScene.Build;
 		gs.loadScene("Stage1");
 		GameMaster gm = null;
 		GameObject other = null;
