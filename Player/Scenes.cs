@@ -116,6 +116,7 @@ public static class Scenes
 			MenuUI menu = cam.AddComponent<MenuUI>();
 			menu.gameServerObj = gameServer;
 			menu.bgMusic = menu.bgSmallMusic = cam.GetComponent<AudioSource>();
+			menu.loadTex = new Texture[0];
 			menu.gameScenes = Array.ConvertAll(Array.FindAll(Names, n => n.StartsWith("Stage")), n => new MapDesc { name = n });
 		});
 	}

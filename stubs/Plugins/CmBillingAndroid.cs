@@ -1,21 +1,13 @@
-// Stand-in of the carrier billing SDK (CmBillingAndroid): every purchase answers unpaid unless a test marked it paid.
-using System.Collections.Generic;
+// Stand-in of the carrier billing SDK (CmBillingAndroid): every purchase answers unpaid.
 using UnityEngine;
 
 public class CmBillingAndroid
 {
 	static CmBillingAndroid mInstance;
-	static readonly HashSet<string> mPaid = new HashSet<string>();
 
 	public static CmBillingAndroid Instance
 	{
 		get { if (mInstance == null) mInstance = new CmBillingAndroid(); return mInstance; }
-	}
-
-	// For tests only: makes the billing code id answer paid.
-	public static void SetPaidForTest(string billingIndex)
-	{
-		mPaid.Add(billingIndex);
 	}
 
 	public void InitializeApp()
@@ -38,15 +30,14 @@ public class CmBillingAndroid
 
 	public bool GetActivateFlag(string billingIndex)
 	{
-		return mPaid.Contains(billingIndex);
+		return false;
 	}
 
-	// Answers at once by sending "billingIndex|status" to the named object: status 1 paid, 2 unpaid.
+	// Answers at once by sending "billingIndex|2" (2: unpaid; 1 would be paid) to the named object.
 	public void DoBilling(bool useSms, bool isRepeated, string billingIndex, string cpparam, string gameObjectName, string callbackName)
 	{
 		GameObject receiver = GameObject.Find(gameObjectName);
 		if (receiver == null) return;
-		string status = mPaid.Contains(billingIndex) ? "1" : "2";
-		receiver.SendMessage(callbackName, billingIndex + "|" + status, SendMessageOptions.DontRequireReceiver);
+		receiver.SendMessage(callbackName, billingIndex + "|2", SendMessageOptions.DontRequireReceiver);
 	}
 }
