@@ -21,7 +21,7 @@ public static class Program
 		}
 		Scenes.Setup(Scenes.FindDataPath());
 		// The saved account and settings live outside the repository, as on a device: ~/.local/share/tank-player.
-		Application.persistentDataPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "tank-player");
+		Application.persistentDataPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "tank-player");
 		Console.WriteLine("Player: data " + Application.dataPath + ", prefs " + Application.persistentDataPath);
 		Host.LoadScene(scene);
 		for (int n = 0; n < frames && !Host.QuitRequested; n++)
