@@ -173,7 +173,7 @@ public static class Scenes
 
 	/// <summary>The single-player garage: the main camera with the ship stands and the SDK's receiver, the UI camera
 	/// with the shop message, and the UI root with SingleEventController and the panels its code reaches: the main
-	/// menu, the ship info, the stage list and the level list with their buttons, and the loading panel.</summary>
+	/// menu's start, the ship info, the stage list, the level list with its start button, and the loading panel.</summary>
 	static void SingleGarage()
 	{
 		GameObject gameServer = GameServerPrefab();
@@ -203,17 +203,16 @@ public static class Scenes
 			b.AddComponent<StageInfo>()._Info = new SingleEventController.SceneInfo { name = "Stage" + i };
 			EventButton(b, root, SingleEventController.SingEventType.ON_BTN_CLICKED_SUBMENU_STAGELIST, b, missions);
 		}
-		// A level's button selects the level and starts it.
 		for (int i = 1; i <= 12; i++)
 		{
 			GameObject b = At(missions, "_MAIN/LEVEL/BTN_LEVEL" + i);
 			b.AddComponent<MissionInfo>()._Info = new SingleEventController.Info { level = i };
 			EventButton(b, root, SingleEventController.SingEventType.ON_BTN_CLICKED_SUBMENU_MISSIONLIST, b, missions);
 			b.AddComponent<UIButtonTween>();
-			UIButtonMessage start = b.AddComponent<UIButtonMessage>();
-			start.target = root; start.functionName = "ShowSplash";
 			Add<UILabel>(b, "Label_CMP"); Add<UISprite>(b, "Sprit_Lock");
 		}
+		UIButtonMessage start = Add<UIButtonMessage>(missions, "_MAIN/BTN_START");
+		start.target = root; start.functionName = "ShowSplash";
 		GameObject info = At(root, "SubMenu_2/_OFFSET_SUBMENU2/INFO");
 		Add<UILabel>(info, "Label_Name");
 		for (int i = 1; i <= 4; i++) { Add<UISprite>(info, "STATUS/status" + i + "/Progress_v"); Add<UILabel>(info, "STATUS/status" + i + "/Label_AttValue"); }

@@ -2,89 +2,71 @@ using System.Collections.Generic;
 using UnityEngine;
 using garvoTia.PreDefine;
 using Xunit;
-using static World;
 
-// The offline battle as GameMaster runs it: a level scene built in code with the game's own
-// components, entered through GameServer.OnLevelWasLoaded, and the rules under it.
+// The offline battle as GameMaster runs it: the level scene Player builds, entered from the single-player
+// garage's buttons, and the rules under it.
 public class BattleTests
 {
-	static GameServer server;
-	static SingleGameInfoMaster single;
+	static void Click(Transform root, string path) { root.Find(path).gameObject.SendMessage("OnClick"); }
 
-	// From the single-player garage into level 1 of Stage1: the level starts and its bot appears.
+	// From the single-player garage into level 1 of the first map, as a player starts it: the start button, the
+	// map, the level, start. The level starts and its bot appears.
 	static GameMaster EnterLevel(System.Action<Level> edit)
 	{
-		// The last level's cameras go as a scene unload takes them, so the tanks' static UI camera is renewed.
-		foreach (Object c in Object.FindObjectsOfType(typeof(Camera))) Object.DestroyImmediate(((Camera)c).gameObject);
 		World.Fresh();
-		GameMaster.Instance = null;
-		LayerMask.SetLayerName(8, "Group1"); LayerMask.SetLayerName(9, "Group2"); LayerMask.SetLayerName(13, "StopEnemy");
-		DataMgr.loadAllData();
-		PlayerPrefs.SetString("com.jc.zjiansingleandroid-reset", "YES");
-		GameObject garage = new GameObject("Camera"); garage.tag = "MainCamera";
-		garage.AddComponent<Camera>(); garage.AddComponent<CameraCtrl>()._POSS = new Transform[0];
-		single = new GameObject("_SingleGameMaster").AddComponent<SingleGameInfoMaster>();
-		GameObject gs = new GameObject("GameServer");
-		server = GameServer.i = gs.AddComponent<GameServer>();
-		server.enabled = false;
-		server.cfg = gs.AddComponent<ConfigParser>();
-		server.singleGameHardLevel = 1;
-		server.plyTmpl = new PlayerTmpl { meshID = 1000, damage = 500, armor = 5, health = 100, maxHealth = 100, speed = 0 };
-		Object.DontDestroyOnLoad(gs);
-		Host.Step(0.1f);
-		single.map = "Stage1"; single.level = 1;
-		single.curLevel = DataMgr.getLevelInfo("Stage1", 1);
-		if (edit != null) edit(single.curLevel);
-		Host.SceneBuilder = BattleScene.Build;
-		Application.LoadLevel("Stage1");
+		Scenes.Setup(World.Data);
+		Host.LoadScene("Garage-SingleGame");
 		Host.Frames(3, 0.1f);
+		Transform root = GameObject.Find("Order 1 SingleGame").transform;
+		Click(root, "MainMenu/_OFFSET_MAINMENU/BTN1");
+		Click(root, "SubMenu_1/_OFFSET_SUBMENU1/STAGELIST/_OFFSET_STAGELIST/LIST_STAGE/LEFT/BTN_STATE1");
+		Click(root, "SubMenu_1/_OFFSET_SUBMENU1/MISSIONLIST/_MAIN/LEVEL/BTN_LEVEL1");
+		if (edit != null) edit(SingleGameInfoMaster.i.curLevel);
+		Click(root, "SubMenu_1/_OFFSET_SUBMENU1/MISSIONLIST/_MAIN/BTN_START");
+		Host.Frames(3, 0.1f);                          // the level loads at the end of the frame
 		return GameMaster.Instance;
 	}
 
 	static Transform Bot() { return GameObject.Find("Bot11").transform; }
 
 	[Fact]
-	public void LevelEndsWhenTheFireButtonKillsTheLevelsEnemyAndSavesCoinsAndBestLevel()
+	public void LevelEndsWhenTheFireButtonSinksTheLevelsEnemyAndTheResultIsSaved()
 	{
 		GameMaster gm = EnterLevel(null);
 		Transform me = gm.getMainPlayer();
-		GameData bot = Bot().GetComponent<GameData>();
+		GameData bot = Bot().GetComponent<GameData>();   // armour 4, health 110
 		Assert.True(gm.isGameStarted());
 		Assert.Equal(9, bot.gameObject.layer);
+		Assert.Equal(20f, me.GetComponent<GameData>().template.damage);   // the garage's first ship
+		UILabel score = Camera.main.transform.Find("UI Camera/Center/MODE_SINGLE/Label_ScoreNum").GetComponent<UILabel>();
 
-		FireCtrl fire = me.GetComponent<FireCtrl>();
-		Missile shell = fire.getFreeMissile();
-		BattleScene.ui.SendMessage("ON_BUTTON_CLICKED_SIGHT_FORWARD_HANDLER");
-		BattleScene.ui.SendMessage("ON_BUTTON_CLICKED_FIRE_HANDLER");
+		GameObject fire = GameObject.Find("FIRE");
+		FireCtrl ctrl = me.GetComponent<FireCtrl>();
+		Missile shell = ctrl.getFreeMissile();
+		Camera.main.SendMessage("ON_BUTTON_CLICKED_SIGHT_MIDDLE_HANDLER");   // the quick gun: 0.3 s cool-down
+		fire.SendMessage("OnClick");
 		Assert.True(shell.busy);
-		Missile next = fire.getFreeMissile();
-		fire.autoFire(Vector3.zero);                   // cooling down: no second shell
+		Missile next = ctrl.getFreeMissile();
+		fire.SendMessage("OnClick");                   // cooling down: no second shell
 		Assert.False(next.busy);
 
-		Host.Frames(12, 0.1f);                         // the shell bursts 1 s out, beside the bot
+		// Each shell bursts 1 s out, beside the bot: (20 - 4) x (1 - distance / 100) a shot.
+		for (int f = 1; f < 300 && !bot.dead; f++) { Host.Step(0.1f); if (f % 4 == 0) fire.SendMessage("OnClick"); }
 		Assert.True(bot.dead);
 		Assert.True(gm.isGameEnded());
 		Host.Frames(80, 0.1f);                         // result after 2 s, back to the garage 5 s later
-		Assert.Equal("650", BattleScene.scoreLabel.text);          // 600 a kill + 50 x level 1
+		Assert.Equal("650", score.text);               // 600 a kill + 50 x level 1
 		Assert.Equal("Garage-SingleGame", Host.LoadedLevel);
 		Assert.Equal(650, PlayerPrefs.GetInt("ZJIAN_MONEY"));
-		Assert.Equal(1, PlayerPrefs.GetInt("Stage1_Level"));
+		Assert.Equal(1, PlayerPrefs.GetInt("BTN_STATE1_Level"));
+		Assert.Empty(Host.Exceptions);
 	}
 
 	[Fact]
-	public void BotWalksTheNodesOfItsPath()
+	public void BotWalksTheNodesOfItsRanksPath()
 	{
 		EnterLevel(l => { l.mEnemys[0].aiLevel = 2; l.mEnemys[0].rank = 0; l.mEnemys[0].speed = 40; });
-		GameObject root = new GameObject("Path");
-		BuildPath path = root.AddComponent<BuildPath>();
-		for (int i = 0; i < 3; ++i)
-		{
-			GameObject n = Go(root, "N" + i);
-			n.transform.position = new Vector3(0f, 0f, 540f + 60f * i);
-			n.AddComponent<PathNode>();
-		}
-		path.BeginBuildPath();
-		new GameObject("PathManager").AddComponent<PathManager>().pathManager = new List<BuildPath> { path };
+		BuildPath path = PathManager.i.pathManager.Find(p => p.tarRank == 0);
 		BotAI ai = Bot().GetComponent<BotAI>();
 
 		List<PathNode> seen = new List<PathNode>();
@@ -134,32 +116,29 @@ public class BattleTests
 		GameMaster gm = EnterLevel(null);
 		Transform me = gm.getMainPlayer();
 		GameData data = me.GetComponent<GameData>();
-		System.Func<GameAura.Type, BonusBox> box = type =>
+		int boxes = 0;
+		System.Action<GameAura.Type> box = type =>
 		{
-			GameObject go = new GameObject("Box");
-			go.AddComponent<BoxCollider>();
-			BonusBox b = go.AddComponent<BonusBox>();
-			b.auraType = type; b.propTmpl = (int)type;
-			b.createAura(false);
-			b.SendMessage("OnTriggerEnter", me.GetComponent<BoxCollider>());
-			return b;
+			gm.createBonusBox(++boxes, (int)type, 0, me.position, 20f);
+			Object made = System.Array.Find(Object.FindObjectsOfType(typeof(BonusBox)), b => ((BonusBox)b).id == boxes);
+			((BonusBox)made).SendMessage("OnTriggerEnter", me.GetComponent<BoxCollider>());
 		};
 		box(GameAura.Type.Powerful);
 		box(GameAura.Type.Powerful);                   // again: the timer is refreshed, no second bonus
 		box(GameAura.Type.Invincible);
-		Assert.Equal(600f, data.template.damage);
-		Assert.Equal(105f, data.template.armor);
+		Assert.Equal(120f, data.template.damage);      // the first ship's 20 and 10, each raised by 100
+		Assert.Equal(110f, data.template.armor);
 		Assert.True(data.hasAura(GameAura.Type.Invincible));
 		data.onDamaged(Bot(), 100f, 1f);               // within the raised armor
 		Assert.Equal(100f, data.template.health);
 		data.onDamaged(Bot(), 125f, 1f);
-		Assert.Equal(80f, data.template.health);
+		Assert.Equal(85f, data.template.health);
 		box(GameAura.Type.Restore);
 		Assert.Equal(100f, data.template.health);
 
 		Host.Frames(41, 0.5f);                          // 20 s
-		Assert.Equal(500f, data.template.damage);
-		Assert.Equal(5f, data.template.armor);
+		Assert.Equal(20f, data.template.damage);
+		Assert.Equal(10f, data.template.armor);
 		Assert.False(data.hasAura(GameAura.Type.Powerful));
 	}
 

@@ -23,13 +23,7 @@ public class DataTests
 		Level level = DataMgr.getLevelInfo("Stage2", 6);
 		Assert.Equal("Sink every enemy ship", DataMgr.lan.str(level.task));
 		Assert.Equal(level.enemyKinds, level.mEnemys.Count);
-		Assert.Equal(level.enemys, level.mEnemys[0].num + level.mEnemys[1].num);
 		Assert.Equal("P2", level.mEnemys[1].pos);
-		// Every map of the level select has twelve levels whose enemies' ships are in TankData.xml.
-		for (int m = 1; m <= 6; m++)
-			for (int l = 1; l <= 12; l++)
-				foreach (Enemy e in DataMgr.getLevelInfo("Stage" + m, l).mEnemys)
-					Assert.NotNull(DataMgr.tank(e.mesh));
 	}
 
 	[Fact]

@@ -78,7 +78,7 @@ public class OnlineRoundTests : IDisposable
 		Until(() => { gs.GetRoomInfo(); Thread.Sleep(10); return gs.mRoomInfo != null && (int)gs.mRoomInfo.gameState == 1; });
 		Until(() => { Thread.Sleep(20); return Time.frameCount % 5 == 0; });
 
-		Host.SceneBuilder = BattleScene.Build;
+		Scenes.Setup(World.Data);
 		gs.loadScene("Stage1");
 		GameMaster gm = null;
 		GameObject other = null;

@@ -3,33 +3,22 @@ using UnityEngine;
 using Xunit;
 using EV = SingleEventController.SingEventType;
 
-/// <summary>The single-player garage (jobs 17-19) on the minimal widget tree its code walks into.</summary>
+/// <summary>The single-player garage (jobs 17-19): the scene Player builds, with the widgets its code walks into
+/// beyond what the scene holds.</summary>
 public class SingleGameTests
 {
 	Transform root, main, setting, stages, missions, grid;
 	AudioSource music;
 
-	static Transform At(Transform parent, string path)
-	{
-		foreach (string name in path.Split('/'))
-		{
-			Transform t = parent.Find(name);
-			if (t == null) { t = new GameObject(name).transform; t.parent = parent; }
-			parent = t;
-		}
-		return parent;
-	}
-	static T Add<T>(Transform parent, string path) where T : Component { return At(parent, path).gameObject.AddComponent<T>(); }
+	static Transform At(Transform parent, string path) { return Scenes.At(parent.gameObject, path).transform; }
+	static T Add<T>(Transform parent, string path) where T : Component { return Scenes.Add<T>(parent.gameObject, path); }
 	static void Click(Transform button) { button.gameObject.SendMessage("OnClick"); }
 	static string Msg { get { return UICamera.currentCamera.transform.Find("Anchor/Panel/Label_BuyMsg").GetComponent<UILabel>().text; } }
 
 	// A button that sends a SingleEventReceiver event to the garage, as the menu's buttons do.
 	Transform EventButton(Transform at, EV ev, Transform source, Transform target)
 	{
-		SingleEventReceiver r = at.gameObject.AddComponent<SingleEventReceiver>();
-		r.EVENT = ev; r.receiver = root;
-		r.args = new SingleEventReceiver.EventArgs { source = source.gameObject, target = target.gameObject };
-		at.gameObject.AddComponent<UIButtonMessage>().functionName = "EventHandler";
+		Scenes.EventButton(at.gameObject, root.gameObject, ev, source.gameObject, target.gameObject);
 		return at;
 	}
 	Transform MessageButton(Transform at, string function)
@@ -46,78 +35,33 @@ public class SingleGameTests
 		return MessageButton(At(row, "BUY/BTN_ADD"), "ON_BTN_CLICK_SHOP_ADD_AURA");
 	}
 
-	// The Garage-SingleGame scene: main camera with the ship stands, the UI camera, the UI root with the garage, and its prefabs.
+	// The Garage-SingleGame scene, and the settings, shop, about and help panels it does not hold.
 	void Garage()
 	{
+		Scenes.Setup(World.Data);
+		Host.LoadScene("Garage-SingleGame");
+		root = GameObject.Find("Order 1 SingleGame").transform;
+		main = root.Find("MainMenu/_OFFSET_MAINMENU");
+		stages = root.Find("SubMenu_1/_OFFSET_SUBMENU1/STAGELIST/_OFFSET_STAGELIST");
+		missions = root.Find("SubMenu_1/_OFFSET_SUBMENU1/MISSIONLIST");
+		music = root.GetComponent<SingleEventController>().soundMusic;
 		Host.Build(() =>
 		{
-			GameObject prefabs = new GameObject("prefabs");
-			Transform gs = At(prefabs.transform, "GameServer");
-			gs.gameObject.AddComponent<GameServer>().cfg = gs.gameObject.AddComponent<ConfigParser>();
-			Add<SingleGameInfoMaster>(prefabs.transform, "SingleGame");
-			prefabs.SetActive(false);
-
-			GameObject ui = new GameObject("UICamera", typeof(Camera), typeof(UICamera));
-			Add<UILabel>(ui.transform, "Anchor/Panel/Label_BuyMsg");
-
-			root = new GameObject("Order 1 SingleGame").transform;
-			main = At(root, "MainMenu/_OFFSET_MAINMENU");
 			setting = At(root, "SubMenu_3/_OFFSET_SETTING");
-			stages = At(root, "SubMenu_1/_OFFSET_SUBMENU1/STAGELIST/_OFFSET_STAGELIST");
-			missions = At(root, "SubMenu_1/_OFFSET_SUBMENU1/MISSIONLIST");
-			foreach (Transform panel in new[] { main, setting, stages, missions }) panel.gameObject.AddComponent<TweenTransform>();
-			foreach (string b in new[] { "OFFSET_LEFTBOTTOM/BTN_ABOUT", "OFFSET_RIGHTBOTTOM/BTN_MORE", "OFFSET_RIGHTTOP/BTN_HELP" }) At(root, "MainMenu/" + b);
-			for (int i = 1; i <= 6; i++)
-			{
-				Transform b = At(stages, "LIST_STAGE/" + (i <= 3 ? "LEFT" : "RIGHT") + "/BTN_STATE" + i);
-				Add<UILabel>(b, "Label");
-				b.gameObject.AddComponent<StageInfo>()._Info = new SingleEventController.SceneInfo { name = "Stage" + i };
-				EventButton(b, EV.ON_BTN_CLICKED_SUBMENU_STAGELIST, b, missions);
-			}
-			Add<UILabel>(missions, "_MAIN/Label_TITLE");
-			for (int i = 1; i <= 12; i++)
-			{
-				Transform b = At(missions, "_MAIN/LEVEL/BTN_LEVEL" + i);
-				b.gameObject.AddComponent<UIButtonTween>();
-				b.gameObject.AddComponent<MissionInfo>()._Info = new SingleEventController.Info { level = i };
-				EventButton(b, EV.ON_BTN_CLICKED_SUBMENU_MISSIONLIST, b, missions);
-				Add<UILabel>(b, "Label_CMP"); Add<UISprite>(b, "Sprit_Lock");
-			}
+			setting.gameObject.AddComponent<TweenTransform>();
 			foreach (string c in new[] { "Checkbox_Music", "Checkbox_Shadow", "Checkbox_Sound" }) Add<UICheckbox>(setting, c);
 			Add<UISlider>(setting, "Graphysic_Sensitity");
 			Add<UIPopupList>(setting, "PictureQuality").items.AddRange(new[] { "Low", "Mid", "High" });
-			Transform info = At(root, "SubMenu_2/_OFFSET_SUBMENU2/INFO");
-			Add<UILabel>(info, "Label_Name");
-			for (int i = 1; i <= 4; i++) { Add<UISprite>(info, "STATUS/status" + i + "/Progress_v"); Add<UILabel>(info, "STATUS/status" + i + "/Label_AttValue"); }
-			Transform lockPanel = At(info, "LOCK");
-			Add<UILabel>(lockPanel, "LabelMSG");
 			Transform shop = At(root, "SHOP");
 			foreach (string l in new[] { "_OFFSET/Label_GOLD", "_OFFSET/Label_MONEY", "_OFFSET_AURAMSG/Label_BUYMESSAGE", "_OFFSET_CJPROMT/Label_BUYMESSAGE" }) Add<UILabel>(shop, l);
 			grid = At(shop, "_OFFSET/LISTVIEW/Grid_AURA");
 			grid.parent.parent.gameObject.AddComponent<TweenTransform>();
 			At(root, "UI_ABOUT").gameObject.SetActive(false);
 			HelpController help = Add<HelpController>(root, "UI_HELP");
-			help.uroot = root.gameObject.AddComponent<UIRoot>();
+			help.uroot = root.GetComponent<UIRoot>();
 			Add<UITexture>(help.transform, "_OFFSET/Texture"); Add<UILabel>(help.transform, "_OFFSET_RIGHTBOTTOM/BTN_NEXT/Label");
 			help.gameObject.SetActive(false);
-			foreach (Transform panel in new[] { setting, stages, missions, At(root, "Loading") }) panel.gameObject.SetActive(false);
-
-			SingleEventController sec = root.gameObject.AddComponent<SingleEventController>();
-			sec._UIROOT = root;
-			sec.gameServerObj = gs.gameObject;
-			sec.SingleGameObj = prefabs.transform.Find("SingleGame").gameObject;
-			sec.soundMusic = music = root.gameObject.AddComponent<AudioSource>();
-
-			GameObject cam = new GameObject("Main Camera", typeof(Camera), typeof(SDKController)) { tag = "MainCamera" };
-			CameraCtrl ctrl = cam.AddComponent<CameraCtrl>();
-			ctrl._STATUS = info.Find("STATUS"); ctrl._LOCK = lockPanel.gameObject;
-			ctrl._POSS = new Transform[2];
-			for (int i = 0; i < 2; i++)
-			{
-				WarShipInfo ws = new GameObject("Stand" + i).AddComponent<WarShipInfo>();
-				ws.mPlayerTmpl = new PlayerTmpl { tmpl = 1000 + i, meshID = 1000 + i, damage = 40, armor = 15, health = 150, maxHealth = 150 };
-				ctrl._POSS[i] = ws.transform;
-			}
+			setting.gameObject.SetActive(false);
 		});
 		Host.Frames(3, 0.02f);
 	}
@@ -172,12 +116,12 @@ public class SingleGameTests
 	}
 
 	[Fact]
-	public void LevelSelectUnlocksFromSavedProgressAndStartsTheLevel()
+	public void LevelSelectUnlocksFromSavedProgressAndPicksTheLevel()
 	{
 		World.Fresh();
 		PlayerPrefs.SetInt("BTN_STATE2_Level", 3);
 		Garage();
-		Click(EventButton(At(main, "BTN1"), EV.ON_BTN_CLICKED_MAINMENU_BTN1, main, stages));
+		Click(main.Find("BTN1"));
 		Assert.Equal("25%", stages.Find("LIST_STAGE/LEFT/BTN_STATE2/Label").GetComponent<UILabel>().text);
 
 		Click(stages.Find("LIST_STAGE/LEFT/BTN_STATE2"));
@@ -192,9 +136,6 @@ public class SingleGameTests
 		Click(level.Find("BTN_LEVEL4"));
 		Assert.Equal(4, SingleGameInfoMaster.i.level);
 		Assert.Equal(2, SingleGameInfoMaster.i.curLevel.enemys);
-		Click(MessageButton(level.Find("BTN_LEVEL4"), "ShowSplash"));
-		Host.Step(0.02f);
-		Assert.Equal("Stage2", Host.LoadedLevel);
 		Assert.Equal("BTN_STATE2", SingleGameInfoMaster.i.map);
 		Assert.Empty(Host.Exceptions);
 	}
