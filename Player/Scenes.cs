@@ -286,7 +286,10 @@ public static class Scenes
 		Add<UISprite>(ui.FireButton, "Sprite");
 		UIButtonMessage fire = ui.FireButton.AddComponent<UIButtonMessage>();
 		fire.target = cam; fire.functionName = "ON_BUTTON_CLICKED_FIRE_HANDLER";
+		// The stick sits at the screen's lower left, in front of the UI camera, whose rays its collider takes.
 		ui.mJoyStickNGUI = Add<JoyStickNGUI>(ui.AliveUIGO, "LeftBottom/Stick");
+		ui.mJoyStickNGUI.transform.localPosition = new Vector3(-5f, -3f, 10f);
+		ui.mJoyStickNGUI.transform.localScale = new Vector3(2f, 2f, 1f);
 		ui.mJoyStickNGUI.gameObject.AddComponent<BoxCollider>();
 		ui.mJoyStickNGUI.DIR_FG = At(ui.mJoyStickNGUI.gameObject, "DIR_FG").transform;
 		ui.mJoyStickNGUI.DIR_BG = At(ui.mJoyStickNGUI.gameObject, "DIR_BG").transform;
