@@ -105,6 +105,7 @@ public class SingleEventController : MonoBehaviour {
                 soundMusic.Stop();
             }
         }
+        PlayMusic();
     }
 
     /// <summary>
@@ -173,6 +174,10 @@ public class SingleEventController : MonoBehaviour {
 
     void PlayMusic()
     {
+        StopCoroutine("PlayBgMusic");
+        bgMusic.Stop();
+        if (bOpenMusic)
+            StartCoroutine("PlayBgMusic");
     }
 
     IEnumerator PlayBgMusic()

@@ -7,7 +7,7 @@ using EV = SingleEventController.SingEventType;
 public class SingleGameTests
 {
 	Transform root, main, setting, stages, missions, grid;
-	AudioSource music;
+	AudioSource music, bgMusic;
 
 	static Transform At(Transform parent, string path)
 	{
@@ -107,6 +107,8 @@ public class SingleGameTests
 			sec.gameServerObj = gs.gameObject;
 			sec.SingleGameObj = prefabs.transform.Find("SingleGame").gameObject;
 			sec.soundMusic = music = root.gameObject.AddComponent<AudioSource>();
+			sec.bgMusic = bgMusic = Add<AudioSource>(root, "BgMusic");
+			sec.audioClips = new[] { new AudioClip { length = 60f } };
 
 			GameObject cam = new GameObject("Main Camera", typeof(Camera), typeof(SDKController)) { tag = "MainCamera" };
 			CameraCtrl ctrl = cam.AddComponent<CameraCtrl>();
@@ -129,7 +131,7 @@ public class SingleGameTests
 	{
 		World.Fresh();
 		Garage();
-		Assert.True(music.isPlaying);
+		Assert.True(music.isPlaying && bgMusic.isPlaying);
 		Assert.True(root.Find("MainMenu/OFFSET_RIGHTTOP/BTN_HELP").gameObject.activeSelf);
 
 		Click(EventButton(At(main, "BTN3"), EV.ON_BTN_CLICKED_MAINMENU_BTN3, main, setting));
@@ -147,7 +149,9 @@ public class SingleGameTests
 		Assert.True(main.gameObject.activeSelf);
 		Assert.False(setting.gameObject.activeSelf);
 		Assert.True(root.Find("MainMenu/OFFSET_RIGHTTOP/BTN_HELP").gameObject.activeSelf);
-		Assert.False(music.isPlaying);
+		Assert.False(music.isPlaying || bgMusic.isPlaying);
+		Host.Frames(100, 1f);
+		Assert.False(bgMusic.isPlaying);
 		Assert.Equal(0f, AudioListener.volume);
 
 		// Help pages: three pages, then back to the main menu.
