@@ -27,7 +27,7 @@ public class EnemyRenderCtrl : MonoBehaviour {
 		{
 			myPlyData	= GameServer.i.myPlyData;
 		}
-		// mTransform must be filled elsewhere before this runs; a null list throws here.
+		// mTransform is the list of tanks GameMaster hands on in its Start.
 		foreach(Transform ti in mTransform)
 		{
 			if(ti != mMainPlayerTran)
