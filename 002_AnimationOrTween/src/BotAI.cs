@@ -138,6 +138,11 @@ public class BotAI : MonoBehaviour
 			return;
 		}
 		mAITimer = 0;
+		// A load-test bot of this host's NetTester runs the test AI, its moves sent on its own connection.
+		if(isNetTester){
+			lv2AI();
+			return;
+		}
 		// Level 2 or 3 moves along paths, and level 1 or 3 fires, so level 3 does both. Level 0
 		// never gets here because Update returns first.
 		if(aiLevel==2 || aiLevel==3){
@@ -927,6 +932,10 @@ public class BotAI : MonoBehaviour
 	}
 	//坦克测试移动
 	private void moveTester(Vector3 p, Vector3 d) {
+		if(isNetTester) {
+			sendMoveStart(transform.position, transform.rotation, d.normalized, gameData.template.speed, p, 0.0f);
+			return;
+		}
 		//赋予20倍速度确保移动不会被拦住
 		moveSimulator.runStartSimply(transform.position, transform.rotation, d.normalized, gameData.template.speed * 20, p, 0.0f);
 	}
@@ -977,10 +986,7 @@ public class BotAI : MonoBehaviour
 		_msg.writeVector3(tp.x, tp.y, tp.z);
 		_msg.writeFloat(curTurnSpd);
 		
-		GameMaster.Instance.gameServer.sentPacket(_msg);
-	}
-
-	void sendTesterMoveStart(Vector3 fp, Quaternion fq, Vector3 curMoveDir, float curMoveSpd, Vector3 tp, float curTurnSpd, int index) {
+		GameMaster.Instance.gameServer.tester.sentPacket(_msg, testerIndex);
 	}
 
 	private void OnCollisionStay(Collision c)

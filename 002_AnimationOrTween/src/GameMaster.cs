@@ -1422,6 +1422,8 @@ public class GameMaster : MonoBehaviour
         changeCharModel(play, t);
 
         gameUI.onPlayerJoined(id, name, k, d, teamid, ct);
+
+        createBlood(play);
     }
 
     public void createBOT(int id, int teamid, string name, Vector3 p, Quaternion q, PlayerTmpl t, int k, int d) {

@@ -1629,7 +1629,11 @@ public class GameServer : MonoBehaviour
 						 	mStatistics.Add(statistics.id,statistics);
 						}
 						
-                        GameMaster.Instance.createPlayer(uid, team, name, p, r, tmpl, kills, damages, ctry, gp);
+                        // A bot of this host's NetTester (named testName and its slot) is made as a tester.
+                        if (tester != null && name.StartsWith(NetTester.testName))
+                            GameMaster.Instance.createTester(uid, team, name, p, r, tmpl, int.Parse(name.Substring(NetTester.testName.Length)), kills, damages, ctry, gp);
+                        else
+                            GameMaster.Instance.createPlayer(uid, team, name, p, r, tmpl, kills, damages, ctry, gp);
                     }
                     else
                     {

@@ -71,7 +71,7 @@ public class OnlineRoundTests : IDisposable
 		// The tester joins the host's room and enters first (the round starts), so the host's
 		// GameServer, entering after, is told of it and makes the second player.
 		tester = new GameObject("NetTester").AddComponent<NetTester>();
-		tester.ip = "127.0.0.1"; tester.port = server.Port; tester.maxConn = 1; tester.gs = gs;
+		tester.ip = "127.0.0.1"; tester.port = server.Port; tester.maxConn = 1; tester.gs = gs; gs.tester = tester;
 		UnityEngine.Object.DontDestroyOnLoad(tester.gameObject);
 		Host.Step(0.1f);
 		tester.startBot();
@@ -88,6 +88,13 @@ public class OnlineRoundTests : IDisposable
 		GameData foe = other.GetComponent<GameData>();
 		int foeId = foe.playerID;
 		Assert.Equal(new Vector3(20f, gm.posTran.position.y, 0f), other.transform.position);
+		// The host's tester is made as one; far from the host it heads for it, and that move, sent on
+		// the tester's own connection, reaches the host through the room.
+		Assert.True(other.GetComponent<BotAI>().isNetTester);
+		Vector3 home = me.position;
+		me.position = new Vector3(-600f, home.y, 0f);
+		Until(() => other.transform.position.x < 19f);
+		me.position = home;
 
 		// The fire button sends the shot; the server's echo launches the shell, which bursts by the foe.
 		FireCtrl fire = me.GetComponent<FireCtrl>();
