@@ -8,7 +8,7 @@ using EV = SingleEventController.SingEventType;
 public class SingleGameTests
 {
 	Transform root, main, setting, stages, missions, grid;
-	AudioSource music;
+	AudioSource music, bgMusic;
 
 	static Transform At(Transform parent, string path) { return Scenes.At(parent.gameObject, path).transform; }
 	static T Add<T>(Transform parent, string path) where T : Component { return Scenes.Add<T>(parent.gameObject, path); }
@@ -45,6 +45,7 @@ public class SingleGameTests
 		stages = root.Find("SubMenu_1/_OFFSET_SUBMENU1/STAGELIST/_OFFSET_STAGELIST");
 		missions = root.Find("SubMenu_1/_OFFSET_SUBMENU1/MISSIONLIST");
 		music = root.GetComponent<SingleEventController>().soundMusic;
+		bgMusic = root.GetComponent<SingleEventController>().bgMusic;
 		Host.Build(() =>
 		{
 			setting = At(root, "SubMenu_3/_OFFSET_SETTING");
@@ -73,7 +74,7 @@ public class SingleGameTests
 	{
 		World.Fresh();
 		Garage();
-		Assert.True(music.isPlaying);
+		Assert.True(music.isPlaying && bgMusic.isPlaying);
 		Assert.True(root.Find("MainMenu/OFFSET_RIGHTTOP/BTN_HELP").gameObject.activeSelf);
 
 		Click(EventButton(At(main, "BTN3"), EV.ON_BTN_CLICKED_MAINMENU_BTN3, main, setting));
@@ -91,7 +92,9 @@ public class SingleGameTests
 		Assert.True(main.gameObject.activeSelf);
 		Assert.False(setting.gameObject.activeSelf);
 		Assert.True(root.Find("MainMenu/OFFSET_RIGHTTOP/BTN_HELP").gameObject.activeSelf);
-		Assert.False(music.isPlaying);
+		Assert.False(music.isPlaying || bgMusic.isPlaying);
+		Host.Frames(100, 1f);
+		Assert.False(bgMusic.isPlaying);
 		Assert.Equal(0f, AudioListener.volume);
 
 		// Help pages: three pages, then back to the main menu.
