@@ -1,5 +1,6 @@
-// Stand-in of Unity's physics: colliders and rigidbodies keep what is set on them; no simulation, scene raycasts hit nothing.
+// Stand-in of Unity's physics: colliders and rigidbodies keep what is set on them; no simulation; a raycast gives the nearest of the scene's enabled colliders it meets.
 using System;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -148,10 +149,26 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		// Nothing to hit: there is no physics scene.
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float distance, int layerMask) { RaycastHit hit; return Raycast(origin, direction, out hit, distance, layerMask); }
+		// As Unity, with no mask every layer but "Ignore Raycast" (2).
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(origin, direction, out hitInfo, distance, ~4); }
+		// The nearest hit among the colliders on the mask's layers (each collider's own Raycast skips disabled ones).
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
+		{
+			hitInfo = new RaycastHit();
+			Ray ray = new Ray(origin, direction);
+			foreach (GameObject go in Host.SceneObjects())
+			{
+				if ((layerMask & (1 << go.layer)) == 0) continue;
+				foreach (Collider c in go.components.OfType<Collider>())
+				{
+					RaycastHit hit;
+					if (c.Raycast(ray, out hit, distance) && (hitInfo.collider == null || hit.distance < hitInfo.distance)) hitInfo = hit;
+				}
+			}
+			return hitInfo.collider != null;
+		}
+		// No physics scene for these: nothing is met.
 		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return false; }
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) { hitInfo = new RaycastHit(); return false; }
 		public static bool SphereCast(Ray ray, float radius, float distance, int layerMask) { return false; }
