@@ -50,8 +50,13 @@ namespace UnityEngine
 			set { position = value; startedAt = Time.time - value; }
 		}
 
-		// Starts from the set time; a source already playing restarts from the beginning.
-		public void Play() { if (isPlaying) position = 0f; playing = true; startedAt = Time.time - position; }
+		// Starts from the set time; a source already playing restarts from the beginning. As Unity, a disabled source plays nothing.
+		public void Play()
+		{
+			if (!enabled || !gameObject.activeInHierarchy) { Debug.LogWarning("Can not play a disabled audio source"); return; }
+			if (isPlaying) position = 0f;
+			playing = true; startedAt = Time.time - position;
+		}
 		public void Stop() { playing = false; position = 0f; }
 	}
 }
