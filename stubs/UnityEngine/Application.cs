@@ -17,10 +17,9 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static bool runInBackground;
 
-		public static void LoadLevel(string name) { Host.RequestLoad(name); }
-		public static void LoadLevel(int index) { Host.RequestLoad(Host.SceneNames[index]); }
-		public static AsyncOperation LoadLevelAsync(string name) { return Host.RequestLoad(name); }
-		public static AsyncOperation LoadLevelAsync(int index) { return Host.RequestLoad(Host.SceneNames[index]); }
+		public static void LoadLevel(string name) { Host.RequestLoad(name, false); }
+		public static void LoadLevel(int index) { Host.RequestLoad(Host.SceneNames[index], false); }
+		public static AsyncOperation LoadLevelAsync(string name) { return Host.RequestLoad(name, true); }
 		public static void Quit() { Host.QuitRequested = true; }
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 	}

@@ -17,6 +17,8 @@ namespace UnityEngine
 		static List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
 		static string pendingLevel;
 		static AsyncOperation pendingOp;
+		static int pendingFrame;
+		static HashSet<Renderer> seen = new HashSet<Renderer>();
 		internal static Vector2? click;
 		internal static HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysBefore = new HashSet<KeyCode>();
 		internal static Dictionary<string, float> axes = new Dictionary<string, float>();
@@ -36,7 +38,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in scene.ToArray()) { go.destroyed = true; foreach (Component c in go.components) c.destroyed = true; }
-			scene.Clear(); invokes.Clear(); Exceptions.Clear(); routines.Clear(); doomed.Clear();
+			scene.Clear(); invokes.Clear(); Exceptions.Clear(); routines.Clear(); doomed.Clear(); seen.Clear();
 			pendingLevel = null; pendingOp = null; click = null; LoadedLevel = null; QuitRequested = false;
 			keys.Clear(); keysBefore.Clear(); axes.Clear();
 			Time.time = 0f; Time.deltaTime = 0f; Time.frameCount = 0; Time.timeScale = 1f;
@@ -83,10 +85,12 @@ namespace UnityEngine
 		}
 		static bool building;
 
-		internal static AsyncOperation RequestLoad(string name)
+		/// <summary>LoadLevel loads at the end of this frame; as Unity, an asynchronous load at the end of the next.</summary>
+		internal static AsyncOperation RequestLoad(string name, bool async)
 		{
 			pendingLevel = name;
 			pendingOp = new AsyncOperation();
+			pendingFrame = Time.frameCount + (async ? 1 : 0);
 			return pendingOp;
 		}
 
@@ -99,7 +103,7 @@ namespace UnityEngine
 		/// <summary>Runs frames with a fixed deltaTime.</summary>
 		public static void Frames(int count, float deltaTime) { for (int i = 0; i < count; i++) Step(deltaTime); }
 
-		/// <summary>One frame: Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, OnGUI, end of frame, destroys, scene load.</summary>
+		/// <summary>One frame: Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, visibility, OnGUI, end of frame, destroys, scene load.</summary>
 		public static void Step(float deltaTime)
 		{
 			Time.deltaTime = deltaTime * Time.timeScale;
@@ -112,19 +116,36 @@ namespace UnityEngine
 			RunInvokes();
 			Resume(r => !(r.wait is WaitForEndOfFrame));
 			foreach (MonoBehaviour b in Live()) if (b.started) Send(b, "LateUpdate", null);
+			SendVisibility();
 			foreach (MonoBehaviour b in Live()) if (b.started) Send(b, "OnGUI", null);
 			Resume(r => r.wait is WaitForEndOfFrame);
 			click = null;
 			keysBefore = new HashSet<KeyCode>(keys);
 			foreach (var d in doomed.ToArray())
 				if (d.Value <= Time.time) { doomed.Remove(d); DestroyNow(d.Key); }
-			if (pendingLevel != null)
+			if (pendingLevel != null && Time.frameCount >= pendingFrame)
 			{
 				string name = pendingLevel; AsyncOperation op = pendingOp;
 				pendingLevel = null; pendingOp = null;
 				Load(name, true);
 				op.isDone = true; op.progress = 1f;
 			}
+		}
+
+		/// <summary>OnBecameVisible/OnBecameInvisible where a renderer's "enabled and in the main camera's view" changed.</summary>
+		static void SendVisibility()
+		{
+			Camera cam = Camera.main;
+			seen.RemoveWhere(r => r.destroyed);
+			foreach (GameObject go in scene.ToArray())
+				foreach (Renderer r in go.components.OfType<Renderer>().ToArray())
+				{
+					Vector3 p = cam != null ? cam.WorldToScreenPoint(r.transform.position) : Vector3.zero;
+					bool now = cam != null && r.enabled && go.activeInHierarchy && p.z >= cam.nearClipPlane && p.z <= cam.farClipPlane && cam.pixelRect.Contains(p);
+					if (now == seen.Contains(r)) continue;
+					if (now) seen.Add(r); else seen.Remove(r);
+					foreach (Component c in go.components.ToArray()) Send(c, now ? "OnBecameVisible" : "OnBecameInvisible", null);
+				}
 		}
 
 		static IEnumerable<MonoBehaviour> Live()
