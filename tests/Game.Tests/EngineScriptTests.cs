@@ -110,23 +110,97 @@ public class EngineScriptTests
 	}
 
 	[Fact]
-	public void LoadingSplashLoadsItsScene()
+	public void SubSceneLoadsTheLobbyKeepingItsGameServer()
 	{
 		World.Fresh();
-		List<string> built = new List<string>();
-		Host.SceneBuilder = built.Add;
-		LoadingSplash splash = null;
+		Scenes.Setup(Application.dataPath);
+		SubScene sub = null;
 		Host.Build(() =>
 		{
-			splash = new GameObject("Loading").AddComponent<LoadingSplash>();
-			splash.progress_bg = new GameObject("bg").AddComponent<UISprite>();
-			splash.progress_fg = new GameObject("fg").AddComponent<UISprite>();
-			splash.tarScene = "Garage-SingleGame";
+			GameObject prefab = World.Go(new GameObject("Prefabs"), "GameServer");
+			prefab.transform.parent.gameObject.SetActive(false);
+			prefab.AddComponent<GameServer>().cfg = prefab.AddComponent<ConfigParser>();
+			sub = new GameObject("SubScene").AddComponent<SubScene>();
+			World.Go(sub.gameObject, "Anchor/Panel/MainUI");
+			World.Go(sub.gameObject, "Anchor/Panel/Splash/Level/_OFFSET/LabelSINGLE");
+			sub.progress_fg = World.Add<UISprite>(sub.gameObject, "fg");
+			sub.gameServerObj = prefab;
 		});
+		Host.Step(0.02f);
+		GameObject made = GameObject.Find("GameServer");
 		Host.Frames(2, 0.02f);
-		Assert.Equal(new[] { "Garage-SingleGame" }, built);
-		Assert.True(splash == null);
-		Assert.Empty(Host.Exceptions);
+		Assert.Equal("Garage-MutiGame", Host.LoadedLevel);
+		Assert.True(sub == null);
+		Assert.Same(made, GameObject.Find("GameServer"));
+		Assert.Empty(Host.Exceptions);                 // the lobby did not load the data tables again
+	}
+
+	[Fact]
+	public void OutlineShowsWhileATreeHidesTheShip()
+	{
+		World.Fresh();
+		MainCamera();
+		GameObject gm = new GameObject("GameMaster");
+		gm.SetActive(false);
+		GameMaster.Instance = gm.AddComponent<GameMaster>();
+		GameObject ship = new GameObject("Player", typeof(BoxCollider));
+		ship.transform.position = new Vector3(0, 0, 10);
+		typeof(GameMaster).GetField("mMainPlayer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GameMaster.Instance, ship.transform);
+		Renderer turret = World.Add<MeshRenderer>(ship, "body/Turret");
+		World.Add<MeshRenderer>(ship, "body/Body"); World.Add<MeshRenderer>(ship, "body/Turret/GunMain");
+		MainPlayerOutline outline = ship.AddComponent<MainPlayerOutline>();
+		GameObject tree = new GameObject("Tree", typeof(BoxCollider));
+		tree.transform.position = new Vector3(0, 0, 5);
+		Host.Frames(2, 0.02f);
+		Assert.Same(outline.outline_Mat, turret.material);
+		tree.collider.enabled = false;
+		Host.Step(0.02f);
+		Assert.Same(outline.mainplayer_Mat, turret.material);
+	}
+
+	[Fact]
+	public void BonusBoxSpinsWhileInView()
+	{
+		World.Fresh();
+		Camera cam = MainCamera();
+		BonusBox box = new GameObject("Box", typeof(MeshRenderer)).AddComponent<BonusBox>();
+		box.transform.position = new Vector3(0, 0, 10);
+		Host.Frames(10, 0.1f);
+		Assert.True(Quaternion.Angle(Quaternion.identity, box.transform.rotation) > 45f);
+		cam.transform.rotation = Quaternion.Euler(0, 180, 0);
+		Host.Step(0.1f);
+		Quaternion turned = box.transform.rotation;
+		Host.Frames(5, 0.1f);
+		Assert.Equal(0f, Quaternion.Angle(turned, box.transform.rotation));
+	}
+
+	[Fact]
+	public void HitFlashEndsAfterTwoSeconds()
+	{
+		World.Fresh();
+		PlayEffect flash = new GameObject("Flash").AddComponent<PlayEffect>();
+		Host.Step(0.1f);
+		flash.eft = Effect.SPLASH_SHOOTED;
+		Host.Frames(15, 0.1f);
+		Assert.Equal(Effect.SPLASH_SHOOTED, flash.eft);
+		Host.Frames(10, 0.1f);
+		Assert.Equal(Effect.DEFAULT, flash.eft);
+	}
+
+	[Fact]
+	public void BattleVoicesStaySilentWithSoundOff()
+	{
+		World.Fresh();
+		MainCamera();
+		PlayChineseSound voice = new GameObject("Voice").AddComponent<PlayChineseSound>();
+		voice.audio1 = voice.audio2 = voice.audio3 = voice.audio4 = voice.gameObject.AddComponent<AudioSource>();
+		voice.soundClip = new[] { new AudioClip { length = 5f } };
+		foreach (bool on in new[] { false, true })
+		{
+			voice.enablePlaySound(on);
+			voice.PlayBattleSound(0);
+			Assert.Equal(on, voice.audio1.isPlaying);
+		}
 	}
 
 	[Fact]
