@@ -24,9 +24,9 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 	}
 
-	public enum RuntimePlatform { WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum SystemLanguage { Chinese = 6, English = 10, Unknown = 42 }
+	public enum RuntimePlatform { Android = 11 }
+	public enum NetworkReachability { ReachableViaLocalAreaNetwork = 2 }
+	public enum SystemLanguage { Chinese = 6, English = 10 }
 
 	public static class SystemInfo
 	{

@@ -1,7 +1,7 @@
 // Stand-in of Unity's immediate-mode GUI, skins, styles, fonts and GUIText: nothing is drawn; a button is true when the host's click falls in its rect that frame.
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft = 0, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { MiddleLeft = 3, MiddleCenter = 4, LowerCenter = 7 }
 	public enum FontStyle { Normal = 0, Bold = 1 }
 	public enum ScaleMode { StretchToFill = 0 }
 	public enum EventType { MouseDown = 0, Repaint = 7 }

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 		public GameObject(string name, params Type[] types) : this(name, true)
 		{
@@ -29,11 +28,8 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return trans; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return isActive; } }
 		public bool activeInHierarchy { get { return isActive && !destroyed && (trans.parent == null || trans.parent.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -42,28 +38,13 @@ namespace UnityEngine
 			isActive = value;
 			if (was != activeInHierarchy) Host.ActiveChanged(this, !was);
 		}
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (Transform t in trans) t.gameObject.SetActiveRecursively(state);
-			SetActive(state);
-		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type type) { return Host.Add(this, type); }
-		public Component AddComponent(string className) { return AddComponent(Host.FindType(className)); }
 
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type) { foreach (Component c in components) if (type.IsInstanceOfType(c)) return c; return null; }
 		public Component GetComponent(string type) { foreach (Component c in components) if (c.GetType().Name == type) return c; return null; }
-		public T[] GetComponents<T>() where T : Component { return components.OfType<T>().ToArray(); }
-		public Component[] GetComponents(Type type) { return components.Where(type.IsInstanceOfType).ToArray(); }
-		public T GetComponentInChildren<T>() where T : Component { return (T)GetComponentInChildren(typeof(T)); }
-		public Component GetComponentInChildren(Type type)
-		{
-			Component[] all = GetComponentsInChildren(type, false);
-			return all.Length > 0 ? all[0] : null;
-		}
-		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
 		{
@@ -79,8 +60,6 @@ namespace UnityEngine
 		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!Host.SendToObject(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
@@ -92,9 +71,6 @@ namespace UnityEngine
 			for (Transform t = trans; t != null; t = t.parent) received |= Host.SendToObject(t.gameObject, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!Broadcast(methodName, value) && options == SendMessageOptions.RequireReceiver)

@@ -12,12 +12,12 @@ namespace UnityEngine
 		public static float GetAxis(string axisName) { float v; return Host.axes.TryGetValue(axisName, out v) ? v : 0f; }
 	}
 
-	public enum KeyCode { None = 0, Escape = 27, Alpha1 = 49, Alpha2 = 50, Home = 278 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum KeyCode { Escape = 27, Alpha1 = 49, Alpha2 = 50, Home = 278 }
+	public enum TouchPhase { Began = 0, Moved = 1, Ended = 3 }
 	public struct Touch
 	{
 		public int fingerId;
-		public Vector2 position, deltaPosition;
+		public Vector2 position;
 		public TouchPhase phase;
 	}
 }

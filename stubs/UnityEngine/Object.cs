@@ -27,10 +27,8 @@ namespace UnityEngine
 		public override bool Equals(object o) { Object other = o as Object; return other == this; }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-		public int GetInstanceID() { return GetHashCode(); }
 
 		public static void Destroy(Object obj) { Host.Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t) { Host.Destroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { Host.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -49,11 +47,6 @@ namespace UnityEngine
 
 		internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] all = FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
-		}
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
@@ -70,6 +63,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
+	public enum HideFlags { HideAndDontSave = 13 }
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 }

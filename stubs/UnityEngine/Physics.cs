@@ -23,7 +23,6 @@ namespace UnityEngine
 	{
 		internal Collider otherCollider;
 		internal ContactPoint[] contactPoints = new ContactPoint[0];
-		public Collider collider { get { return otherCollider; } }
 		public Transform transform { get { return otherCollider != null ? otherCollider.transform : null; } }
 		public GameObject gameObject { get { return otherCollider != null ? otherCollider.gameObject : null; } }
 		public Rigidbody rigidbody { get { return otherCollider != null ? otherCollider.GetComponent<Rigidbody>() : null; } }
@@ -105,7 +104,7 @@ namespace UnityEngine
 	}
 
 	[Flags]
-	public enum CollisionFlags { None = 0, CollidedSides = 1, CollidedAbove = 2, CollidedBelow = 4 }
+	public enum CollisionFlags { None = 0, CollidedSides = 1, CollidedBelow = 4 }
 
 	public class CharacterController : Collider
 	{

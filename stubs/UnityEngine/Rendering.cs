@@ -117,7 +117,7 @@ namespace UnityEngine
 		public Font font { get; set; }
 	}
 
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3 }
 
 	public class Camera : Behaviour
 	{
@@ -126,8 +126,6 @@ namespace UnityEngine
 		public float farClipPlane = 1000f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
-		public float depth;
-		public int cullingMask = -1;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public Color backgroundColor;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;

@@ -18,18 +18,12 @@ namespace UnityEngine
 			string file = Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(path)).OrderBy(f => f).FirstOrDefault();
 			return file == null ? null : Asset(file);
 		}
-		public static Object Load(string path, Type type)
-		{
-			Object o = Load(path);
-			return type.IsInstanceOfType(o) ? o : null;
-		}
 		public static Object[] LoadAll(string path)
 		{
 			string dir = Path.Combine(Root, path);
 			if (!Directory.Exists(dir)) return new Object[0];
 			return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f).Select(Asset).Where(o => o != null).ToArray();
 		}
-		public static Object[] LoadAll(string path, Type type) { return LoadAll(path).Where(type.IsInstanceOfType).ToArray(); }
 
 		static Object Asset(string file)
 		{
@@ -55,7 +49,6 @@ namespace UnityEngine
 		public string url, error, text = "";
 		public byte[] bytes = new byte[0];
 		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
 
 		/// <summary>Reads file:// and jar:file://A!/B (the file A/B) at once.</summary>
 		public WWW(string url)

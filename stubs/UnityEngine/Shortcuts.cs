@@ -1,7 +1,7 @@
 // Stand-in of Unity 4's component shortcuts (renderer, rigidbody, camera, ...) on Component and GameObject, and CreatePrimitive.
 namespace UnityEngine
 {
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane }
+	public enum PrimitiveType { Cube = 3 }
 
 	public partial class Component
 	{
