@@ -17,17 +17,16 @@ namespace UnityEngine
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static bool runInBackground;
 
-		public static void LoadLevel(string name) { Host.RequestLoad(name); }
-		public static void LoadLevel(int index) { Host.RequestLoad(Host.SceneNames[index]); }
-		public static AsyncOperation LoadLevelAsync(string name) { return Host.RequestLoad(name); }
-		public static AsyncOperation LoadLevelAsync(int index) { return Host.RequestLoad(Host.SceneNames[index]); }
+		public static void LoadLevel(string name) { Host.RequestLoad(name, false); }
+		public static void LoadLevel(int index) { Host.RequestLoad(Host.SceneNames[index], false); }
+		public static AsyncOperation LoadLevelAsync(string name) { return Host.RequestLoad(name, true); }
 		public static void Quit() { Host.QuitRequested = true; }
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 	}
 
-	public enum RuntimePlatform { WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum SystemLanguage { Chinese = 6, English = 10, Unknown = 42 }
+	public enum RuntimePlatform { Android = 11 }
+	public enum NetworkReachability { ReachableViaLocalAreaNetwork = 2 }
+	public enum SystemLanguage { Chinese = 6, English = 10 }
 
 	public static class SystemInfo
 	{
