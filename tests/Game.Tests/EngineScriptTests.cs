@@ -117,13 +117,13 @@ public class EngineScriptTests
 		SubScene sub = null;
 		Host.Build(() =>
 		{
-			GameObject prefab = World.Go(new GameObject("Prefabs"), "GameServer");
+			GameObject prefab = Scenes.At(new GameObject("Prefabs"), "GameServer");
 			prefab.transform.parent.gameObject.SetActive(false);
 			prefab.AddComponent<GameServer>().cfg = prefab.AddComponent<ConfigParser>();
 			sub = new GameObject("SubScene").AddComponent<SubScene>();
-			World.Go(sub.gameObject, "Anchor/Panel/MainUI");
-			World.Go(sub.gameObject, "Anchor/Panel/Splash/Level/_OFFSET/LabelSINGLE");
-			sub.progress_fg = World.Add<UISprite>(sub.gameObject, "fg");
+			Scenes.At(sub.gameObject, "Anchor/Panel/MainUI");
+			Scenes.At(sub.gameObject, "Anchor/Panel/Splash/Level/_OFFSET/LabelSINGLE");
+			sub.progress_fg = Scenes.Add<UISprite>(sub.gameObject, "fg");
 			sub.gameServerObj = prefab;
 		});
 		Host.Step(0.02f);
@@ -146,8 +146,8 @@ public class EngineScriptTests
 		GameObject ship = new GameObject("Player", typeof(BoxCollider));
 		ship.transform.position = new Vector3(0, 0, 10);
 		typeof(GameMaster).GetField("mMainPlayer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GameMaster.Instance, ship.transform);
-		Renderer turret = World.Add<MeshRenderer>(ship, "body/Turret");
-		World.Add<MeshRenderer>(ship, "body/Body"); World.Add<MeshRenderer>(ship, "body/Turret/GunMain");
+		Renderer turret = Scenes.Add<MeshRenderer>(ship, "body/Turret");
+		Scenes.Add<MeshRenderer>(ship, "body/Body"); Scenes.Add<MeshRenderer>(ship, "body/Turret/GunMain");
 		MainPlayerOutline outline = ship.AddComponent<MainPlayerOutline>();
 		GameObject tree = new GameObject("Tree", typeof(BoxCollider));
 		tree.transform.position = new Vector3(0, 0, 5);
