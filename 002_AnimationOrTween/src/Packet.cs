@@ -1,12 +1,12 @@
 using System;
+using System.IO;
 using System.Text;
 using System.Security.Cryptography;
-using System.Buffers.Binary;
 
 /// <summary>
 /// One message of the game's wire format, all little-endian. A packet starts with an Int32 holding
 /// the length of the whole frame on the wire (this length field, the fields, and the CRC-32 that
-/// TCPConnecter appends), so a packet being built reserves those four bytes before the first field.
+/// frame() appends), so a packet being built reserves those four bytes before the first field.
 /// A client message then carries its CMD_SEND code (NetCode.CLIENT_MSG_LEN_WITHOUT_CRC = 8 bytes of
 /// header); a server reply carries its CMD_RECV and CMD_ERR codes. Strings are an Int32 byte count
 /// followed by the bytes: ASCII for writeString, UTF-8 for writeUTF8String.
@@ -15,6 +15,7 @@ public class Packet
 {
 	// Key and IV of writeDESString.
 	private static readonly byte[] DES_KEY = Encoding.ASCII.GetBytes("tank1.0.");
+	private static uint[] sCrcTable;
 
 	protected byte[] mBuf;
 	protected int mSize;
@@ -77,10 +78,7 @@ public class Packet
 
 	public void writeInt32(int v)
 	{
-		reserve(4);
-		BinaryPrimitives.WriteInt32LittleEndian(new Span<byte>(mBuf, mPos, 4), v);
-		mPos += 4;
-		mSize = Math.Max(mSize, mPos);
+		writeBinary(BitConverter.GetBytes(v));
 	}
 
 	public void writeInt8(int v)
@@ -95,7 +93,7 @@ public class Packet
 
 	public void writeFloat(float v)
 	{
-		writeInt32(BitConverter.SingleToInt32Bits(v));
+		writeBinary(BitConverter.GetBytes(v));
 	}
 
 	public void writeVector3(float x, float y, float z)
@@ -154,7 +152,7 @@ public class Packet
 
 	public int readInt32()
 	{
-		return BinaryPrimitives.ReadInt32LittleEndian(new ReadOnlySpan<byte>(mBuf, take(4), 4));
+		return BitConverter.ToInt32(mBuf, take(4));
 	}
 
 	public int readInt8()
@@ -169,7 +167,7 @@ public class Packet
 
 	public float readFloat()
 	{
-		return BitConverter.Int32BitsToSingle(readInt32());
+		return BitConverter.ToSingle(mBuf, take(4));
 	}
 
 	public string readString()
@@ -182,5 +180,70 @@ public class Packet
 	{
 		int n = readInt32();
 		return Encoding.UTF8.GetString(mBuf, take(n), n);
+	}
+
+	/// <summary>
+	/// The packet's frame on the wire: its bytes, the length field set to the frame's length,
+	/// followed by the CRC-32 (IEEE) of those bytes.
+	/// </summary>
+	public byte[] frame()
+	{
+		byte[] frame = new byte[mSize + 4];
+		Buffer.BlockCopy(mBuf, 0, frame, 0, mSize);
+		Buffer.BlockCopy(BitConverter.GetBytes(mSize + 4), 0, frame, 0, 4);
+		Buffer.BlockCopy(BitConverter.GetBytes(crc32(frame, mSize)), 0, frame, mSize, 4);
+		return frame;
+	}
+
+	/// <summary>
+	/// Reads one frame from the stream: its packet, or null when the CRC does not match. Throws
+	/// when the line closes or the length is impossible.
+	/// </summary>
+	public static Packet read(Stream stream)
+	{
+		byte[] head = new byte[4];
+		readFully(stream, head, 0, 4);
+		int len = BitConverter.ToInt32(head, 0);
+		if (len < 12)
+		{
+			throw new IOException("bad frame length " + len);
+		}
+		byte[] data = new byte[len];
+		Buffer.BlockCopy(head, 0, data, 0, 4);
+		readFully(stream, data, 4, len - 4);
+		int size = len - 4;
+		return crc32(data, size) == BitConverter.ToUInt32(data, size) ? new Packet(data, size) : null;
+	}
+
+	private static void readFully(Stream stream, byte[] buf, int off, int n)
+	{
+		while (n > 0)
+		{
+			int got = stream.Read(buf, off, n);
+			if (got <= 0)
+				throw new EndOfStreamException("closed by peer");
+			off += got;
+			n -= got;
+		}
+	}
+
+	private static uint crc32(byte[] data, int n)
+	{
+		if (sCrcTable == null)
+		{
+			uint[] table = new uint[256];
+			for (uint i = 0; i < 256; i++)
+			{
+				uint c = i;
+				for (int k = 0; k < 8; k++)
+					c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1;
+				table[i] = c;
+			}
+			sCrcTable = table;
+		}
+		uint crc = 0xFFFFFFFFu;
+		for (int i = 0; i < n; i++)
+			crc = sCrcTable[(crc ^ data[i]) & 0xFF] ^ (crc >> 8);
+		return crc ^ 0xFFFFFFFFu;
 	}
 }

@@ -1,18 +1,16 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Net.Sockets;
 using System.Threading;
-using System.Threading.Tasks;
-using System.Buffers.Binary;
 
 /// <summary>
-/// A TCP connection speaking the Packet wire format: each frame is the packet's bytes, starting
-/// with their Int32 length field, followed by the little-endian CRC-32 (IEEE) of those bytes; the
-/// length counts the whole frame. connect() returns at once and connects on a thread of its own,
-/// which raises onConnectOK (or onConnectFailed) and then receives. The heartbeat echo is handed to
+/// A TCP connection speaking the Packet wire format (Packet.frame and Packet.read). connect()
+/// returns at once and connects on a thread of its own, which raises onConnectOK (or
+/// onConnectFailed) and then receives; onDisconnected comes from that thread too, so an owner that
+/// touches the engine hands these three to its main thread. The heartbeat echo is handed to
 /// onReadPacket on that receiving thread, so the ping is measured when it arrives; every other
-/// packet is queued for handlePacket(), which the owner calls on the main thread.
+/// packet is queued for handlePacket(), which the owner calls on the main thread. Frames are
+/// written by a sending thread of the connection, in the order sent.
 /// </summary>
 public class TCPConnecter
 {
@@ -24,28 +22,16 @@ public class TCPConnecter
 	public event NetCallBack onConnectOK;
 	public event NetCallBack onConnectFailed;
 
-	private static uint[] sCrcTable;
-
 	private volatile TcpClient mClient;
 	private volatile NetworkStream mStream;
 	private Queue<Packet> mRecvQueue = new Queue<Packet>();
-	private Task mSending = Task.CompletedTask;
-	private object mSendLock = new object();
+	// Frames waiting for the sending thread; locked, and waited on by it and by sendAndBlock.
+	private Queue<byte[]> mSendQueue = new Queue<byte[]>();
+	private bool mWriting;
 	private volatile bool mClosed = true;
 
 	public TCPConnecter()
 	{
-	}
-
-	/// <summary>
-	/// Wraps a connection already accepted (the server's side) and starts receiving on it.
-	/// </summary>
-	public TCPConnecter(TcpClient accepted)
-	{
-		mClient = accepted;
-		mStream = accepted.GetStream();
-		mClosed = false;
-		startThread(receiveLoop);
 	}
 
 	/// <summary>
@@ -70,10 +56,11 @@ public class TCPConnecter
 		mClosed = false;
 		startThread(() =>
 		{
+			NetworkStream stream;
 			try
 			{
 				client.Connect(addr, port);
-				mStream = client.GetStream();
+				stream = client.GetStream();
 			}
 			catch (Exception e)
 			{
@@ -87,11 +74,16 @@ public class TCPConnecter
 				}
 				return;
 			}
-			if (client != mClient || mClosed)
+			lock (mSendQueue)
 			{
-				client.Close();
-				return;
+				if (client != mClient || mClosed)
+				{
+					client.Close();
+					return;
+				}
+				mStream = stream;
 			}
+			startThread(() => sendLoop(stream));
 			if (onConnectOK != null)
 				onConnectOK();
 			receiveLoop();
@@ -107,41 +99,63 @@ public class TCPConnecter
 	}
 
 	/// <summary>
-	/// Queues the packet's frame for writing and returns; frames go out in the order sent.
+	/// Queues the packet's frame for writing and returns; frames go out in the order sent. Dropped
+	/// while not connected.
 	/// </summary>
 	public void send(Packet pkt)
 	{
-		queueFrame(pkt);
+		byte[] frame = pkt.frame();
+		lock (mSendQueue)
+		{
+			if (mStream == null)
+				return;
+			mSendQueue.Enqueue(frame);
+			Monitor.PulseAll(mSendQueue);
+		}
 	}
 
 	/// <summary>
-	/// Returns once the packet's frame (and every frame sent before it) is written.
+	/// Returns once the packet's frame (and every frame sent before it) is written, or the
+	/// connection is closed.
 	/// </summary>
 	public void sendAndBlock(Packet pkt)
 	{
-		queueFrame(pkt).Wait();
+		lock (mSendQueue)
+		{
+			send(pkt);
+			while ((mSendQueue.Count > 0 || mWriting) && mStream != null)
+				Monitor.Wait(mSendQueue);
+		}
 	}
 
-	private Task queueFrame(Packet pkt)
+	/// <summary>
+	/// The sending thread of one connection: writes the queued frames until the connection's stream
+	/// is no longer the current one.
+	/// </summary>
+	private void sendLoop(NetworkStream stream)
 	{
-		byte[] frame = makeFrame(pkt);
-		lock (mSendLock)
+		while (true)
 		{
-			NetworkStream stream = mStream;
-			mSending = mSending.ContinueWith(t =>
+			byte[] frame;
+			lock (mSendQueue)
 			{
-				if (stream == null)
+				mWriting = false;
+				Monitor.PulseAll(mSendQueue);
+				while (stream == mStream && mSendQueue.Count == 0)
+					Monitor.Wait(mSendQueue);
+				if (stream != mStream)
 					return;
-				try
-				{
-					stream.Write(frame, 0, frame.Length);
-				}
-				catch (Exception e)
-				{
-					Debuger.Log("[TCPConnecter] send failed: " + e.Message);
-				}
-			}, TaskScheduler.Default);
-			return mSending;
+				frame = mSendQueue.Dequeue();
+				mWriting = true;
+			}
+			try
+			{
+				stream.Write(frame, 0, frame.Length);
+			}
+			catch (Exception e)
+			{
+				Debuger.Log("[TCPConnecter] send failed: " + e.Message);
+			}
 		}
 	}
 
@@ -166,7 +180,12 @@ public class TCPConnecter
 		{
 			mClient.Close();
 		}
-		mStream = null;
+		lock (mSendQueue)
+		{
+			mStream = null;
+			mSendQueue.Clear();
+			Monitor.PulseAll(mSendQueue);
+		}
 	}
 
 	private void receiveLoop()
@@ -175,26 +194,15 @@ public class TCPConnecter
 		NetworkStream stream = mStream;
 		try
 		{
-			byte[] head = new byte[4];
 			while (true)
 			{
-				readFully(stream, head, 0, 4);
-				int len = BinaryPrimitives.ReadInt32LittleEndian(head);
-				if (len < 12)
-				{
-					throw new IOException("bad frame length " + len);
-				}
-				byte[] data = new byte[len];
-				Buffer.BlockCopy(head, 0, data, 0, 4);
-				readFully(stream, data, 4, len - 4);
-				int size = len - 4;
-				if (crc32(data, size) != BinaryPrimitives.ReadUInt32LittleEndian(new ReadOnlySpan<byte>(data, size, 4)))
+				Packet pkt = Packet.read(stream);
+				if (pkt == null)
 				{
 					Debuger.Log("[TCPConnecter] CRC mismatch, packet dropped");
 					continue;
 				}
-				Packet pkt = new Packet(data, size);
-				if (BinaryPrimitives.ReadInt32LittleEndian(new ReadOnlySpan<byte>(data, 4, 4)) == (int)NetCode.CMD_RECV.USER_HEART_BEAT)
+				if (BitConverter.ToInt32(pkt.bytes(), 4) == (int)NetCode.CMD_RECV.USER_HEART_BEAT)
 				{
 					if (onReadPacket != null)
 						onReadPacket(pkt);
@@ -216,47 +224,5 @@ public class TCPConnecter
 			if (onDisconnected != null)
 				onDisconnected();
 		}
-	}
-
-	private static void readFully(NetworkStream stream, byte[] buf, int off, int n)
-	{
-		while (n > 0)
-		{
-			int got = stream.Read(buf, off, n);
-			if (got <= 0)
-				throw new EndOfStreamException("closed by peer");
-			off += got;
-			n -= got;
-		}
-	}
-
-	private static byte[] makeFrame(Packet pkt)
-	{
-		int size = pkt.size();
-		byte[] frame = new byte[size + 4];
-		Buffer.BlockCopy(pkt.bytes(), 0, frame, 0, size);
-		BinaryPrimitives.WriteInt32LittleEndian(frame, size + 4);
-		BinaryPrimitives.WriteUInt32LittleEndian(new Span<byte>(frame, size, 4), crc32(frame, size));
-		return frame;
-	}
-
-	private static uint crc32(byte[] data, int n)
-	{
-		if (sCrcTable == null)
-		{
-			uint[] table = new uint[256];
-			for (uint i = 0; i < 256; i++)
-			{
-				uint c = i;
-				for (int k = 0; k < 8; k++)
-					c = (c & 1) != 0 ? 0xEDB88320u ^ (c >> 1) : c >> 1;
-				table[i] = c;
-			}
-			sCrcTable = table;
-		}
-		uint crc = 0xFFFFFFFFu;
-		for (int i = 0; i < n; i++)
-			crc = sCrcTable[(crc ^ data[i]) & 0xFF] ^ (crc >> 8);
-		return crc ^ 0xFFFFFFFFu;
 	}
 }

@@ -1,4 +1,5 @@
-// Stand-in of the game's server: accepts connections on 127.0.0.1 and answers each request on one thread.
+// Stand-in of the game's server: accepts connections on 127.0.0.1, receives each on a thread of its own
+// (frames read and written through the game's Packet) and answers each request on one thread.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -22,9 +23,10 @@ public partial class TankServer
 
 	public class Client
 	{
-		public TCPConnecter conn;
+		public TcpClient tcp;
+		public Queue<Packet> recv = new Queue<Packet>();
 		public Account acct;
-		public bool closed;
+		public volatile bool closed;
 		public int chatRoom;
 		public Room room;
 	}
@@ -68,7 +70,7 @@ public partial class TankServer
 		mThread.Join();
 		mListener.Stop();
 		foreach (Client c in mClients)
-			c.conn.disconnect();
+			c.tcp.Close();
 	}
 
 	private void run()
@@ -78,13 +80,15 @@ public partial class TankServer
 			while (mListener.Pending())
 			{
 				Client c = new Client();
-				c.conn = new TCPConnecter(mListener.AcceptTcpClient());
-				c.conn.onDisconnected += () => c.closed = true;
+				c.tcp = mListener.AcceptTcpClient();
+				Thread t = new Thread(() => receive(c));
+				t.IsBackground = true;
+				t.Start();
 				mClients.Add(c);
 			}
 			foreach (Client c in mClients.ToArray())
 			{
-				for (Packet pkt = c.conn.handlePacket(); pkt != null; pkt = c.conn.handlePacket())
+				for (Packet pkt = next(c); pkt != null; pkt = next(c))
 				{
 					handle(c, pkt);
 				}
@@ -96,6 +100,34 @@ public partial class TankServer
 			tickRounds();
 			Thread.Sleep(2);
 		}
+	}
+
+	/// <summary>
+	/// A client's receiving thread: queues the packet of each frame until the line closes.
+	/// </summary>
+	private static void receive(Client c)
+	{
+		try
+		{
+			while (true)
+			{
+				Packet pkt = Packet.read(c.tcp.GetStream());
+				if (pkt == null)
+					continue;
+				lock (c.recv)
+					c.recv.Enqueue(pkt);
+			}
+		}
+		catch (Exception)
+		{
+			c.closed = true;
+		}
+	}
+
+	private static Packet next(Client c)
+	{
+		lock (c.recv)
+			return c.recv.Count > 0 ? c.recv.Dequeue() : null;
 	}
 
 	private void handle(Client c, Packet pkt)
@@ -140,8 +172,17 @@ public partial class TankServer
 
 	private static void send(Client c, Packet p)
 	{
-		if (c != null && !c.closed)
-			c.conn.send(p);
+		if (c == null || c.closed)
+			return;
+		byte[] frame = p.frame();
+		try
+		{
+			c.tcp.GetStream().Write(frame, 0, frame.Length);
+		}
+		catch (Exception e)
+		{
+			Console.WriteLine("[TankServer] send failed: " + e.Message);
+		}
 	}
 
 	/// <summary>
