@@ -38,6 +38,8 @@ public class GameServer : MonoBehaviour
 	public NetTester tester = null;
     public bool isLoginOK = false;	
 	protected TCPConnecter mConn;
+	// The connection's events, raised on its socket threads, waiting for Update on the main thread.
+	private Queue<TCPConnecter.NetCallBack> mConnEvents = new Queue<TCPConnecter.NetCallBack>();
 	protected float mTimer;
 	public bool shownotice;
 	public bool showbgimg;
@@ -419,10 +421,21 @@ public class GameServer : MonoBehaviour
 	}
 	#region
 	/// <summary>
-	/// Does nothing until the connection is up, because mConn is null before the first connect().
+	/// Runs the connection's events on the main thread; the rest waits until the connection is up.
 	/// </summary>
 	void Update()
 	{
+		for (;;)
+		{
+			TCPConnecter.NetCallBack e;
+			lock (mConnEvents)
+			{
+				if (mConnEvents.Count == 0)
+					break;
+				e = mConnEvents.Dequeue();
+			}
+			e();
+		}
 		if (!online)
 		{
         	return;
@@ -540,19 +553,20 @@ public class GameServer : MonoBehaviour
         }
         
         // The connector and its callbacks are created only once, so later reconnects reuse it
-        // without subscribing the handlers again.
+        // without subscribing the handlers again. The three connection events come on the socket's
+        // threads, so they are queued for Update.
         if (mConn == null)
         {
         	mConn = new TCPConnecter();
         	mConn.onReadPacket += new TCPConnecter.ReceiveCallBack(onReadPktMultiThread);
-        	mConn.onDisconnected += new TCPConnecter.NetCallBack(onDisconnected);
-    	    mConn.onConnectOK += new TCPConnecter.NetCallBack(onConnectOK);
-    	    mConn.onConnectFailed += new TCPConnecter.NetCallBack(onConnectFailed);
+        	mConn.onDisconnected += () => post(onDisconnected);
+    	    mConn.onConnectOK += () => post(onConnectOK);
+    	    mConn.onConnectFailed += () => post(onConnectFailed);
         }
         
         // A connect call that fails immediately reports failure and skips the timeout watchdog.
-        // Cleared before connecting: onConnectOK may come on the connecting thread at once.
-		hasConnected = false;
+        // An earlier attempt's watchdog is stopped, so it cannot report this attempt's failure.
+        StopCoroutine("checkOnline");
         if (!mConn.connect(ip, port))
 		{
     	    if (onConnectedFailed != null)
@@ -560,15 +574,22 @@ public class GameServer : MonoBehaviour
         	return;
         }
         
-		StartCoroutine(checkOnline());
+		StartCoroutine("checkOnline");
+	}
+	
+	private void post(TCPConnecter.NetCallBack e)
+	{
+		lock (mConnEvents)
+			mConnEvents.Enqueue(e);
 	}
 	
 	/// <summary>
 	/// Gives the connection 10 seconds. If onConnectOK has not set hasConnected by then, the socket
-	/// is closed and failure is reported.
+	/// is closed and failure is reported. A failure reported first by onConnectFailed stops it.
 	/// </summary>
 	private IEnumerator checkOnline()
 	{
+		hasConnected = false;
     	yield return new WaitForSeconds(10.0f);
         if (!hasConnected)
         {
@@ -594,6 +615,7 @@ public class GameServer : MonoBehaviour
 	
 	public void onConnectFailed()
 	{
+		StopCoroutine("checkOnline");
 	    if (onConnectedFailed != null)
 	        onConnectedFailed("Can't Connect Server");
 		online = false;
