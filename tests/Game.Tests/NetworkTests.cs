@@ -30,14 +30,14 @@ public class NetworkTests : IDisposable
 		server.Stop();
 	}
 
-	GameServer Player(int port = 0)
+	GameServer Player()
 	{
 		GameObject go = new GameObject("GameServer" + players.Count);
 		go.SetActive(false);
 		GameServer gs = go.AddComponent<GameServer>();
 		gs.cfg = go.AddComponent<ConfigParser>();
 		gs.ip = "127.0.0.1";
-		gs.port = port > 0 ? port : server.Port;
+		gs.port = server.Port;
 		go.SetActive(true);
 		Host.Step(0.05f);
 		players.Add(gs);
@@ -61,28 +61,25 @@ public class NetworkTests : IDisposable
 	{
 		GameServer gs = Player();
 		string connected = null;
-		gs.onConnected += m => connected = m;
+		int thread = 0;
+		gs.onConnected += m => { connected = m; thread = Environment.CurrentManagedThreadId; };
 		gs.connect();
 		Until(() => gs.online);
 		Assert.Equal(string.Empty, connected);
-		Until(() => gs.ping != 0);
-		Assert.InRange(gs.ping, -16.5f, 500f);
-	}
-
-	[Fact]
-	public void ClosedPortReportsConnectFailed()
-	{
-		System.Net.Sockets.TcpListener l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-		l.Start();
-		int closed = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		GameServer gs = Player(closed);
-		string failed = null;
-		gs.onConnectedFailed += m => failed = m;
-		gs.connect();
-		Until(() => failed != null);
-		Assert.Equal("Can't Connect Server", failed);
-		Assert.False(gs.online);
+		Assert.Equal(Environment.CurrentManagedThreadId, thread);
+		// Each echo gives ping = (ping + round trip - 33) / 2, the round trip being at most the wait.
+		float ping = 0;
+		for (int i = 0; i < 2; i++)
+		{
+			DateTime sent = DateTime.Now;
+			Host.Step(1f);
+			Host.Step(1f);	// one heartbeat goes out in two one-second frames
+			Stopwatch sw = Stopwatch.StartNew();
+			while (gs.ping == ping && sw.ElapsedMilliseconds < 5000) Thread.Sleep(1);
+			double most = (DateTime.Now - sent).TotalMilliseconds;
+			Assert.InRange(gs.ping, (ping - 33) / 2, (float)(ping + most - 33) / 2);
+			ping = gs.ping;
+		}
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -55,7 +56,7 @@ public class PlayerTests
 	}
 
 	[Fact]
-	public void WithNoServerListeningTheConnectionFailureIsShown()
+	public void WithNoServerListeningTheConnectionFailureIsShownOnce()
 	{
 		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 		free.Start();
@@ -65,6 +66,16 @@ public class PlayerTests
 		GameServer gs = Lobby(port, g => DataManager.i.curUIINDEX == UIINDEX.U_INDEX_MAINMENU);
 		Assert.False(gs.isLoginOK);
 		Assert.False(gs.online);
+		Assert.True(DataManager.i.mUIList[(int)UIINDEX.U_INDEX_MAINMENU].ui.activeSelf);
+
+		// The main menu's reconnect fails too: reported once, on the main thread, past the 10 s watchdogs.
+		List<string> failures = new List<string>();
+		int thread = 0;
+		gs.onConnectedFailed += m => { failures.Add(m); thread = Environment.CurrentManagedThreadId; };
+		UICamera.currentCamera.SendMessage("ON_BUTTON_CLICKED_MAINMENU_RECONECT_HANDLER", null);
+		for (int i = 0; i < 12; i++) { Host.Step(1f); Thread.Sleep(20); }
+		Assert.Equal(new[] { "Can't Connect Server" }, failures);
+		Assert.Equal(Environment.CurrentManagedThreadId, thread);
 		Assert.True(DataManager.i.mUIList[(int)UIINDEX.U_INDEX_MAINMENU].ui.activeSelf);
 	}
 }
