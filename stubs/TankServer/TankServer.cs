@@ -121,6 +121,7 @@ public partial class TankServer
 		catch (Exception)
 		{
 			c.closed = true;
+			c.tcp.Close();
 		}
 	}
 
