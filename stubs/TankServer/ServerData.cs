@@ -6,16 +6,20 @@ using System.IO;
 public class ServerData
 {
 	public class Goods { public int id, tmpl, num, money, level, paytype, rate; public float day; }
-	public class Tank { public int tmpl, weight; public float hp, dmg, arm, speed; }
+	public class Tank { public int tmpl, weight; public float hp, dmg, arm, speed; public Tank Copy() { return (Tank)MemberwiseClone(); } }
 	public class Part { public int type, level, price, id; public int[] attrs; }
 	public class SignIn { public int day, money, gold, exp; public string mesh, driver; }
 	public class Notice { public int num; public string theme, content; }
+	public class Aura { public int tmpl, number; public float hp, dmg, arm, speed; }
 
-	public int startMoney, startGold, startMesh, startSkin, legionPrice;
+	public int startMoney, startGold, startMesh, startSkin, legionPrice, exchange, vipCard, monthCard;
+	public int killMoney, killExp, roundMoney, roundExp;
+	public float respawnTime = 20f;
 	public string startCountry = "cn";
 	public string rankMaster = "colonel", rankMember = "soldier";
 	public List<Goods> goods = new List<Goods>();
 	public List<int[]> battleAuras = new List<int[]>();
+	public Dictionary<int, Aura> auras = new Dictionary<int, Aura>();
 	public string tankLevelPrices = string.Empty;
 	public Dictionary<int, Tank> tanks = new Dictionary<int, Tank>();
 	public List<Part> parts = new List<Part>();
@@ -56,6 +60,21 @@ public class ServerData
 					break;
 				case "legionprice":
 					d.legionPrice = I(f[1]);
+					break;
+				case "exchange":
+					d.exchange = I(f[1]);
+					break;
+				case "card":
+					if (f[1] == "vip") d.vipCard = I(f[2]); else d.monthCard = I(f[2]);
+					break;
+				case "reward":
+					d.killMoney = I(f[1]); d.killExp = I(f[2]); d.roundMoney = I(f[3]); d.roundExp = I(f[4]);
+					break;
+				case "respawn":
+					d.respawnTime = F(f[1]);
+					break;
+				case "aura":
+					d.auras[I(f[1])] = new Aura { tmpl = I(f[1]), number = I(f[2]), hp = F(f[3]), dmg = F(f[4]), arm = F(f[5]), speed = F(f[6]) };
 					break;
 				case "rank":
 					if (f[1] == "master") d.rankMaster = text; else d.rankMember = text;

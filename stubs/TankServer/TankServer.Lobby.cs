@@ -34,6 +34,7 @@ public partial class TankServer
 		mHandlers[NetCode.CMD_SEND.USER_ABANDON_ITEMS] = onAbandon;
 		mHandlers[NetCode.CMD_SEND.USER_REQ_SHOP] = onShop;
 		mHandlers[NetCode.CMD_SEND.USER_REQ_SHOP_BUY] = onShopBuy;
+		mHandlers[NetCode.CMD_SEND.SHOP_BUY_GROUP] = onBuySlotGroup;
 		mHandlers[NetCode.CMD_SEND.GOLD_TO_MONEY] = onGoldToMoney;
 		mHandlers[NetCode.CMD_SEND.REQ_PARTS] = onParts;
 		mHandlers[NetCode.CMD_SEND.REQ_BUY_PART] = onBuyPart;
@@ -131,7 +132,7 @@ public partial class TankServer
 		r.writeInt32(a.exp);
 		r.writeInt32(maxExp(a.level));
 		r.writeBool(false);
-		r.writeInt8(a.vip);
+		r.writeInt8(cardLife(a, data.vipCard) > 0 ? 1 : 0);
 		r.writeInt32(a.gold);
 		for (int i = 0; i < 5; i++)
 		{
@@ -143,6 +144,7 @@ public partial class TankServer
 		}
 		send(c, r);
 		sendLegionId(a);
+		sendMyItems(a);
 	}
 
 	private static int maxExp(int level)
@@ -160,11 +162,15 @@ public partial class TankServer
 		c.acct = null;
 	}
 
+	/// <summary>
+	/// The game asks by name or by mail, sending "null" for the other.
+	/// </summary>
 	private void onFindPass(Client c, Packet pkt)
 	{
-		Account a = findAccount(pkt.readUTF8String());
+		string name = pkt.readUTF8String();
 		string mail = pkt.readUTF8String();
-		send(c, reply(NetCode.CMD_RECV.USER_FINDPASS, a == null ? NetCode.CMD_ERR.ACCT_NO_REGIST : a.mail != mail ? NetCode.CMD_ERR.ACCT_WRONG : NetCode.CMD_ERR.OK));
+		Account a = name != "null" ? findAccount(name) : mAccounts.Values.FirstOrDefault(x => x.mail.Length > 0 && x.mail == mail);
+		send(c, reply(NetCode.CMD_RECV.USER_FINDPASS, a == null ? NetCode.CMD_ERR.ACCT_NO_REGIST : NetCode.CMD_ERR.OK));
 	}
 
 	private void onChangePassword(Client c, Packet pkt)
@@ -296,7 +302,30 @@ public partial class TankServer
 			a.items.Add(s);
 		}
 		s.num += num;
-		s.life += days * num;
+		if (days > 0)
+			s.until = (s.until == DateTime.MaxValue ? DateTime.Now : s.until).AddDays(days * num);
+	}
+
+	/// <summary>
+	/// Days left on the owned card (none: 0).
+	/// </summary>
+	private static float cardLife(Account a, int tmpl)
+	{
+		Slot s = a.items.Find(x => x.tmpl == tmpl);
+		return s == null ? 0 : s.life;
+	}
+
+	/// <summary>
+	/// Per country (the hundreds digit of a ship's template, 0 to 5), the highest rank of the ships
+	/// owned, the rank being the shop goods' num.
+	/// </summary>
+	private string shipRanks(Account a)
+	{
+		int[] ranks = new int[6];
+		foreach (ServerData.Goods g in data.goods)
+			if (g.tmpl / 1000 == 1 && a.items.Exists(x => x.tmpl == g.tmpl))
+				ranks[g.tmpl / 100 % 10] = Math.Max(ranks[g.tmpl / 100 % 10], g.num);
+		return string.Join(";", ranks);
 	}
 
 	private int equippedMesh(Account a)
@@ -315,8 +344,8 @@ public partial class TankServer
 	{
 		if (a == null)
 			return;
+		a.items.RemoveAll(x => x.until <= DateTime.Now);
 		ServerData.Tank t = tankOf(equippedMesh(a));
-		Slot bullets = a.items.Find(x => x.tmpl == 10);
 		Packet r = reply(NetCode.CMD_RECV.USER_MY_ITEMS);
 		r.writeInt32(a.exp);
 		r.writeInt8(a.items.Count);
@@ -331,9 +360,9 @@ public partial class TankServer
 		r.writeFloat(t.dmg);
 		r.writeFloat(t.arm);
 		r.writeFloat(t.speed);
-		r.writeInt8(a.vip);
-		r.writeInt32(a.id);                         // topnumber
-		r.writeString("0;0;0;0;0;0");               // buytanklevel, one per country
+		r.writeInt8(cardLife(a, data.vipCard) > 0 ? 1 : 0);
+		r.writeInt32(ranked(0).IndexOf(a) + 1);     // topnumber
+		r.writeString(shipRanks(a));                // buytanklevel
 		r.writeInt8(0);                             // jcl
 		r.writeInt8(0);                             // tdl
 		r.writeFloat(0);                            // hdtime
@@ -349,14 +378,16 @@ public partial class TankServer
 		r.writeFloat(4);                            // autoRotTurret
 		r.writeFloat(4);                            // autoRotBody
 		r.writeFloat(4);                            // autoAimTime
-		r.writeFloat(0);                            // vipLife
-		r.writeFloat(0);                            // mcardLife
+		r.writeFloat(cardLife(a, data.vipCard) * 86400);    // vipLife, seconds
+		r.writeFloat(cardLife(a, data.monthCard) * 86400);  // mcardLife
 		r.writeString("0000000000");                // stCh
 		send(a.client, r);
 	}
 
 	/// <summary>
-	/// Equips the item on (a ship or skin takes the place of off) and answers with the items.
+	/// Equips the owned item on and takes off off (-1: none); a ship (1000s) or a skin (2000s)
+	/// instead takes the place of the one of its own kind in use, whatever off names (a skin comes
+	/// with the current ship as off). Answers with the items.
 	/// </summary>
 	private void onEquip(Client c, Packet pkt)
 	{
@@ -365,12 +396,15 @@ public partial class TankServer
 		int off = pkt.readInt32();
 		if (a == null)
 			return;
-		foreach (Slot s in a.items)
+		Slot put = a.items.Find(x => x.tmpl == on);
+		bool whole = on / 1000 == 1 || on / 1000 == 2;
+		if (put != null || !whole)
 		{
-			if (s.tmpl == off)
-				s.used = false;
-			if (s.tmpl == on)
-				s.used = true;
+			foreach (Slot s in a.items)
+				if (whole ? s.tmpl / 1000 == on / 1000 : s.tmpl == off)
+					s.used = false;
+			if (put != null)
+				put.used = true;
 		}
 		sendMyItems(a);
 	}
@@ -403,31 +437,10 @@ public partial class TankServer
 	}
 
 	/// <summary>
-	/// Buys num of the goods, paying its price per piece in game money or in gold.
+	/// The answer to a purchase: the money and gold left, which the game shows.
 	/// </summary>
-	private void onShopBuy(Client c, Packet pkt)
+	private static void sendMoney(Client c, Account a)
 	{
-		Account a = me(c, pkt.readInt32());
-		int id = pkt.readInt32();
-		bool money = pkt.readBool();
-		int num = pkt.readInt8();
-		ServerData.Goods g = data.goods.Find(x => x.id == id);
-		if (a == null || g == null || num <= 0)
-		{
-			send(c, reply(NetCode.CMD_RECV.USER_SHOP_BUY, NetCode.CMD_ERR.ACCT_SHOPITEM_TMPL));
-			return;
-		}
-		int cost = g.money * num;
-		if ((money ? a.money : a.gold) < cost)
-		{
-			send(c, reply(NetCode.CMD_RECV.USER_SHOP_BUY, money ? NetCode.CMD_ERR.MONEY_LEAK : NetCode.CMD_ERR.GOLD_LEAK));
-			return;
-		}
-		if (money)
-			a.money -= cost;
-		else
-			a.gold -= cost;
-		addItem(a, g.tmpl, g.num * num, g.day);
 		Packet r = reply(NetCode.CMD_RECV.USER_SHOP_BUY);
 		r.writeInt32(a.money);
 		r.writeInt32(a.gold);
@@ -435,7 +448,84 @@ public partial class TankServer
 	}
 
 	/// <summary>
-	/// Exchanges the given amount of gold for ten times as much game money.
+	/// Pays for a purchase in game money and gold at once; false (and the refusal sent) when
+	/// either is short.
+	/// </summary>
+	private static bool pay(Client c, Account a, int money, int gold)
+	{
+		NetCode.CMD_ERR err = a.money < money ? NetCode.CMD_ERR.MONEY_LEAK : a.gold < gold ? NetCode.CMD_ERR.GOLD_LEAK : NetCode.CMD_ERR.OK;
+		if (err != NetCode.CMD_ERR.OK)
+		{
+			send(c, reply(NetCode.CMD_RECV.USER_SHOP_BUY, err));
+			return false;
+		}
+		a.money -= money;
+		a.gold -= gold;
+		return true;
+	}
+
+	/// <summary>
+	/// Buys num of the goods at its price per piece in the goods' own pay type (the game always
+	/// says game money); a ship comes one at a time, its num being its rank. Real-money goods are
+	/// sold only through carrier billing.
+	/// </summary>
+	private void onShopBuy(Client c, Packet pkt)
+	{
+		Account a = me(c, pkt.readInt32());
+		int id = pkt.readInt32();
+		pkt.readBool();
+		int num = pkt.readInt8();
+		ServerData.Goods g = data.goods.Find(x => x.id == id);
+		if (a == null || g == null || num <= 0 || g.paytype > 1)
+		{
+			send(c, reply(NetCode.CMD_RECV.USER_SHOP_BUY, NetCode.CMD_ERR.ACCT_SHOPITEM_TMPL));
+			return;
+		}
+		int cost = g.money * num;
+		if (!pay(c, a, g.paytype == 0 ? cost : 0, g.paytype == 1 ? cost : 0))
+			return;
+		addItem(a, g.tmpl, g.tmpl / 1000 == 1 ? num : g.num * num, g.day);
+		sendMoney(c, a);
+	}
+
+	/// <summary>
+	/// The battle items chosen on the battle-join screen, as (template, count) pairs, bought at
+	/// their prices on the login reply.
+	/// </summary>
+	private void onBuySlotGroup(Client c, Packet pkt)
+	{
+		Account a = me(c, pkt.readInt32());
+		Dictionary<int, int> buys = new Dictionary<int, int>();
+		int[] cost = new int[2];
+		bool known = true;
+		for (int i = 0; i < 5; i++)
+		{
+			int tmpl = pkt.readInt32(), num = pkt.readInt8();
+			int[] aura = data.battleAuras.Find(x => x[3] == tmpl);
+			if (num <= 0)
+				continue;
+			known &= aura != null && aura[1] <= 1;
+			if (aura == null || aura[1] > 1)
+				continue;
+			buys[tmpl] = num;
+			cost[aura[1]] += aura[2] * num;
+		}
+		if (a == null)
+			return;
+		if (!known)
+		{
+			send(c, reply(NetCode.CMD_RECV.USER_SHOP_BUY, NetCode.CMD_ERR.ACCT_SHOPITEM_TMPL));
+			return;
+		}
+		if (!pay(c, a, cost[0], cost[1]))
+			return;
+		foreach (KeyValuePair<int, int> b in buys)
+			addItem(a, b.Key, b.Value, 0);
+		sendMoney(c, a);
+	}
+
+	/// <summary>
+	/// Exchanges the given amount of gold for game money at the server's rate.
 	/// </summary>
 	private void onGoldToMoney(Client c, Packet pkt)
 	{
@@ -444,17 +534,15 @@ public partial class TankServer
 		int gold = pkt.readInt32();
 		if (a == null)
 			return;
-		if (gold <= 0 || a.gold < gold)
+		if (gold <= 0)
 		{
 			send(c, reply(NetCode.CMD_RECV.USER_SHOP_BUY, NetCode.CMD_ERR.GOLD_LEAK));
 			return;
 		}
-		a.gold -= gold;
-		a.money += gold * 10;
-		Packet r = reply(NetCode.CMD_RECV.USER_SHOP_BUY);
-		r.writeInt32(a.money);
-		r.writeInt32(a.gold);
-		send(c, r);
+		if (!pay(c, a, 0, gold))
+			return;
+		a.money += gold * data.exchange;
+		sendMoney(c, a);
 	}
 	#endregion
 
@@ -517,6 +605,7 @@ public partial class TankServer
 			return;
 		}
 		a.money -= part.price;
+		sendMoney(c, a);
 		int[] p = partsOf(a, tank);
 		p[type - 1] = Math.Max(p[type - 1] / 10, level) * 10 + p[type - 1] % 10;
 		Packet r = reply(NetCode.CMD_RECV.RSP_BUY_PART);
@@ -593,15 +682,36 @@ public partial class TankServer
 	}
 
 	/// <summary>
-	/// Players ordered by kills; the list ends with the asking player's own entry.
+	/// All players in the order of a rank list of the game's (Language.xml "UserList0" to 3): by
+	/// kills, level, wealth, or their army group's combat power.
+	/// </summary>
+	private List<Account> ranked(int type)
+	{
+		Func<Account, float> key = x => x.kills;
+		if (type == 1)
+			key = x => x.level * 1e6f + x.exp;
+		else if (type == 2)
+			key = x => x.money;
+		else if (type == 3)
+			key = x => { Legion l = findLegion(x.legion); return l == null ? 0 : legionPower(l); };
+		return mAccounts.Values.OrderByDescending(key).ThenBy(x => x.id).ToList();
+	}
+
+	private static float rate(float part, int of)
+	{
+		return of == 0 ? 0 : part / of;
+	}
+
+	/// <summary>
+	/// Players in the order of the list type asked; the list ends with the asking player's own entry.
 	/// </summary>
 	private void onPersonRank(Client c, Packet pkt)
 	{
 		Account a = me(c, pkt.readInt32());
-		pkt.readInt32();
+		int type = pkt.readInt32();
 		if (a == null)
 			return;
-		List<Account> top = mAccounts.Values.OrderByDescending(x => x.kills).ThenBy(x => x.id).ToList();
+		List<Account> top = ranked(type);
 		List<Account> shown = top.Take(10).ToList();
 		Packet r = reply(NetCode.CMD_RECV.RSP_GET_GEREN_TOP);
 		r.writeInt8(shown.Count + 1);
@@ -611,13 +721,16 @@ public partial class TankServer
 			r.writeInt32(top.IndexOf(x) + 1);
 			r.writeUTF8String(x.country);
 			r.writeUTF8String(x.name);
-			r.writeFloat(0);
+			r.writeFloat(x.damages);
 			r.writeFloat(x.kills);
 			r.writeFloat(combatPower(x));
 		}
 		send(c, r);
 	}
 
+	/// <summary>
+	/// The named player's records from its rounds (rates in percent), then each of its ships'.
+	/// </summary>
 	private void onBattleRecord(Client c, Packet pkt)
 	{
 		pkt.readInt32();
@@ -628,25 +741,29 @@ public partial class TankServer
 			return;
 		}
 		Packet r = reply(NetCode.CMD_RECV.RSP_GET_GEREN_ZJ);
-		r.writeFloat(0);                // allDamages
-		r.writeFloat(a.kills);          // allDestroys
-		r.writeFloat(0);                // avgDamage
-		r.writeFloat(0);                // maxDamage
-		r.writeFloat(0);                // avgDestroy
-		r.writeFloat(0);                // maxDestroy
-		r.writeFloat(0);                // rateOfAlive
-		r.writeFloat(0);                // rateOfWinning
+		r.writeFloat(a.damages);
+		r.writeFloat(a.kills);
+		r.writeFloat(rate(a.damages, a.battles));
+		r.writeFloat(a.maxDamage);
+		r.writeFloat(rate(a.kills, a.battles));
+		r.writeFloat(a.maxKills);
+		r.writeFloat(rate(a.survived * 100f, a.battles));
+		r.writeFloat(rate(a.wins * 100f, a.battles));
 		r.writeFloat(combatPower(a));
 		List<Slot> ships = a.items.FindAll(x => 1000 <= x.tmpl && x.tmpl < 2000);
 		r.writeInt8(ships.Count);
 		foreach (Slot s in ships)
 		{
+			float[] rec;
+			if (!a.ships.TryGetValue(s.tmpl, out rec))
+				rec = new float[4];
+			int battles = (int)rec[0];
 			r.writeInt32(s.tmpl);
 			r.writeInt32(a.level);
-			r.writeFloat(0);
-			r.writeFloat(0);
-			r.writeFloat(0);
-			r.writeFloat(0);
+			r.writeFloat(battles);
+			r.writeFloat(rate(rec[1] * 100f, battles));
+			r.writeFloat(rate(rec[2], battles));
+			r.writeFloat(rate(rec[3], battles));
 		}
 		send(c, r);
 	}
@@ -733,6 +850,11 @@ public partial class TankServer
 		return l.members.Sum(x => { Account m = findAccount(x); return m == null ? 0 : m.kills; });
 	}
 
+	private float legionDamages(Legion l)
+	{
+		return l.members.Sum(x => { Account m = findAccount(x); return m == null ? 0 : m.damages; });
+	}
+
 	private float legionPower(Legion l)
 	{
 		return l.members.Sum(x => { Account m = findAccount(x); return m == null ? 0 : combatPower(m); });
@@ -761,6 +883,7 @@ public partial class TankServer
 			return;
 		}
 		a.money -= data.legionPrice;
+		sendMoney(c, a);
 		Legion l = new Legion { id = "L" + mNextLegion++, name = name, tag = tag, slogan = slogan, master = a.name };
 		l.members.Add(a.name);
 		mLegions[l.id] = l;
@@ -783,7 +906,7 @@ public partial class TankServer
 		r.writeUTF8String(l.name);
 		r.writeUTF8String(l.slogan);
 		r.writeFloat(legionPower(l));
-		r.writeFloat(0);
+		r.writeFloat(legionDamages(l));
 		r.writeFloat(legionKills(l));
 		r.writeUTF8String(l.master);
 		r.writeInt8(l.members.Count);
@@ -793,7 +916,7 @@ public partial class TankServer
 			r.writeInt32(i + 1);
 			r.writeUTF8String(m.country);
 			r.writeUTF8String(m.name);
-			r.writeFloat(0);
+			r.writeFloat(m.damages);
 			r.writeFloat(m.kills);
 			r.writeFloat(combatPower(m));
 			r.writeUTF8String(m.name == l.master ? data.rankMaster : data.rankMember);
@@ -815,7 +938,7 @@ public partial class TankServer
 			r.writeUTF8String(l.name);
 			r.writeUTF8String(l.slogan);
 			r.writeFloat(legionPower(l));
-			r.writeFloat(0);
+			r.writeFloat(legionDamages(l));
 			r.writeFloat(legionKills(l));
 			r.writeUTF8String(l.master);
 		}
@@ -840,7 +963,7 @@ public partial class TankServer
 			r.writeInt32(top.IndexOf(l) + 1);
 			r.writeUTF8String(l.id);
 			r.writeUTF8String(l.name);
-			r.writeFloat(0);
+			r.writeFloat(legionDamages(l));
 			r.writeFloat(legionKills(l));
 			r.writeFloat(legionPower(l));
 			r.writeUTF8String(l.master);
@@ -849,7 +972,7 @@ public partial class TankServer
 		r.writeInt32(own == null ? 0 : top.IndexOf(own) + 1);
 		r.writeUTF8String(own == null ? string.Empty : own.id);
 		r.writeUTF8String(own == null ? string.Empty : own.name);
-		r.writeFloat(0);
+		r.writeFloat(own == null ? 0 : legionDamages(own));
 		r.writeFloat(own == null ? 0 : legionKills(own));
 		send(c, r);
 	}

@@ -7,11 +7,26 @@ using System.Threading;
 
 public partial class TankServer
 {
-	public class Slot { public int tmpl, num; public float life; public bool used; }
+	/// <summary>
+	/// An owned item; a timed one (VIP card, skins) lasts until its time, which the game reads as
+	/// days left.
+	/// </summary>
+	public class Slot
+	{
+		public int tmpl, num;
+		public bool used;
+		public DateTime until = DateTime.MaxValue;
+		public float life { get { return until == DateTime.MaxValue ? 0 : (float)Math.Max(0, (until - DateTime.Now).TotalDays); } }
+	}
 
 	public class Account
 	{
-		public int id, money, gold, exp, level = 1, kills, vip, signDays, bulletType;
+		public int id, money, gold, exp, level = 1, kills, signDays, bulletType;
+		// Battle records, added at each round's end: deaths, rounds, rounds won, rounds without a
+		// death, the most damage and kills of one round; per ship: rounds, won, damage, kills.
+		public int deaths, battles, wins, survived, maxKills;
+		public float damages, maxDamage;
+		public Dictionary<int, float[]> ships = new Dictionary<int, float[]>();
 		public string name, pwd, mail, country, legion = string.Empty;
 		public DateTime lastSign;
 		public List<Slot> items = new List<Slot>();
