@@ -11,7 +11,7 @@ public partial class TankServer
 		public DateTime started = DateTime.Now;
 		public List<Client> players = new List<Client>();
 		public Dictionary<Client, int> teams = new Dictionary<Client, int>();
-		// The round: kills of teams 0 and 1, the players in the scene, bonus boxes (id: aura), land
+		// The round: kills of teams 1 and 2, the players in the scene, bonus boxes (id: aura), land
 		// mines (id: owner and place), auras on players; ids of boxes, mines and auras are one count.
 		public int[] kills = new int[2];
 		public int nextId;
@@ -21,7 +21,7 @@ public partial class TankServer
 		public List<Aura> auras = new List<Aura>();
 	}
 
-	public class Aura { public Fighter f; public int id, tmpl; public DateTime until; }
+	public class Aura { public Fighter f; public int id; public ServerData.Aura def; public DateTime until; }
 
 	private List<Room> mRooms = new List<Room>();
 
@@ -78,13 +78,15 @@ public partial class TankServer
 	}
 
 	/// <summary>
-	/// In a team mode the player goes to the smaller team (0 or 1); the answer tells the player
-	/// its room, team, mode, map and tank.
+	/// In a team mode the player goes to the smaller team, numbered 1 or 2 as the game reads them
+	/// (a ship's layer is team + 7, the team layers being 8 and 9); in a death match all are team 1
+	/// (the game puts the others on layer 9). The answer tells the player its room, team, mode, map
+	/// and tank.
 	/// </summary>
 	private void joinRoom(Client c, Room room)
 	{
 		exitRoom(c);
-		int team = room.mode == (int)RoomMode.HZ ? 0 : (room.teams.Values.Count(t => t == 0) <= room.teams.Values.Count(t => t == 1) ? 0 : 1);
+		int team = room.mode == (int)RoomMode.HZ ? 1 : (room.teams.Values.Count(t => t == 1) <= room.teams.Values.Count(t => t == 2) ? 1 : 2);
 		room.players.Add(c);
 		room.teams[c] = team;
 		c.room = room;
@@ -171,8 +173,8 @@ public partial class TankServer
 		r.writeInt8(room.state);
 		r.writeInt8(room.mode);
 		r.writeFloat(Math.Max(0, room.totalTime - (float)(DateTime.Now - room.started).TotalSeconds));
-		r.writeInt8(room.teams.Values.Count(t => t == 0));
 		r.writeInt8(room.teams.Values.Count(t => t == 1));
+		r.writeInt8(room.teams.Values.Count(t => t == 2));
 		r.writeInt32(room.players.Count);
 		foreach (Client o in room.players)
 		{

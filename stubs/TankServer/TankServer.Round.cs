@@ -7,7 +7,8 @@ using UnityEngine;
 public partial class TankServer
 {
 	/// <summary>
-	/// A player in a room's round: the tank's stats, its last reported place and its score.
+	/// A player in a room's round: its tank's stats (its own copy, which auras change), its last
+	/// reported place and its score.
 	/// </summary>
 	public class Fighter
 	{
@@ -21,9 +22,9 @@ public partial class TankServer
 		public Quaternion rot = Quaternion.identity;
 	}
 
-	// An explosion hits the enemies within this distance; an aura lasts as the game's own (20 s), and
-	// a dead tank comes back after the game's respawnTime (BotAI, 20 s).
-	private const float HIT_RANGE = 10f, AURA_LIFE = 20f, RESPAWN_TIME = 20f;
+	// An explosion hits the enemies within this distance; an aura lasts as the game's own (20 s). A
+	// dead tank comes back after ServerData's respawn time.
+	private const float HIT_RANGE = 10f, AURA_LIFE = 20f;
 
 	private void addRoundHandlers()
 	{
@@ -35,8 +36,7 @@ public partial class TankServer
 		mHandlers[NetCode.CMD_SEND.USER_ONE_SHOOT] = (c, p) => relay(c, p, NetCode.CMD_RECV.USER_ONE_SHOOT, 60, null, true);
 		mHandlers[NetCode.CMD_SEND.SWITCHTURRET] = (c, p) => relay(c, p, NetCode.CMD_RECV.RSP_SWITCHTURRET, 8, null);
 		mHandlers[NetCode.CMD_SEND.USER_BOMB_EXPLODE] = onBombExplode;
-		mHandlers[NetCode.CMD_SEND.USER_PLY_RESPAWN] = (c, p) => respawn(c, p, false);
-		mHandlers[NetCode.CMD_SEND.USER_BUY_RELIVE] = (c, p) => respawn(c, p, true);
+		mHandlers[NetCode.CMD_SEND.USER_BUY_RELIVE] = onBuyRelive;
 		mHandlers[NetCode.CMD_SEND.USER_USE_ACTBAR] = onUseActBar;
 		mHandlers[NetCode.CMD_SEND.USER_USE_BONUSBOX] = onUseBonusBox;
 		mHandlers[NetCode.CMD_SEND.USER_USE_LANDMINE] = (c, p) => explodeMine(c, p);
@@ -102,7 +102,7 @@ public partial class TankServer
 		int mesh = pkt.readInt32(), skin = pkt.readInt32();
 		mesh = a.items.Exists(s => s.tmpl == mesh) ? mesh : equippedMesh(a);
 		skin = a.items.Exists(s => s.tmpl == skin) ? skin : data.startSkin;
-		Fighter f = new Fighter { c = c, team = room.teams[c], mesh = mesh, skin = skin, t = tankOf(mesh) };
+		Fighter f = new Fighter { c = c, team = room.teams[c], mesh = mesh, skin = skin, t = tankOf(mesh).Copy() };
 		f.hp = f.t.hp;
 		f.pos = spawn(room, c);
 		room.fighters[c] = f;
@@ -244,7 +244,7 @@ public partial class TankServer
 				f.died = DateTime.Now;
 				f.deaths++;
 				att.kills++;
-				room.kills[att.team]++;
+				room.kills[att.team - 1]++;
 			}
 			toRoom(room, plyData(f));
 			if (!f.dead)
@@ -252,12 +252,12 @@ public partial class TankServer
 			Packet r = reply(NetCode.CMD_RECV.USER_PLY_DEATH);
 			r.writeBool(landmine);
 			r.writeInt32(att.c.acct.id);
-			r.writeInt32(0);
+			r.writeInt32(data.killMoney);
 			r.writeInt32(1);
 			r.writeInt32(f.c.acct.id);
-			r.writeInt32(0);
+			r.writeInt32(data.killExp);
 			toRoom(room, r);
-			if ((room.mode == (int)RoomMode.HZ ? att.kills : room.kills[att.team]) >= room.killsLimit)
+			if ((room.mode == (int)RoomMode.HZ ? att.kills : room.kills[att.team - 1]) >= room.killsLimit)
 			{
 				roundOver(room);
 				return;
@@ -266,15 +266,18 @@ public partial class TankServer
 	}
 
 	/// <summary>
-	/// A dead player's respawn on its request (or its bought relive): full health at its spawn.
+	/// A dead player's bought relive: back at once.
 	/// </summary>
-	private void respawn(Client c, Packet pkt, bool bought)
+	private void onBuyRelive(Client c, Packet pkt)
 	{
 		Fighter f = fighter(c, pkt);
 		if (f != null && f.dead)
-			respawn(c, f, bought);
+			respawn(c, f, true);
 	}
 
+	/// <summary>
+	/// The dead come back (by the server's timer, or bought) at full health at their spawn.
+	/// </summary>
 	private void respawn(Client c, Fighter f, bool bought)
 	{
 		f.dead = false;
@@ -299,18 +302,18 @@ public partial class TankServer
 	}
 
 	/// <summary>
-	/// An action-bar item is used up: its cool-down starts for the user, and the item lays a land
-	/// mine (6) or puts its aura on the user.
+	/// An action-bar item is taken from the user's items (none: refused, nothing happens): its
+	/// cool-down starts for the user, and the item lays a land mine (6) or puts its aura on the user.
 	/// </summary>
 	private void onUseActBar(Client c, Packet pkt)
 	{
 		Fighter f = fighter(c, pkt);
 		int tmpl = pkt.readInt32();
-		if (f == null || f.dead)
+		Slot s = f == null ? null : c.acct.items.Find(x => x.tmpl == tmpl && x.num > 0);
+		if (s == null || f.dead)
 			return;
-		Slot s = c.acct.items.Find(x => x.tmpl == tmpl && x.num > 0);
-		if (s != null)
-			s.num--;
+		if (--s.num == 0)
+			c.acct.items.Remove(s);
 		Packet r = reply(NetCode.CMD_RECV.GAME_USED_ACTBAR);
 		r.writeInt32(tmpl);
 		send(c, r);
@@ -326,10 +329,30 @@ public partial class TankServer
 		toRoom(room, r);
 	}
 
+	/// <summary>
+	/// An aura item or bonus box used, as ServerData's aura table has it: the health it gives, the
+	/// stats it adds while it lasts (the room sees them), and the number the game's
+	/// GameMaster.addAura shows (0: none).
+	/// </summary>
 	private void addAura(Room room, Fighter f, int tmpl)
 	{
-		room.auras.Add(new Aura { f = f, id = ++room.nextId, tmpl = tmpl, until = DateTime.Now.AddSeconds(AURA_LIFE) });
-		toRoom(room, aura(NetCode.CMD_RECV.GAME_ADD_AURA, f, room.nextId, tmpl));
+		ServerData.Aura def;
+		if (!data.auras.TryGetValue(tmpl, out def))
+			return;
+		Aura a = new Aura { f = f, id = ++room.nextId, def = def, until = DateTime.Now.AddSeconds(AURA_LIFE) };
+		room.auras.Add(a);
+		f.hp = Math.Min(f.t.hp, f.hp + def.hp);
+		auraStats(f, def, 1);
+		toRoom(room, plyData(f));
+		if (def.number != 0)
+			toRoom(room, aura(NetCode.CMD_RECV.GAME_ADD_AURA, f, a.id, def.number));
+	}
+
+	private static void auraStats(Fighter f, ServerData.Aura def, int sign)
+	{
+		f.t.dmg += sign * def.dmg;
+		f.t.arm += sign * def.arm;
+		f.t.speed += sign * def.speed;
 	}
 
 	private static Packet aura(NetCode.CMD_RECV cmd, Fighter f, int id, int tmpl)
@@ -378,22 +401,46 @@ public partial class TankServer
 
 	/// <summary>
 	/// The round ends (kill limit or time): everyone hears the winning team (1, 2, or 0 for a draw)
-	/// and each player's score; the room waits for a new round.
+	/// and each player's score and reward (ServerData's reward: a round's and its kills'); each
+	/// fighter's account gets the reward and the round in its records (won: its team won, or in a
+	/// death match no one killed more). The room waits for a new round.
 	/// </summary>
 	private void roundOver(Room room)
 	{
+		int winner = room.kills[0] > room.kills[1] ? 1 : room.kills[1] > room.kills[0] ? 2 : 0;
+		int most = room.fighters.Values.Select(f => f.kills).DefaultIfEmpty(0).Max();
 		Packet r = reply(NetCode.CMD_RECV.USER_ROUND_OVER);
 		r.writeInt32(room.id);
 		r.writeInt32(room.mode);
-		r.writeInt32(room.kills[0] > room.kills[1] ? 1 : room.kills[1] > room.kills[0] ? 2 : 0);
+		r.writeInt32(winner);
 		r.writeInt8(room.fighters.Count);
 		foreach (Fighter f in room.fighters.Values)
 		{
-			r.writeInt32(f.c.acct.id);
+			Account a = f.c.acct;
+			int money = data.roundMoney + data.killMoney * f.kills, exp = data.roundExp + data.killExp * f.kills;
+			bool won = room.mode == (int)RoomMode.HZ ? f.kills == most : f.team == winner;
+			a.money += money;
+			a.exp += exp;
+			a.kills += f.kills;
+			a.deaths += f.deaths;
+			a.damages += f.damages;
+			a.battles++;
+			a.wins += won ? 1 : 0;
+			a.survived += f.deaths == 0 ? 1 : 0;
+			a.maxKills = Math.Max(a.maxKills, f.kills);
+			a.maxDamage = Math.Max(a.maxDamage, f.damages);
+			float[] ship;
+			if (!a.ships.TryGetValue(f.mesh, out ship))
+				a.ships[f.mesh] = ship = new float[4];
+			ship[0]++;
+			ship[1] += won ? 1 : 0;
+			ship[2] += f.damages;
+			ship[3] += f.kills;
+			r.writeInt32(a.id);
 			r.writeFloat(f.damages);
 			r.writeInt32(f.kills);
-			r.writeInt32(0);
-			r.writeInt32(0);
+			r.writeInt32(exp);
+			r.writeInt32(money);
 		}
 		toRoom(room, r);
 		room.state = 0;
@@ -410,12 +457,15 @@ public partial class TankServer
 	{
 		foreach (Room room in mRooms.ToList())
 		{
-			foreach (Fighter f in room.fighters.Values.Where(f => f.dead && (DateTime.Now - f.died).TotalSeconds >= RESPAWN_TIME).ToList())
+			foreach (Fighter f in room.fighters.Values.Where(f => f.dead && (DateTime.Now - f.died).TotalSeconds >= data.respawnTime).ToList())
 				respawn(f.c, f, false);
 			foreach (Aura a in room.auras.Where(a => a.until <= DateTime.Now).ToList())
 			{
 				room.auras.Remove(a);
-				toRoom(room, aura(NetCode.CMD_RECV.GAME_DEL_AURA, a.f, a.id, a.tmpl));
+				auraStats(a.f, a.def, -1);
+				toRoom(room, plyData(a.f));
+				if (a.def.number != 0)
+					toRoom(room, aura(NetCode.CMD_RECV.GAME_DEL_AURA, a.f, a.id, a.def.number));
 			}
 			if (room.state == 1 && (DateTime.Now - room.started).TotalSeconds >= room.totalTime)
 				roundOver(room);

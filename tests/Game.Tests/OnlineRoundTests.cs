@@ -25,6 +25,7 @@ public class OnlineRoundTests : IDisposable
 		server = new TankServer(0, ServerData.Load(ServerData.DefaultPath()));
 		server.data.roomModes[(int)RoomMode.HZ][3] = 2;     // the round ends on a player's 2nd kill
 		server.data.tanks[1000].dmg = 50;                   // two hits sink a ship of 100 health
+		server.data.respawnTime = 1f;                       // and it comes back after 1 s
 		server.Start();
 	}
 
@@ -107,10 +108,6 @@ public class OnlineRoundTests : IDisposable
 		Until(() => foe.dead);
 		Assert.Equal(1, gm.GetPlayer(foeId).death);
 
-		Packet respawn = new Packet();
-		respawn.writeInt32((int)NetCode.CMD_SEND.USER_PLY_RESPAWN);
-		respawn.writeInt32(foeId);
-		tester.sentPacket(respawn, 0);
 		Until(() => !foe.dead && foe.template.health == 100f);
 
 		shoot();
