@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -115,6 +117,12 @@ public class NetworkTests : IDisposable
 		Until(() => failed != null);
 		Assert.Equal("WRONG_PASSWORD", failed);
 		Assert.Equal(0, gs.myPlyData.id);
+		// Forgotten: the game asks by the name alone.
+		string found = null;
+		gs.onFindPassEnd += m => found = m;
+		gs.requestFindPassword("ann", "null");
+		Until(() => found != null);
+		Assert.Equal("OK", found);
 	}
 
 	[Fact]
@@ -135,23 +143,26 @@ public class NetworkTests : IDisposable
 	}
 
 	[Fact]
-	public void MyItemsAndEquip()
+	public void MyItemsAfterLoginAndEquipASkin()
 	{
 		GameServer gs = LoggedIn("eve");
-		int changed = 0;
-		gs.onMyItemsChanged += m => changed++;
-		gs.requestMyItems();
-		Until(() => changed == 1);
-		Assert.Equal(2, gs.slots.Count);
+		Until(() => gs.slots.Count == 2);
 		Assert.Equal(1000, gs.myPlyData.tmpl.meshID);
 		Assert.Equal(100f, gs.myPlyData.tmpl.maxHealth);
-		gs.equipItem(-1, 2000);
-		Until(() => changed == 2);
-		Assert.False(((Slot)gs.slots[1]).used);
+		string bought = null;
+		gs.onShopBuy += m => bought = m;
+		gs.requestShopBuy(8, true, 1);                  // skin 2002
+		Until(() => bought != null);
+		int changed = 0;
+		gs.onMyItemsChanged += m => changed++;
+		gs.equipItem(2002, gs.myPlyData.tmpl.meshID);   // as the garage equips a skin (DataManager.itemUseTrue)
+		Until(() => changed == 1);
+		Assert.Equal(new[] { "1000 True", "2000 False", "2002 True" }, Array.ConvertAll(gs.slots.ToArray(), o => ((Slot)o).tmpl + " " + ((Slot)o).used));
+		Assert.Equal(1000, gs.myPlyData.tmpl.meshID);
 	}
 
 	[Fact]
-	public void ShopBuyCountsQuantityExchangesGoldAndRefusesTooLittleMoney()
+	public void ShopBuyCountsQuantityPaysByTheGoodsPayTypeExchangesGoldAndRefusesTooLittleMoney()
 	{
 		GameServer gs = LoggedIn("bob");
 		string bought = null;
@@ -160,9 +171,15 @@ public class NetworkTests : IDisposable
 		Until(() => bought != null);
 		Assert.Equal("BUY_SUCCESSED", bought);
 		Assert.Equal(4700, gs.myPlyData.money);
+		// The VIP card is sold for gold, though the game's request always says game money.
+		bought = null;
+		gs.requestShopBuy(16, true, 1);
+		Until(() => bought != null);
+		Assert.Equal(4700, gs.myPlyData.money);
+		Assert.Equal(50, gs.myPlyData.gold);
 		gs.ChangeMoney(0, 50);
-		Until(() => gs.myPlyData.gold == 50);
-		Assert.Equal(5200, gs.myPlyData.money);
+		Until(() => gs.myPlyData.gold == 0);
+		Assert.True(gs.myPlyData.money > 4700);
 		bought = null;
 		gs.requestShopBuy(7, true, 1);
 		Until(() => bought != null);
@@ -172,6 +189,8 @@ public class NetworkTests : IDisposable
 		gs.requestMyItems();
 		Until(() => items);
 		Assert.Equal(3, ((Slot)gs.slots.ToArray()[2]).num);
+		Assert.Equal(1, gs.myPlyData.vip);
+		Assert.True(gs.vipLife > 0);
 	}
 
 	[Fact]
@@ -188,9 +207,11 @@ public class NetworkTests : IDisposable
 		Until(() => listed);
 		Assert.Equal(8, gs.mTankCmpGoods.Count);
 		Assert.Equal(1, gs.existTank);
+		TankGoods part = (TankGoods)gs.mTankCmpGoods.ToArray().First(o => ((TankGoods)o).type == 1 && ((TankGoods)o).level == 1);
 		gs.BuyUserTankParts(1000, 1, 1);
 		Until(() => bought != null);
 		Assert.Equal("1,1", bought);
+		Assert.Equal(5000 - part.price, gs.myPlyData.money);
 		gs.UseTankParts(1000, 1, 1);
 		gs.GetTankAttributes(1000);
 		Until(() => used != null && attrs);
@@ -199,18 +220,21 @@ public class NetworkTests : IDisposable
 	}
 
 	[Fact]
-	public void RanksAndBattleRecords()
+	public void RanksByTheListAskedAndBattleRecords()
 	{
-		GameServer gs = LoggedIn("max");
-		bool rank = false, record = false;
+		GameServer gs = LoggedIn("max"), rich = LoggedIn("rich");
+		bool rank = false, record = false, bought = false;
+		gs.onShopBuy += m => bought = true;
 		gs.onGetUserRankSuccess += r => rank = true;
 		gs.onGetUserBattleInfoSuccess += r => record = true;
-		gs.GetUserRank(0);
+		gs.requestShopBuy(9, true, 1);
+		Until(() => bought);
+		gs.GetUserRank(2);                              // "UserList2": wealth
 		gs.GetUserBattleInfo();
 		Until(() => rank && record);
-		Assert.Single(gs.mUserRank);
+		Assert.Equal(new[] { "rich", "max" }, Array.ConvertAll(gs.mUserRank.ToArray(), o => ((PlayerInfo)o).userName));
 		Assert.Equal("max", gs.myPlyData.mMyPlayerInfo.userName);
-		Assert.Equal(1, gs.myPlyData.mMyPlayerInfo.no);
+		Assert.Equal(2, gs.myPlyData.mMyPlayerInfo.no);
 		Assert.Single(gs.myPlyData.mGameRecord.mTankZJ);
 	}
 
@@ -259,41 +283,33 @@ public class NetworkTests : IDisposable
 		Until(() => done == 9 && !a.myPlyData.bJoinGroup);
 	}
 
+	/// <summary>
+	/// The lobby as Player builds it (its MenuUI logs in and enters chat room 1) and a second
+	/// logged-in player who enters it too and writes: the message reaches the lobby's chat list twice,
+	/// from the lobby's GameServer and from the writer's own echo, both shown through MenuUI.
+	/// </summary>
 	[Fact]
-	public void LobbyChatIsPassedToTheChatRoom()
+	public void LobbyChatReachesTheOtherPlayer()
 	{
-		GameServer a = LoggedIn("ping");
-		a.EnterChatRoom(1);
-		// The receiver is a bare connection of the game's own TCPConnecter, since the menu's chat
-		// list needs the garage prefabs.
-		TCPConnecter c = new TCPConnecter();
-		bool up = false;
-		c.onConnectOK += () => up = true;
-		c.connect("127.0.0.1", server.Port);
-		Until(() => up);
-		Packet register = new Packet();
-		register.writeInt32((int)NetCode.CMD_SEND.USER_REGISTER);
-		foreach (string field in new[] { a.ver, "pong", "pw", "", "" })
-			register.writeString(field);
-		c.send(register);
-		Packet got = null;
-		Func<NetCode.CMD_RECV, bool> next = cmd => (got = c.handlePacket()) != null && BitConverter.ToInt32(got.bytes(), 4) == (int)cmd;
-		Until(() => next(NetCode.CMD_RECV.USER_MASTER_LOGIN));
-		got.readInt32(); got.readInt32(); got.readInt32();
-		Packet chatRoom = new Packet();
-		chatRoom.writeInt32((int)NetCode.CMD_SEND.ENTER_CHATROOM);
-		chatRoom.writeInt32(got.readInt32());
-		chatRoom.writeInt8(1);
-		c.sendAndBlock(chatRoom);
-		Thread.Sleep(50);
-		a.SendChatMsg("hello");
-		Until(() => next(NetCode.CMD_RECV.USER_CHAT_MSG));
-		got.readInt32(); got.readInt32(); got.readInt32();
-		Assert.Equal(a.myPlyData.id, got.readInt32());
-		Assert.Equal(0, got.readInt32());
-		Assert.Equal("hello", got.readUTF8String());
-		Assert.Equal("ping", got.readUTF8String());
-		c.disconnect();
+		World.Fresh();                                  // the lobby loads the data tables itself
+		Scenes.ServerIp = "127.0.0.1";
+		Scenes.ServerPort = server.Port;
+		Scenes.Setup(Path.Combine(World.Repo, "002_AnimationOrTween"));
+		Host.LoadScene("MainMenu");
+		Until(() => { GameObject go = GameObject.Find("GameServer"); return go != null && go.GetComponent<GameServer>().isLoginOK; });
+		// The garage's chat list and its line prefab, as the lobby's art has them.
+		GameObject list = Go(GameObject.FindWithTag("Garage"), "ChatSystem/_OFFSET/UP/LIST");
+		list.AddComponent<UIDraggablePanel>().verticalScrollBar = list.AddComponent<UIScrollBar>();
+		Transform grid = Add<UITable>(list, "GRID").transform;
+		GameObject line = (GameObject)Resources.Load("Prefabs/ChatSystem/Item");
+		Add<UILabel>(line, "Label");
+		line.AddComponent<BoxCollider>();
+		GameServer writer = LoggedIn("pong");
+		writer.EnterChatRoom(1);
+		writer.SendChatMsg("hello");
+		Until(() => grid.childCount == 2);
+		foreach (Transform t in grid)
+			Assert.Matches(@"^\[\w+\]pong\[-\]:\[\w+\]hello\[-\]$", t.Find("Label").GetComponent<UILabel>().text);
 	}
 
 	[Fact]
@@ -315,8 +331,13 @@ public class NetworkTests : IDisposable
 	public void QuickJoinReachesOnJoinRoom()
 	{
 		GameServer gs = LoggedIn("joe");
-		string joined = null;
+		// The battle items chosen on the joining screen are bought first, at the login reply's prices.
+		string bought = null, joined = null;
+		gs.onShopBuy += m => bought = m;
 		gs.onJoinRoom += m => joined = m;
+		gs.BuySlotGroup(gs.iAuras[0].tmpl, 2, gs.iAuras[1].tmpl, 1, gs.iAuras[2].tmpl, 0, gs.iAuras[3].tmpl, 0, gs.iAuras[4].tmpl, 0);
+		Until(() => bought != null);
+		Assert.Equal(5000 - 2 * gs.iAuras[0].money - gs.iAuras[1].money, gs.myPlyData.money);
 		gs.joinRandomRoomDie(gs.myPlyData.id, "joe");
 		Until(() => joined != null);
 		Assert.Equal(string.Empty, joined);
