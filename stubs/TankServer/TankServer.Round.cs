@@ -403,7 +403,7 @@ public partial class TankServer
 	/// The round ends (kill limit or time): everyone hears the winning team (1, 2, or 0 for a draw)
 	/// and each player's score and reward (ServerData's reward: a round's and its kills'); each
 	/// fighter's account gets the reward and the round in its records (won: its team won, or in a
-	/// death match no one killed more). The room waits for a new round.
+	/// death match it killed and no one killed more). The room waits for a new round.
 	/// </summary>
 	private void roundOver(Room room)
 	{
@@ -418,7 +418,7 @@ public partial class TankServer
 		{
 			Account a = f.c.acct;
 			int money = data.roundMoney + data.killMoney * f.kills, exp = data.roundExp + data.killExp * f.kills;
-			bool won = room.mode == (int)RoomMode.HZ ? f.kills == most : f.team == winner;
+			bool won = room.mode == (int)RoomMode.HZ ? most > 0 && f.kills == most : f.team == winner;
 			a.money += money;
 			a.exp += exp;
 			a.kills += f.kills;
