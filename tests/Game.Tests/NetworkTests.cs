@@ -288,18 +288,28 @@ public class NetworkTests : IDisposable
 	[Fact]
 	public void LobbyChatReachesTheOtherPlayer()
 	{
+		// A player who signed in today comes back: the lobby logs in with the saved account and shows the garage.
+		GameServer me = LoggedIn("chat");
+		bool signed = false;
+		me.onSignUpSuccess += m => signed = true;
+		me.UserSignUp();
+		Until(() => signed);
+		me.disconnect();
 		World.Fresh();                                  // the lobby loads the data tables itself
+		PlayerPrefs.SetString("username", "chat");
+		PlayerPrefs.SetString("userpass", "pw");
 		Scenes.ServerIp = "127.0.0.1";
 		Scenes.ServerPort = server.Port;
-		Scenes.Setup(Path.Combine(World.Repo, "002_AnimationOrTween"));
+		Scenes.Setup(World.Data);
 		Host.LoadScene("MainMenu");
-		Until(() => { GameObject go = GameObject.Find("GameServer"); return go != null && go.GetComponent<GameServer>().isLoginOK; });
+		GameObject garage = null;
+		Until(() => (garage = GameObject.FindWithTag("Garage")) != null);
 		// The garage's chat list and its line prefab, as the lobby's art has them.
-		GameObject list = Go(GameObject.FindWithTag("Garage"), "ChatSystem/_OFFSET/UP/LIST");
+		GameObject list = Scenes.At(garage, "ChatSystem/_OFFSET/UP/LIST");
 		list.AddComponent<UIDraggablePanel>().verticalScrollBar = list.AddComponent<UIScrollBar>();
-		Transform grid = Add<UITable>(list, "GRID").transform;
+		Transform grid = Scenes.Add<UITable>(list, "GRID").transform;
 		GameObject line = (GameObject)Resources.Load("Prefabs/ChatSystem/Item");
-		Add<UILabel>(line, "Label");
+		Scenes.Add<UILabel>(line, "Label");
 		line.AddComponent<BoxCollider>();
 		GameServer writer = LoggedIn("pong");
 		writer.EnterChatRoom(1);
