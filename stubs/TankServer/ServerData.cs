@@ -13,7 +13,7 @@ public class ServerData
 	public class Aura { public int tmpl, number; public float hp, dmg, arm, speed; }
 
 	public int startMoney, startGold, startMesh, startSkin, legionPrice, exchange, vipCard, monthCard;
-	public int killMoney, killExp, roundMoney, roundExp;
+	public int killMoney, killExp, roundMoney, roundExp, testers;
 	public float respawnTime = 20f;
 	public string startCountry = "cn";
 	public string rankMaster = "colonel", rankMember = "soldier";
@@ -69,6 +69,9 @@ public class ServerData
 					break;
 				case "reward":
 					d.killMoney = I(f[1]); d.killExp = I(f[2]); d.roundMoney = I(f[3]); d.roundExp = I(f[4]);
+					break;
+				case "testers":
+					d.testers = I(f[1]);
 					break;
 				case "respawn":
 					d.respawnTime = F(f[1]);

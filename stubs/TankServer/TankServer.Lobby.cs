@@ -83,6 +83,11 @@ public partial class TankServer
 			send(c, reply(NetCode.CMD_RECV.USER_MASTER_LOGIN, NetCode.CMD_ERR.ACCT_NAME_USED));
 			return;
 		}
+		logIn(c, newAccount(name, pwd, mail));
+	}
+
+	private Account newAccount(string name, string pwd, string mail)
+	{
 		Account a = new Account();
 		a.id = mNextId++;
 		a.name = name;
@@ -95,7 +100,7 @@ public partial class TankServer
 		a.items.Add(new Slot { tmpl = data.startSkin, num = 1, used = true });
 		mAccounts[name] = a;
 		mAccountsById[a.id] = a;
-		logIn(c, a);
+		return a;
 	}
 
 	private void onLogin(Client c, Packet pkt)

@@ -66,6 +66,9 @@ public partial class TankServer
 		data = d;
 		addLobbyHandlers();
 		addRoomHandlers();
+		// The load-test bots' accounts (NetTester logs in as testName and its slot, with no password).
+		for (int i = 0; i < d.testers; i++)
+			newAccount(NetTester.testName + i, string.Empty, string.Empty);
 	}
 
 	public void Start()

@@ -21,7 +21,9 @@ public class NetworkTests : IDisposable
 	{
 		World.Fresh();
 		DataMgr.loadAllData();
-		server = new TankServer(0, ServerData.Load(ServerData.DefaultPath()));
+		ServerData data = ServerData.Load(ServerData.DefaultPath());
+		data.testers = 0;                               // no load-test accounts in the rank lists
+		server = new TankServer(0, data);
 		server.Start();
 	}
 

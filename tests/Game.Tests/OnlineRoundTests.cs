@@ -6,12 +6,11 @@ using Xunit;
 using static World;
 
 /// <summary>
-/// An online round through the server stand-in: the game's GameServer in a battle scene built in
-/// code (GameMaster, GameUI and the prefabs they copy), against a NetTester connection.
+/// An online round through the server stand-in: the game's GameServer in the battle scene Player
+/// builds, against the load-test bot of its NetTester.
 /// </summary>
 public class OnlineRoundTests : IDisposable
 {
-
 	readonly TankServer server;
 	GameServer gs;
 	NetTester tester;
@@ -36,8 +35,6 @@ public class OnlineRoundTests : IDisposable
 		server.Stop();
 	}
 
-
-
 	GameServer LoggedIn(string name, string pwd)
 	{
 		GameObject go = new GameObject("GameServer");
@@ -59,11 +56,8 @@ public class OnlineRoundTests : IDisposable
 	[Fact]
 	public void RoundWithANetTesterHitDeathRespawnAndRoundOver()
 	{
-		GameServer bot = LoggedIn(NetTester.testName + "0", string.Empty);   // the tester's account
-		bot.disconnect();
-		UnityEngine.Object.Destroy(bot.gameObject);
 		gs = LoggedIn("host", "pw");
-		server.data.battleAuras.Clear();                 // no bonus boxes: their prefab is art
+		server.data.battleAuras.Clear();                 // no bonus boxes: an aura would change the figures below
 		bool joined = false;
 		gs.onJoinRoom += m => joined = true;
 		gs.joinRandomRoomDie(gs.myPlyData.id, "host");
