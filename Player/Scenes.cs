@@ -98,7 +98,7 @@ public static class Scenes
 	static GameObject ShipBody()
 	{
 		GameObject body = At(prefabs, "body");
-		Add<BoxCollider>(body, "Body");
+		Add<BoxCollider>(body, "Body").size = new Vector3(10f, 16f, 40f);
 		AnimationSink sink = body.AddComponent<AnimationSink>();
 		sink.aniCurve = sink.aniRotX = sink.aniRotZ = body.AddComponent<AnimationFloat>().aniCurve = new AnimationCurve();
 		sink.enabled = false;
@@ -346,14 +346,14 @@ public static class Scenes
 		mini.AddComponent<Camera>(); mini.AddComponent<Minimap>(); mini.AddComponent<AspectMapCamera>();
 		At(Tagged(At(null, "Port"), "CARPORT"), "warship_port2");
 		At(null, "BoxAuraPos").transform.position = new Vector3(0f, 1f, 0f);
-		// Each rank's bots patrol their own line beyond the enemy spawns.
+		// Each rank's bots patrol their own line beyond the enemy spawns, whose near end is in sight of the player's spawn.
 		PathManager paths = Add<PathManager>(null, "PathManager");
 		paths.pathManager = new List<BuildPath>();
 		for (int rank = 0; rank <= 5; rank++)
 		{
 			BuildPath path = Add<BuildPath>(paths.gameObject, "Path" + rank);
 			path.tarRank = rank;
-			for (int i = 0; i < 3; i++) Add<PathNode>(path.gameObject, "N" + i).transform.position = new Vector3(40f * rank, 0f, 540f + 60f * i);
+			for (int i = 0; i < 3; i++) Add<PathNode>(path.gameObject, "N" + i).transform.position = new Vector3(40f * rank, 0f, 420f + 120f * i);
 			path.BeginBuildPath();
 			paths.pathManager.Add(path);
 		}
@@ -386,8 +386,8 @@ public static class Scenes
 		gm._BASE = At(gmGo, "_BASE").transform;
 		Tagged(At(gmGo, "_BASE/_LOCALGAME2"), "LocalGame");
 		At(gmGo, "_BASE/_LOCALGAME2/MODE1/RESPAWN");
-		At(gmGo, "_BASE/_LOCALGAME2/MODE1/EnemySpawn/P1").transform.position = new Vector3(0f, 0f, 500f);
-		At(gmGo, "_BASE/_LOCALGAME2/MODE1/EnemySpawn/P2").transform.position = new Vector3(200f, 0f, 500f);
+		At(gmGo, "_BASE/_LOCALGAME2/MODE1/EnemySpawn/P1").transform.position = new Vector3(0f, 0f, 400f);
+		At(gmGo, "_BASE/_LOCALGAME2/MODE1/EnemySpawn/P2").transform.position = new Vector3(120f, 0f, 380f);
 	}
 
 	/// <summary>The tank prefab GameMaster copies for every player and bot: body physics, GameData with its marks and
@@ -396,7 +396,7 @@ public static class Scenes
 	{
 		Missile missile = Add<Missile>(prefabs, "Missile");
 		GameObject tank = At(prefabs, "Tank");
-		tank.AddComponent<Rigidbody>(); tank.AddComponent<BoxCollider>();
+		tank.AddComponent<Rigidbody>(); tank.AddComponent<BoxCollider>().size = new Vector3(10f, 16f, 40f);
 		GameData data = tank.AddComponent<GameData>();
 		BotAI ai = tank.AddComponent<BotAI>();
 		ai.gameData = data; ai.smashMaterial = new Material((Shader)null);

@@ -1,4 +1,4 @@
-// Stand-in of Unity's physics: colliders and rigidbodies keep what is set on them; no simulation; a raycast gives the nearest of the scene's enabled colliders it meets.
+// Stand-in of Unity's physics: colliders and rigidbodies keep what is set on them; no simulation; a raycast or linecast gives the nearest of the scene's enabled colliders it meets.
 using System;
 using System.Linq;
 
@@ -167,9 +167,10 @@ namespace UnityEngine
 			}
 			return hitInfo.collider != null;
 		}
-		// No physics scene for these: nothing is met.
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { return false; }
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) { hitInfo = new RaycastHit(); return false; }
+		// A line is the ray from start to end, as long as the line.
+		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) { RaycastHit hit; return Linecast(start, end, out hit, layerMask); }
+		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) { return Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask); }
+		// No physics scene for a swept sphere: nothing is met.
 		public static bool SphereCast(Ray ray, float radius, float distance, int layerMask) { return false; }
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
 	}
