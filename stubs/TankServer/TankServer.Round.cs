@@ -129,9 +129,10 @@ public partial class TankServer
 		send(c, r);
 	}
 
+	// The map's spawn points, 300 apart in a row, one for each player of the room.
 	private static Vector3 spawn(Room room, Client c)
 	{
-		return new Vector3(20f * room.players.IndexOf(c), 0f, 0f);
+		return new Vector3(300f * room.players.IndexOf(c), 0f, 0f);
 	}
 
 	/// <summary>

@@ -82,14 +82,11 @@ public class OnlineRoundTests : IDisposable
 		Transform me = gm.getMainPlayer();
 		GameData foe = other.GetComponent<GameData>();
 		int foeId = foe.playerID;
-		Assert.Equal(new Vector3(20f, gm.posTran.position.y, 0f), other.transform.position);
-		// The host's tester is made as one; far from the host it heads for it, and that move, sent on
-		// the tester's own connection, reaches the host through the room.
+		Assert.Equal(new Vector3(300f, gm.posTran.position.y, 0f), other.transform.position);
+		// The host's tester is made as one; seeing the host 300 away it heads for it, and that move,
+		// sent on the tester's own connection, reaches the host through the room.
 		Assert.True(other.GetComponent<BotAI>().isNetTester);
-		Vector3 home = me.position;
-		me.position = new Vector3(-600f, home.y, 0f);
-		Until(() => other.transform.position.x < 19f);
-		me.position = home;
+		Until(() => other.transform.position.x < 299f);
 
 		// The fire button sends the shot; the server's echo launches the shell, which bursts by the foe.
 		FireCtrl fire = me.GetComponent<FireCtrl>();
