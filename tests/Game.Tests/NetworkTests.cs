@@ -36,28 +36,14 @@ public class NetworkTests : IDisposable
 
 	GameServer Player()
 	{
-		GameObject go = new GameObject("GameServer" + players.Count);
-		go.SetActive(false);
-		GameServer gs = go.AddComponent<GameServer>();
-		gs.cfg = go.AddComponent<ConfigParser>();
-		gs.ip = "127.0.0.1";
-		gs.port = server.Port;
-		go.SetActive(true);
-		Host.Step(0.05f);
+		GameServer gs = World.Player("GameServer" + players.Count, server.Port);
 		players.Add(gs);
 		return gs;
 	}
 
-
 	GameServer LoggedIn(string name)
 	{
-		GameServer gs = Player();
-		bool ok = false;
-		gs.onLoginOK += m => ok = true;
-		gs.onConnected += m => gs.registerAccount(name, "pw", name + "@mail");
-		gs.connect();
-		Until(() => ok);
-		return gs;
+		return Registered(Player(), name, "pw", name + "@mail");
 	}
 
 	[Fact]

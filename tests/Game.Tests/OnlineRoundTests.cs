@@ -35,28 +35,10 @@ public class OnlineRoundTests : IDisposable
 		server.Stop();
 	}
 
-	GameServer LoggedIn(string name, string pwd)
-	{
-		GameObject go = new GameObject("GameServer");
-		go.SetActive(false);
-		GameServer g = go.AddComponent<GameServer>();
-		g.cfg = go.AddComponent<ConfigParser>();
-		g.ip = "127.0.0.1";
-		g.port = server.Port;
-		go.SetActive(true);
-		Host.Step(0.1f);
-		bool ok = false;
-		g.onLoginOK += m => ok = true;
-		g.onConnected += m => g.registerAccount(name, pwd, string.Empty);
-		g.connect();
-		Until(() => ok);
-		return g;
-	}
-
 	[Fact]
 	public void RoundWithANetTesterHitDeathRespawnAndRoundOver()
 	{
-		gs = LoggedIn("host", "pw");
+		gs = Registered(World.Player("GameServer", server.Port), "host", "pw", string.Empty);
 		server.data.battleAuras.Clear();                 // no bonus boxes: an aura would change the figures below
 		bool joined = false;
 		gs.onJoinRoom += m => joined = true;

@@ -41,6 +41,31 @@ static class World
 		}
 	}
 
+	/// <summary>A started GameServer with its ConfigParser, as the scene's prefab holds them, pointed at the server stand-in on this machine.</summary>
+	public static GameServer Player(string name, int port)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		GameServer gs = go.AddComponent<GameServer>();
+		gs.cfg = go.AddComponent<ConfigParser>();
+		gs.ip = "127.0.0.1";
+		gs.port = port;
+		go.SetActive(true);
+		Host.Step(0.05f);
+		return gs;
+	}
+
+	/// <summary>Connects, registers the account once connected and waits for the login.</summary>
+	public static GameServer Registered(GameServer gs, string name, string pwd, string mail)
+	{
+		bool ok = false;
+		gs.onLoginOK += m => ok = true;
+		gs.onConnected += m => gs.registerAccount(name, pwd, mail);
+		gs.connect();
+		Until(() => ok);
+		return gs;
+	}
+
 	/// <summary>Runs frames (with the real time the network needs) until done, for at most 5 s.</summary>
 	public static void Until(Func<bool> done)
 	{
