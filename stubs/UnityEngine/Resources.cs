@@ -1,4 +1,5 @@
-// Stand-in of Unity's Resources: assets are the files under <dataPath>/Resources, their type taken from the extension (a .guiskin file lists one custom style a line); null when missing.
+// Stand-in of Unity's Resources: assets are the files under <dataPath>/Resources, their type taken from the extension (a .guiskin file lists one custom style a line,
+// a .prefab file one object of its tree a line); null when missing.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,11 +37,32 @@ namespace UnityEngine
 				case ".ttf": case ".otf": case ".fontsettings": asset = new Font(); break;
 				case ".wav": case ".ogg": case ".mp3": asset = new AudioClip(); break;
 				case ".mat": asset = new Material((Shader)null); break;
-				case ".prefab": asset = new GameObject(Path.GetFileNameWithoutExtension(file), false) { isAsset = true }; break;
+				case ".prefab": asset = Prefab(file); break;
 				default: return null;
 			}
 			asset.name = Path.GetFileNameWithoutExtension(file);
 			return cache[file] = asset;
+		}
+
+		/// <summary>A prefab's tree, kept out of the scene: each line "path: Type Type" names an object below the root (the
+		/// root itself when the path is empty) and its components, found by name among the loaded assemblies.</summary>
+		static GameObject Prefab(string file)
+		{
+			GameObject root = new GameObject(Path.GetFileNameWithoutExtension(file), false) { isAsset = true };
+			foreach (string line in File.ReadAllLines(file).Where(l => l.Contains(':')))
+			{
+				string[] parts = line.Split(new[] { ':' }, 2);
+				GameObject go = root;
+				foreach (string name in parts[0].Trim().Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+				{
+					Transform t = go.transform.Find(name);
+					if (t == null) { t = new GameObject(name, false).transform; t.SetParent(go.transform, false); }
+					go = t.gameObject;
+				}
+				foreach (string type in parts[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+					Host.Attach(go, AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == type && typeof(Component).IsAssignableFrom(t)));
+			}
+			return root;
 		}
 	}
 

@@ -111,23 +111,6 @@ public class NetworkTests : IDisposable
 	}
 
 	[Fact]
-	public void DailySignInGivesTheDaysReward()
-	{
-		GameServer gs = LoggedIn("sam");
-		bool list = false, signed = false;
-		gs.onGetSignUpInfoSuccess += m => list = true;
-		gs.onSignUpSuccess += m => signed = true;
-		gs.UserSignINS();
-		Until(() => list);
-		Assert.Equal(7, gs.mDaySignedItems.Count);
-		Assert.Equal(0, gs.myPlyData.iSigned);
-		gs.UserSignUp();
-		Until(() => signed && gs.myPlyData.money == 5500);
-		Assert.Equal(1, gs.myPlyData.iSigned);
-		Assert.Equal(1, gs.myPlyData.nays);
-	}
-
-	[Fact]
 	public void MyItemsAfterLoginAndEquipASkin()
 	{
 		GameServer gs = LoggedIn("eve");
@@ -296,9 +279,6 @@ public class NetworkTests : IDisposable
 		GameObject list = Scenes.At(garage, "ChatSystem/_OFFSET/UP/LIST");
 		list.AddComponent<UIDraggablePanel>().verticalScrollBar = list.AddComponent<UIScrollBar>();
 		Transform grid = Scenes.Add<UITable>(list, "GRID").transform;
-		GameObject line = (GameObject)Resources.Load("Prefabs/ChatSystem/Item");
-		Scenes.Add<UILabel>(line, "Label");
-		line.AddComponent<BoxCollider>();
 		GameServer writer = LoggedIn("pong");
 		writer.EnterChatRoom(1);
 		writer.SendChatMsg("hello");

@@ -1,0 +1,172 @@
+// The start's scenes: the result screen and the battle maps (Stage1..6).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static partial class Scenes
+{
+	/// <summary>The result screen after a level: LoadingSplashForResult with its root and the root's loading panel.</summary>
+	static void Result()
+	{
+		GameObject result = At(null, "Result");
+		LoadingSplashForResult splash = result.AddComponent<LoadingSplashForResult>();
+		splash.resultRoot = At(result, "Root").transform;
+		At(result, "Root/LOADING").SetActive(false);
+	}
+
+	/// <summary>A battle map: the main camera with GameUI over its UI camera, the scene-wide players of music, voices,
+	/// blood bars, auras, damage labels and explosions, the minimap camera, the dock, the bots' paths, and GameMaster
+	/// with its prefabs and the level layout.</summary>
+	static void Battle()
+	{
+		GameObject cam = Tagged(At(null, "Main Camera"), "MainCamera");
+		cam.transform.position = new Vector3(0f, 30f, -300f);
+		cam.AddComponent<Camera>();
+		cam.AddComponent<SmoothFollow>().cameraTran = cam.transform;
+		GameUI ui = cam.AddComponent<GameUI>();
+		GameObject uiCam = At(cam, "UI Camera");
+		uiCam.AddComponent<Camera>().orthographic = true;
+		uiCam.AddComponent<UICamera>();
+		ui.gameTitle = Add<GUIText>(uiCam, "Title");
+		ui.AliveUIGO = At(uiCam, "Alive"); ui.DeadUIGO = At(uiCam, "Dead"); ui.CenterUI = At(uiCam, "Center");
+		foreach (string t in new[] { "LEFT", "_Blood_Root", "Top", "Center/_OFFSET/viewport2" }) At(ui.AliveUIGO, t);
+		Add<UISprite>(ui.AliveUIGO, "Center/_OFFSET/viewport1/ViewPoint");
+		Add<UISprite>(ui.AliveUIGO, "RightBottom/BattleBTN/BloodUI_MAINPLAYER/blood_fg");
+		Add<UILabel>(ui.AliveUIGO, "RightBottom/BattleBTN/BloodUI_MAINPLAYER/Label");
+		ui.FireButton = At(ui.AliveUIGO, "RightBottom/BattleBTN/FIRE");
+		Add<UISprite>(ui.FireButton, "Sprite");
+		UIButtonMessage fire = ui.FireButton.AddComponent<UIButtonMessage>();
+		fire.target = cam; fire.functionName = "ON_BUTTON_CLICKED_FIRE_HANDLER";
+		// The stick sits at the screen's lower left, in front of the UI camera, whose rays its collider takes.
+		ui.mJoyStickNGUI = Add<JoyStickNGUI>(ui.AliveUIGO, "LeftBottom/Stick");
+		ui.mJoyStickNGUI.transform.localPosition = new Vector3(-5f, -3f, 10f);
+		ui.mJoyStickNGUI.transform.localScale = new Vector3(2f, 2f, 1f);
+		ui.mJoyStickNGUI.gameObject.AddComponent<BoxCollider>();
+		ui.mJoyStickNGUI.DIR_FG = At(ui.mJoyStickNGUI.gameObject, "DIR_FG").transform;
+		ui.mJoyStickNGUI.DIR_BG = At(ui.mJoyStickNGUI.gameObject, "DIR_BG").transform;
+		Transform[] auras = new Transform[3];
+		for (int i = 0; i < auras.Length; i++)
+		{
+			GameObject a = At(ui.AliveUIGO, "RightBottom/AURAS/Aura" + (i + 1));
+			UIButtonMessage m = a.AddComponent<UIButtonMessage>();
+			m.target = cam; m.functionName = "ON_BTN_CLICKED_AURA_HANDLER";
+			a.AddComponent<UIButtonSound>();
+			ItemInfo item = a.AddComponent<ItemInfo>();
+			item.it = new Item(); item.pd = new PropData();
+			Add<UISprite>(a, "Sprite_Cull"); Add<UISprite>(a, "ICON"); Add<UILabel>(a, "Label_NUM");
+			auras[i] = a.transform;
+		}
+		foreach (string t in new[] { "NEWMODE", "MODE_3", "MODE_4", "MODE_6", "BackGround", "MODE_SINGLE/Label_KILLED", "MODE_SINGLE/Label_SCORE" }) At(ui.CenterUI, t);
+		foreach (string t in new[] { "MODE_SINGLE/Label_KillNum", "MODE_SINGLE/Label_ScoreNum", "MODE_SINGLE/RESULT/Label_Result" }) Add<UILabel>(ui.CenterUI, t);
+		ui.Label_Kill = Add<UILabel>(uiCam, "Label_Kill"); ui.Label_Time = Add<UILabel>(uiCam, "Label_Time");
+		Add<TweenTransform>(uiCam, "SYSMSG");
+		ui.label_SYSMSG = Add<UILabel>(uiCam, "SYSMSG/Label_SYSMSG");
+		ui.resultSound = cam.AddComponent<AudioSource>();
+		ui.easeInSound = cam.AddComponent<AudioSource>();
+		ui.easeInSound.clip = Clip("easein", 0.3f);
+		ui.sound = new[] { Clip("win", 3f), Clip("lose", 3f) };
+		ui.effectTran = At(uiCam, "Effects").transform;
+		for (int i = 1; i <= 3; i++) Add<TweenAlpha>(uiCam, "Effects/Sprite_effect" + i);
+		Tagged(At(uiCam, "LabelDamageRoot"), "LabelDamageRoot");
+
+		GameObject sys = At(null, "Systems");
+		PlayMusic music = sys.AddComponent<PlayMusic>();
+		music.source = sys.AddComponent<AudioSource>();
+		music.HOFAudio = sys.AddComponent<AudioSource>();
+		music.battleClip = Clips("battle", 2, 60f);
+		music.source.clip = music.battleClip[0];
+		music.HOFAudio.clip = Clip("hall", 30f);
+		PlayChineseSound voice = sys.AddComponent<PlayChineseSound>();
+		voice.audio1 = sys.AddComponent<AudioSource>(); voice.audio2 = sys.AddComponent<AudioSource>();
+		voice.audio3 = sys.AddComponent<AudioSource>(); voice.audio4 = sys.AddComponent<AudioSource>();
+		voice.audio5 = sys.AddComponent<AudioSource>(); voice.audio6 = sys.AddComponent<AudioSource>();
+		voice.audio7 = sys.AddComponent<AudioSource>();
+		voice.soundClip = Clips("voice", 12, 2f);
+		voice.soundClip2 = Clips("voice2_", 12, 2f);
+		sys.AddComponent<BloodMgr>();
+		sys.AddComponent<AuraMgr>().auras = auras;
+		GameObject label = At(prefabs, "LabelDamage");
+		label.AddComponent<UILabel>(); label.AddComponent<TweenPosition>(); label.AddComponent<TweenAlpha>();
+		sys.AddComponent<LabelDamageMgr>().labelDamagePrefab = label.transform;
+		StaticPrefabs explosions = sys.AddComponent<StaticPrefabs>();
+		explosions.explode = At(prefabs, "Explode"); explosions.explode2 = At(prefabs, "Explode2");
+		explosions.hitWaterExpode = At(prefabs, "WaterExplode");
+
+		GameObject mini = Tagged(At(null, "MinimapCamera"), "MinimapCamera");
+		mini.transform.position = new Vector3(0f, 300f, 0f);
+		mini.AddComponent<Camera>(); mini.AddComponent<Minimap>(); mini.AddComponent<AspectMapCamera>();
+		At(Tagged(At(null, "Port"), "CARPORT"), "warship_port2");
+		At(null, "BoxAuraPos").transform.position = new Vector3(0f, 1f, 0f);
+		// Each rank's bots patrol their own line beyond the enemy spawns, whose near end is in sight of the player's spawn.
+		PathManager paths = Add<PathManager>(null, "PathManager");
+		paths.pathManager = new List<BuildPath>();
+		for (int rank = 0; rank <= 5; rank++)
+		{
+			BuildPath path = Add<BuildPath>(paths.gameObject, "Path" + rank);
+			path.tarRank = rank;
+			for (int i = 0; i < 3; i++) Add<PathNode>(path.gameObject, "N" + i).transform.position = new Vector3(40f * rank, 0f, 420f + 120f * i);
+			path.BeginBuildPath();
+			paths.pathManager.Add(path);
+		}
+
+		GameObject gmGo = At(null, "GameMaster");
+		GameMaster gm = gmGo.AddComponent<GameMaster>();
+		gm.gameUI = ui;
+		gm.Character = Tank().transform;
+		gm.BloodPrefab = At(prefabs, "Blood").transform;
+		Add<UISprite>(gm.BloodPrefab.gameObject, "blood_fg");
+		gm.warterRingPrefab = At(prefabs, "WaterRing");
+		gm._WaterPrefabs = At(prefabs, "WaterEffect");
+		gm.BonusBox = At(prefabs, "BonusBox").transform;
+		gm.BonusBox.gameObject.AddComponent<BoxCollider>();
+		gm.BonusBox.gameObject.AddComponent<BonusBox>();
+		gm.LandMine = At(prefabs, "LandMine").transform;
+		gm.LandMine.gameObject.AddComponent<BoxCollider>();
+		LandMine mine = gm.LandMine.gameObject.AddComponent<LandMine>();
+		mine.meshRender = Add<MeshRenderer>(gm.LandMine.gameObject, "mesh");
+		mine.meshRender.materials = new[] { new Material((Shader)null), new Material((Shader)null) };
+		mine.lodChecker = mine.meshRender.gameObject.AddComponent<LodChecker>();
+		gm.posTran = At(gmGo, "Pos").transform;
+		gm.waterEffectPos = At(gmGo, "Water").transform;
+		gm.scaleHTran = At(gmGo, "ScaleH").transform;
+		gm.labelTask = Add<UILabel>(gmGo, "Task/Label");
+		Add<TweenScale>(gmGo, "Task/Sprite_Bg");
+		gm.msgLabel = Add<UILabel>(gmGo, "Msg");
+		// The level layout: the single game's player spawn, and the enemy spawns Levels.xml names (P1, P2); the whole
+		// single-game layout is what an online game removes (tag "LocalGame").
+		gm._BASE = At(gmGo, "_BASE").transform;
+		Tagged(At(gmGo, "_BASE/_LOCALGAME2"), "LocalGame");
+		At(gmGo, "_BASE/_LOCALGAME2/MODE1/RESPAWN");
+		At(gmGo, "_BASE/_LOCALGAME2/MODE1/EnemySpawn/P1").transform.position = new Vector3(0f, 0f, 400f);
+		At(gmGo, "_BASE/_LOCALGAME2/MODE1/EnemySpawn/P2").transform.position = new Vector3(120f, 0f, 380f);
+	}
+
+	/// <summary>The tank prefab GameMaster copies for every player and bot: body physics, GameData with its marks and
+	/// effects, BotAI with MoveCtrl, MoveSimulator and FireCtrl with its missile prefab.</summary>
+	static GameObject Tank()
+	{
+		Missile missile = Add<Missile>(prefabs, "Missile");
+		GameObject tank = At(prefabs, "Tank");
+		tank.AddComponent<Rigidbody>(); tank.AddComponent<BoxCollider>().size = new Vector3(10f, 16f, 40f);
+		GameData data = tank.AddComponent<GameData>();
+		BotAI ai = tank.AddComponent<BotAI>();
+		ai.gameData = data; ai.smashMaterial = new Material((Shader)null);
+		ai.moveCtrl = tank.AddComponent<MoveCtrl>();
+		ai.moveSimulator = tank.AddComponent<MoveSimulator>();
+		ai.fireCtrl = tank.AddComponent<FireCtrl>();
+		ai.fireCtrl.missileObj = missile;
+		ai.moveCtrl.moveAudio = tank.AddComponent<AudioSource>();
+		data.head = At(tank, "head").transform;
+		data.mark = Add<MeshRenderer>(tank, "mark");
+		data.auraBoard = At(tank, "auraBoard").transform;
+		data.damageSmoke = At(tank, "damageSmoke").transform;
+		data.bigFireSys = Add<ParticleSystem>(tank, "bigFire");
+		data.bigFireSys.gameObject.SetActive(false);
+		data.fireSoundPos = At(tank, "fireSound").transform;
+		data.unrotates = At(tank, "unrotates").transform;
+		data.charName = Add<TextMesh>(tank, "unrotates/name");
+		Add<MeshRenderer>(tank, "unrotates/name");
+		data.charRank = Add<MeshRenderer>(tank, "unrotates/rank").transform;
+		return tank;
+	}
+}
