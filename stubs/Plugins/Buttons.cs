@@ -15,6 +15,18 @@ public class UIButtonMessage : MonoBehaviour
 	}
 }
 
+// NGUI's UIButtonActivate: a click shows (state true) or hides the target.
+public class UIButtonActivate : MonoBehaviour
+{
+	public GameObject target;
+	public bool state = true;
+
+	void OnClick()
+	{
+		if (target != null) target.SetActive(state);
+	}
+}
+
 public class UIButtonSound : MonoBehaviour
 {
 }

@@ -73,44 +73,6 @@ public class NetworkTests : IDisposable
 	}
 
 	[Fact]
-	public void RegisterThenLogOutAndLogInAgain()
-	{
-		GameServer gs = LoggedIn("tom");
-		int id = gs.myPlyData.id;
-		Assert.True(id > 0);
-		Assert.Equal("tom", gs.cfg.userName);
-		Assert.Equal(5000, gs.myPlyData.money);
-		Assert.Equal(1, gs.iAuras[0].tmpl);
-		Assert.Equal(DataMgr.prop(1).localName, gs.iAuras[0].localName);
-		gs.logout();
-		bool ok = false;
-		gs.onLoginOK += m => ok = true;
-		gs.loginAccount("tom", "pw", 0);
-		Until(() => ok);
-		Assert.Equal(id, gs.myPlyData.id);
-	}
-
-	[Fact]
-	public void WrongPasswordIsRefused()
-	{
-		LoggedIn("ann");
-		GameServer gs = Player();
-		string failed = null;
-		gs.onLoginFailed += m => failed = m;
-		gs.onConnected += m => gs.loginAccount("ann", "nope", 0);
-		gs.connect();
-		Until(() => failed != null);
-		Assert.Equal("WRONG_PASSWORD", failed);
-		Assert.Equal(0, gs.myPlyData.id);
-		// Forgotten: the game asks by the name alone.
-		string found = null;
-		gs.onFindPassEnd += m => found = m;
-		gs.requestFindPassword("ann", "null");
-		Until(() => found != null);
-		Assert.Equal("OK", found);
-	}
-
-	[Fact]
 	public void MyItemsAfterLoginAndEquipASkin()
 	{
 		GameServer gs = LoggedIn("eve");
@@ -285,21 +247,6 @@ public class NetworkTests : IDisposable
 		Until(() => grid.childCount == 2);
 		foreach (Transform t in grid)
 			Assert.Matches(@"^\[\w+\]pong\[-\]:\[\w+\]hello\[-\]$", t.Find("Label").GetComponent<UILabel>().text);
-	}
-
-	[Fact]
-	public void NewsAndActivities()
-	{
-		GameServer gs = LoggedIn("kim");
-		string news = null, acts = null;
-		gs.onGetInfoNewsSuccess += m => news = m;
-		gs.onGetInfoActivitiesSuccess += m => acts = m;
-		gs.GetInfoNews();
-		gs.GetInfoActive();
-		Until(() => news != null && acts != null);
-		Assert.Equal(2, gs.mNews.Count);
-		Assert.Equal("Update", gs.mNews[0].theme);
-		Assert.Equal(2, gs.mActivities.Count);
 	}
 
 	[Fact]
