@@ -580,7 +580,8 @@ public class DataManager : MonoBehaviour
         uis.Find("status5").GetComponent<UISprite>().fillAmount=GameServer.i.myPlyData.hdtime/10.0f;
         
         PlayerNetData node=GameServer.i.myPlyData;
-        Transform left=GameObject.Find("FUNCTION_LEFTTOP_Garage").transform;	
+        // Found below the garage as above: the research screen hides MutiPlayer, where GameObject.Find finds nothing.
+        Transform left=trans.Find("MutiPlayer/FUNCTION_LEFTTOP_Garage");	
         left.Find("FN2/Label_UserName").GetComponent<UILabel>().text=node.name;
         
         // The VIP button stays clickable only for non-VIP players.
@@ -1186,7 +1187,9 @@ public class DataManager : MonoBehaviour
     {
         Debuger.Log(curShopType.ToString());
 
-        int sType_			=(int)curShopType;
+        // The money exchange (-1) is no index: its page is the last, after the six kinds (a message after an
+        // exchange closes through here).
+        int sType_			=curShopType==SHOPTYPE.TYPE_SWITCH_MONEY?mShopInfo.Length-1:(int)curShopType;
         Transform rootTran	=mShopInfo[sType_].SecpromTran;
         GameObject shopRoot = mShopInfo[sType_].ShopRoot;
         shopRoot.SetActive(true);

@@ -1392,6 +1392,14 @@ public class MenuUI : MonoBehaviour
 	}
 	
 	/// <summary>
+	/// Sends the exchange of the gold amount set above for game money (target type 0, as pay type 0 is game money).
+	/// </summary>
+	private void ConfirmButtonForSwitchUI(GameObject target)
+	{
+		gameServer.ChangeMoney(0, System.Convert.ToInt16(target.transform.parent.Find("LINE3/Left/Input/Label").GetComponent<UILabel>().text));
+	}
+	
+	/// <summary>
 	/// Sums the cost of the four consumable lines. The coin figure is taken from the fourth line
 	/// only.
 	/// </summary>

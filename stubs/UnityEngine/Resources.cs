@@ -45,7 +45,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>A prefab's tree, kept out of the scene: each line "path: Type Type" names an object below the root (the
-		/// root itself when the path is empty) and its components, found by name among the loaded assemblies.</summary>
+		/// root itself when the path is empty) and its components, found by name among the loaded assemblies; a word
+		/// "field=value" after a component is a value the prefab keeps in that component's field.</summary>
 		static GameObject Prefab(string file)
 		{
 			GameObject root = new GameObject(Path.GetFileNameWithoutExtension(file), false) { isAsset = true };
@@ -59,8 +60,13 @@ namespace UnityEngine
 					if (t == null) { t = new GameObject(name, false).transform; t.SetParent(go.transform, false); }
 					go = t.gameObject;
 				}
+				Component last = null;
 				foreach (string type in parts[1].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
-					Host.Attach(go, AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == type && typeof(Component).IsAssignableFrom(t)));
+				{
+					string[] kv = type.Split('=');
+					if (kv.Length == 2) { var f = last.GetType().GetField(kv[0]); f.SetValue(last, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType)); }
+					else last = Host.Attach(go, AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == type && typeof(Component).IsAssignableFrom(t)));
+				}
 			}
 			return root;
 		}

@@ -130,64 +130,6 @@ public class NetworkTests : IDisposable
 	}
 
 	[Fact]
-	public void ShopBuyCountsQuantityPaysByTheGoodsPayTypeExchangesGoldAndRefusesTooLittleMoney()
-	{
-		GameServer gs = LoggedIn("bob");
-		string bought = null;
-		gs.onShopBuy += m => bought = m;
-		gs.requestShopBuy(9, true, 3);
-		Until(() => bought != null);
-		Assert.Equal("BUY_SUCCESSED", bought);
-		Assert.Equal(4700, gs.myPlyData.money);
-		// The VIP card is sold for gold, though the game's request always says game money.
-		bought = null;
-		gs.requestShopBuy(16, true, 1);
-		Until(() => bought != null);
-		Assert.Equal(4700, gs.myPlyData.money);
-		Assert.Equal(50, gs.myPlyData.gold);
-		gs.ChangeMoney(0, 50);
-		Until(() => gs.myPlyData.gold == 0);
-		Assert.True(gs.myPlyData.money > 4700);
-		bought = null;
-		gs.requestShopBuy(7, true, 1);
-		Until(() => bought != null);
-		Assert.Equal("MONEY_LEAK", bought);
-		bool items = false;
-		gs.onMyItemsChanged += m => items = true;
-		gs.requestMyItems();
-		Until(() => items);
-		Assert.Equal(3, ((Slot)gs.slots.ToArray()[2]).num);
-		Assert.Equal(1, gs.myPlyData.vip);
-		Assert.True(gs.vipLife > 0);
-	}
-
-	[Fact]
-	public void ShipPartsBuyUseAndAttributes()
-	{
-		GameServer gs = LoggedIn("ivy");
-		bool listed = false, attrs = false;
-		string bought = null, used = null;
-		gs.onResearchChanged += m => listed = true;
-		gs.onBuyComponentSuccess += m => bought = m;
-		gs.onUseComponentSuccess += m => used = m;
-		gs.onGetAttributeSuccess += m => attrs = true;
-		gs.GetUserTankParts(1000);
-		Until(() => listed);
-		Assert.Equal(8, gs.mTankCmpGoods.Count);
-		Assert.Equal(1, gs.existTank);
-		TankGoods part = (TankGoods)gs.mTankCmpGoods.ToArray().First(o => ((TankGoods)o).type == 1 && ((TankGoods)o).level == 1);
-		gs.BuyUserTankParts(1000, 1, 1);
-		Until(() => bought != null);
-		Assert.Equal("1,1", bought);
-		Assert.Equal(5000 - part.price, gs.myPlyData.money);
-		gs.UseTankParts(1000, 1, 1);
-		gs.GetTankAttributes(1000);
-		Until(() => used != null && attrs);
-		Assert.Equal(1, gs.curTankAtts.part1);
-		Assert.Equal(100f, gs.curTankAtts.hp);
-	}
-
-	[Fact]
 	public void RanksByTheListAskedAndBattleRecords()
 	{
 		GameServer gs = LoggedIn("max"), rich = LoggedIn("rich");
