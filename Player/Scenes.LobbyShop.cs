@@ -36,7 +36,6 @@ public static partial class Scenes
 		GameObject shipPrompt = ShipPrompt(At(shop, "SHOP/WarshipPrompt")), prompt = AuraPrompt(At(shop, "SHOP/AuraPrompt"));
 		for (int i = 1; i <= 4; i++)
 			Button(ships, "COUNTRY/BTN_Country" + i, EventTypeForNGUI.ON_BUTTON_CLICKED_COUNTRY1 + i - 1, At(shop, "SHOP"));
-		At(others, "SHOP");
 		for (int i = 1; i <= 6; i++)
 			Button(others, "BUTTON_LIST/SHOP" + (i < 4 ? 1 : 2) + "/BTN_F" + i, EventTypeForNGUI.ON_BUTTON_CLICKED_AURASHOW_F1 + i - 1, null);
 		SwitchUI(At(others, "SwitchUI"), cam);
