@@ -207,8 +207,13 @@ public partial class TankServer
 	private void onServerInfo(Client c, Packet pkt)
 	{
 		Account a = me(c, pkt.readInt32());
-		if (a == null)
-			return;
+		if (a != null)
+			sendServerInfo(c, a);
+	}
+
+	/// <summary>The player's data the lobby refreshes without a message: name, rooms, players, money, kills.</summary>
+	private void sendServerInfo(Client c, Account a)
+	{
 		Packet r = reply(NetCode.CMD_RECV.USER_SVR_INFO);
 		r.writeUTF8String(a.name);
 		r.writeInt32(mRooms.Count);
@@ -888,7 +893,7 @@ public partial class TankServer
 			return;
 		}
 		a.money -= data.legionPrice;
-		sendMoney(c, a);
+		sendServerInfo(c, a);
 		Legion l = new Legion { id = "L" + mNextLegion++, name = name, tag = tag, slogan = slogan, master = a.name };
 		l.members.Add(a.name);
 		mLegions[l.id] = l;
