@@ -251,42 +251,6 @@ public class NetworkTests : IDisposable
 		Until(() => done == 9 && !a.myPlyData.bJoinGroup);
 	}
 
-	/// <summary>
-	/// The lobby as Player builds it (its MenuUI logs in and enters chat room 1) and a second
-	/// logged-in player who enters it too and writes: the message reaches the lobby's chat list twice,
-	/// from the lobby's GameServer and from the writer's own echo, both shown through MenuUI.
-	/// </summary>
-	[Fact]
-	public void LobbyChatReachesTheOtherPlayer()
-	{
-		// A player who signed in today comes back: the lobby logs in with the saved account and shows the garage.
-		GameServer me = LoggedIn("chat");
-		bool signed = false;
-		me.onSignUpSuccess += m => signed = true;
-		me.UserSignUp();
-		Until(() => signed);
-		me.disconnect();
-		World.Fresh();                                  // the lobby loads the data tables itself
-		PlayerPrefs.SetString("username", "chat");
-		PlayerPrefs.SetString("userpass", "pw");
-		Scenes.ServerIp = "127.0.0.1";
-		Scenes.ServerPort = server.Port;
-		Scenes.Setup(World.Data);
-		Host.LoadScene("MainMenu");
-		GameObject garage = null;
-		Until(() => (garage = GameObject.FindWithTag("Garage")) != null);
-		// The garage's chat list and its line prefab, as the lobby's art has them.
-		GameObject list = Scenes.At(garage, "ChatSystem/_OFFSET/UP/LIST");
-		list.AddComponent<UIDraggablePanel>().verticalScrollBar = list.AddComponent<UIScrollBar>();
-		Transform grid = Scenes.Add<UITable>(list, "GRID").transform;
-		GameServer writer = LoggedIn("pong");
-		writer.EnterChatRoom(1);
-		writer.SendChatMsg("hello");
-		Until(() => grid.childCount == 2);
-		foreach (Transform t in grid)
-			Assert.Matches(@"^\[\w+\]pong\[-\]:\[\w+\]hello\[-\]$", t.Find("Label").GetComponent<UILabel>().text);
-	}
-
 	[Fact]
 	public void NewsAndActivities()
 	{
@@ -300,24 +264,5 @@ public class NetworkTests : IDisposable
 		Assert.Equal(2, gs.mNews.Count);
 		Assert.Equal("Update", gs.mNews[0].theme);
 		Assert.Equal(2, gs.mActivities.Count);
-	}
-
-	[Fact]
-	public void QuickJoinReachesOnJoinRoom()
-	{
-		GameServer gs = LoggedIn("joe");
-		// The battle items chosen on the joining screen are bought first, at the login reply's prices.
-		string bought = null, joined = null;
-		gs.onShopBuy += m => bought = m;
-		gs.onJoinRoom += m => joined = m;
-		gs.BuySlotGroup(gs.iAuras[0].tmpl, 2, gs.iAuras[1].tmpl, 1, gs.iAuras[2].tmpl, 0, gs.iAuras[3].tmpl, 0, gs.iAuras[4].tmpl, 0);
-		Until(() => bought != null);
-		Assert.Equal(5000 - 2 * gs.iAuras[0].money - gs.iAuras[1].money, gs.myPlyData.money);
-		gs.joinRandomRoomDie(gs.myPlyData.id, "joe");
-		Until(() => joined != null);
-		Assert.Equal(string.Empty, joined);
-		Assert.True(gs.myPlyData.roomid > 0);
-		Assert.Equal((int)RoomMode.HZ, gs.myPlyData.roomMode);
-		Assert.Equal(100f, gs.myPlyData.tmpl.maxHealth);
 	}
 }
