@@ -11,24 +11,20 @@ public static partial class Scenes
 		GameObject garage = At(dm.mUIList[(int)UIINDEX.U_INDEX_GARAGE].ui, "Anchor/GARAGE1"), mp = At(garage, "MutiPlayer");
 		Add<UIPanel>(cam, "Anchor/Panel");
 		// The status: VIP and month-card timers, level, ship, name, the ship's five bars, money and gold, the ship's detail.
+		// Gold and money sit beside MutiPlayer, which the research screen hides, so they stay in sight with the parts' prices.
 		foreach (string l in new[] { "TOP/_OFFSET/Label_VIPTime", "TOP/_OFFSET/Label_CardTime", "STATUS/Label_Level", "STATUS/Label_Name",
-			"FUNCTION_LEFTTOP_Garage/FN2/Label_UserName", "FUNCTION_RIGHTTOP_Garage/FN5/Gold/Label", "FUNCTION_RIGHTTOP_Garage/FN5/Money/Label" })
+			"FUNCTION_LEFTTOP_Garage/FN2/Label_UserName" })
 			Add<UILabel>(mp, l);
+		foreach (string l in new[] { "Gold", "Money" }) Add<UILabel>(garage, "FUNCTION_RIGHTTOP_Garage/FN5/" + l + "/Label");
 		for (int i = 1; i <= 5; i++) { Add<UILabel>(mp, "STATUS/STATUS_Bar/status" + i + "_v"); Add<UISprite>(mp, "STATUS/STATUS_Bar/status" + i); }
 		Add<UISprite>(mp, "FUNCTION_LEFTTOP_Garage/FN1/Icon");
 		Add<UISprite>(Button(mp, "FUNCTION_LEFTTOP_Garage/FN2/Button_VIP", EventTypeForNGUI.ON_BUTTON_CLICKED_VIP_SHOP, null), "Background");
 		Button(mp, "STATUS/BTN_SHIP", cam, "ShowMeshDetail");
-		// My items: the cells of the unused auras (with a delete button) and of the ships, and the equipped auras' cells of
-		// the EquitemsUI prefab, each equips or takes off its item.
+		// My items: the cells of the unused auras (with a delete button) and of the ships; each equips or takes off its item.
 		GameObject aura = Cell("AuraCell"), ship = Cell("ShipCell");
 		Button(aura, "BTN_DELETE", EventTypeForNGUI.ON_BUTTON_CLICKED_GARAGE_DELETE_ITEM, null);
 		Add<UISprite>(ship, "Sprite_Cty"); Add<UISprite>(ship, "Sprite_Right");
 		dm.slotPrefabs = aura; dm.warshipPrefabs = ship;
-		foreach (Transform t in ((GameObject)Resources.Load("Prefabs/Garage/EquitemsUI")).transform.Find("Auras/_OFFSET/ITEMS_EQUIPED"))
-		{
-			t.GetComponent<EventReceiver>().EVENT = EventTypeForNGUI.ON_BUTTON_CLICKED_GARAGE_USE_ITEM;
-			t.GetComponent<UIButtonMessage>().functionName = "OnEventSendToUICamera";
-		}
 		// Owned ships by country: opened from the garage, a tab per country, back to the garage.
 		GameObject zj = At(garage, "ZJianGarage");
 		Add<UITable>(zj, "WarshipShop/ScrollView/List/GRID");

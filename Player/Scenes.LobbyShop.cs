@@ -5,9 +5,8 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	/// <summary>The garage's shop and research buttons, the shop screen with its back button, the UI camera's panel the
-	/// research screen (Research/ResearchUI) anchors to, and the other areas' widgets the shop and research pass
-	/// through.</summary>
+	/// <summary>The garage's shop and research buttons (the research screen is Research/ResearchUI) and the shop screen
+	/// with its back button.</summary>
 	static void LobbyShop(GameObject cam, DataManager dm)
 	{
 		GameObject shop = dm.mUIList[(int)UIINDEX.U_INDEX_SHOP].ui;
@@ -21,8 +20,6 @@ public static partial class Scenes
 		Button(list, "BTN_VipShop", EventTypeForNGUI.ON_BUTTON_CLICKED_VIP_SHOP, null);
 		Button(list, "BTN_CjShop", EventTypeForNGUI.ON_BUTTON_CLICKED_CJ_SHOP, null);
 		Button(list, "BTN_Research", cam, "ON_BUTTON_CLICKED_GARAGE_YF_HANDLER");
-		Have<UIPanel>(cam, "Anchor/Panel");
-		Borrowed(dm);
 	}
 
 	/// <summary>The shop screen's pages, indexed by SHOPTYPE as DataManager reads them (the money exchange last): the
@@ -104,56 +101,5 @@ public static partial class Scenes
 		Button(ui, "LINE3/Left/BTN_ADD", cam, "AddButtonForSwitchUI");
 		Button(ui, "LINE3/Left/BTN_MINUS", cam, "MinusButtonForSwitchUI");
 		Button(ui, "BTN_Confirm", cam, "ConfirmButtonForSwitchUI");
-	}
-
-	/// <summary>A component at a path, added only where another area of the lobby has not built one.</summary>
-	static T Have<T>(GameObject parent, string path) where T : Component
-	{
-		GameObject go = At(parent, path);
-		T c = go.GetComponent<T>();
-		return c != null ? c : go.AddComponent<T>();
-	}
-
-	/// <summary>The other areas' widgets the shop's purchases and the research pass through, made only where those areas
-	/// have not: the message box a purchase answers in (its close button's source the message, which CloseMessageInfo
-	/// reads), and the garage status that the research screen's return to the garage fills (its timers, ship status,
-	/// name, VIP button, level, and the equipped items' panel with its two slot prefabs, in the panel research hides;
-	/// gold and money beside it, shown with the parts' prices).</summary>
-	static void Borrowed(DataManager dm)
-	{
-		GameObject box = dm.mUIList[(int)UIINDEX.U_INDEX_MESSAGEINFO].ui;
-		Have<UILabel>(box, "BUTTONS/Button_Close/Label");
-		if (At(box, "BUTTONS/Button_Close").GetComponent<EventReceiver>() == null)
-			Button(box, "BUTTONS/Button_Close", EventTypeForNGUI.ON_BUTTON_CLICKED_MESSAGEINFO_CLOSE, Have<UILabel>(box, "Message").gameObject);
-		GameObject garage = At(dm.mUIList[(int)UIINDEX.U_INDEX_GARAGE].ui, "Anchor/GARAGE1/MutiPlayer");
-		foreach (string s in new[] { "TOP/_OFFSET/Label_VIPTime", "TOP/_OFFSET/Label_CardTime", "STATUS/Label_Level", "STATUS/Label_Name",
-			"FUNCTION_LEFTTOP_Garage/FN2/Label_UserName" })
-			Have<UILabel>(garage, s);
-		foreach (string s in new[] { "Gold", "Money" }) Have<UILabel>(garage.transform.parent.gameObject, "FUNCTION_RIGHTTOP_Garage/FN5/" + s + "/Label");
-		for (int i = 1; i <= 5; i++) { Have<UISprite>(garage, "STATUS/STATUS_Bar/status" + i); Have<UILabel>(garage, "STATUS/STATUS_Bar/status" + i + "_v"); }
-		Have<UIButtonMessage>(garage, "FUNCTION_LEFTTOP_Garage/FN2/Button_VIP");
-		Have<UISprite>(garage, "FUNCTION_LEFTTOP_Garage/FN2/Button_VIP/Background");
-		Have<UISprite>(garage, "FUNCTION_LEFTTOP_Garage/FN1/Icon");
-		if (Resources.Load("Prefabs/Garage/EquitemsUI") == null)
-		{
-			GameObject items = At(garage, "EquitemsUI");
-			items.AddComponent<UIAnchor>();
-			for (int i = 1; i <= 3; i++) SlotCell(At(items, "Auras/_OFFSET/ITEMS_EQUIPED/Item" + i));
-			foreach (string s in new[] { "Auras/_OFFSET/Scroll View/LIST_AURAS", "Warship/_OFFSET/Scroll View/LIST_WARSHIPS" }) Add<UITable>(items, s + "/Table");
-			foreach (string s in new[] { "Auras", "Warship" }) Add<UIScrollBar>(items, s + "/_OFFSET/Scroll View/Scroll Bar");
-		}
-		if (dm.slotPrefabs == null) dm.slotPrefabs = SlotCell(At(prefabs, "Slot"));
-		if (dm.warshipPrefabs == null)
-		{
-			dm.warshipPrefabs = SlotCell(At(prefabs, "SlotWarship"));
-			Add<UISprite>(dm.warshipPrefabs, "Sprite_Cty"); Add<UISprite>(dm.warshipPrefabs, "Sprite_Right");
-		}
-	}
-
-	static GameObject SlotCell(GameObject cell)
-	{
-		cell.AddComponent<UIButtonMessage>(); cell.AddComponent<SlotItemInfo>();
-		Add<UISprite>(cell, "Icon"); Add<UILabel>(cell, "Label");
-		return cell;
 	}
 }
