@@ -696,7 +696,10 @@ public class DataManager : MonoBehaviour
             Destroy(auraTable.GetChild(i).gameObject);
         }
         
-        foreach(SlotItem si in mWarshipSlots)
+        // The skins owned are listed, and equipped, after the ships.
+        List<SlotItem> owned=new List<SlotItem>(mWarshipSlots);
+        owned.AddRange(mSkins);
+        foreach(SlotItem si in owned)
         {
             GameObject tmpGO=Instantiate(warshipPrefabs) as GameObject;
             tmpGO.transform.parent=auraTable;
@@ -744,8 +747,8 @@ public class DataManager : MonoBehaviour
                 contryImg.spriteName="jp";
             }
             
-            // The green mark flags the ship now equipped.
-            if(si.tmpl==gameServer.myPlyData.tmpl.meshID)
+            // The green mark flags the ship and the skin now equipped.
+            if(si.tmpl==gameServer.myPlyData.tmpl.meshID || si.tmpl==gameServer.myPlyData.tmpl.skinID)
                 tmpGO.transform.Find("Sprite_Right").GetComponent<UISprite>().enabled=true;
             else tmpGO.transform.Find("Sprite_Right").GetComponent<UISprite>().enabled=false;
         }

@@ -19,9 +19,9 @@ public class LobbyGarageTests : LobbyTest
 	static Transform Cell(Transform list, int tmpl) { return list.Cast<Transform>().First(t => t.GetComponent<SlotItemInfo>().si.tmpl == tmpl); }
 
 	[Fact]
-	public void GarageCellsEquipAnAuraAndAShipShipsByCountryTheirDetailAndTheVipTimer()
+	public void GarageCellsEquipAnAuraAShipAndASkinShipsByCountryTheirDetailAndTheVipTimer()
 	{
-		// A returning player who bought a second ship, an aura and the VIP card (the shop's path, here straight to the
+		// A returning player who bought a second ship, a skin, an aura and the VIP card (the shop's path, here straight to the
 		// server) and signed in today: the lobby logs in with the saved account and opens the garage.
 		DataMgr.loadAllData();
 		GameServer shopper = Registered(World.Player("Shopper", server.Port), "eve", "pw", "eve@mail");
@@ -29,10 +29,11 @@ public class LobbyGarageTests : LobbyTest
 		shopper.onShopBuy += m => done++;
 		shopper.onSignUpSuccess += m => done++;
 		shopper.requestShopBuy(1, true, 1);             // ship 1001
+		shopper.requestShopBuy(8, true, 1);             // skin 2002
 		shopper.requestShopBuy(9, true, 1);             // aura 1
 		shopper.requestShopBuy(16, true, 1);            // the VIP card
 		shopper.UserSignUp();
-		Until(() => done == 4);
+		Until(() => done == 5);
 		shopper.disconnect();
 		World.Fresh();
 		PlayerPrefs.SetString("username", "eve");
@@ -42,19 +43,23 @@ public class LobbyGarageTests : LobbyTest
 		Until(() => (mp = GameObject.FindWithTag("Garage")?.transform.Find("MutiPlayer")) != null && mp.Find("EquitemsUI") != null);
 		Transform auras = mp.Find("EquitemsUI/Auras/_OFFSET/Scroll View/LIST_AURAS").GetChild(0);
 		Transform ships = mp.Find("EquitemsUI/Warship/_OFFSET/Scroll View/LIST_WARSHIPS").GetChild(0);
-		Until(() => auras.childCount == 1 && ships.childCount == 2);
+		Until(() => auras.childCount == 1 && ships.childCount == 4);   // ships 1000, 1001, skins 2000, 2002
 		Assert.True(mp.Find("TOP/_OFFSET/Label_VIPTime").gameObject.activeSelf);
 		Assert.False(mp.Find("TOP/_OFFSET/Label_CardTime").gameObject.activeSelf);
 		Assert.Equal("eve", mp.Find("FUNCTION_LEFTTOP_Garage/FN2/Label_UserName").GetComponent<UILabel>().text);
 
-		// The aura's cell puts it on: it leaves the list for the first equipped cell; the ship's cell equips the ship.
+		// The aura's cell puts it on: it leaves the list for the first equipped cell; a ship's or skin's cell equips it.
 		Press(auras.gameObject, auras.GetChild(0).name);
 		Transform worn = mp.Find("EquitemsUI/Auras/_OFFSET/ITEMS_EQUIPED/Item1");
 		Until(() => worn.GetComponent<UIButtonMessage>().enabled && auras.childCount == 0);
 		Assert.Equal(1, worn.GetComponent<SlotItemInfo>().si.tmpl);
 		Cell(ships, 1001).SendMessage("OnClick");       // pressed: the cells share a name
-		Until(() => GameServer.i.myPlyData.tmpl.meshID == 1001 && ships.childCount == 2);
+		Until(() => GameServer.i.myPlyData.tmpl.meshID == 1001 && ships.childCount == 4);
 		Assert.True(Cell(ships, 1001).Find("Sprite_Right").GetComponent<UISprite>().enabled);
+		Cell(ships, 2002).SendMessage("OnClick");
+		Until(() => GameServer.i.myPlyData.tmpl.skinID == 2002 && ships.childCount == 4 && Cell(ships, 2002).Find("Sprite_Right").GetComponent<UISprite>().enabled);
+		Assert.Equal(1001, GameServer.i.myPlyData.tmpl.meshID);
+		Assert.False(Cell(ships, 2000).Find("Sprite_Right").GetComponent<UISprite>().enabled);
 
 		// Owned ships by country: both are German; none American.
 		Transform zj = mp.parent.Find("ZJianGarage"), grid = zj.Find("WarshipShop/ScrollView/List/GRID");

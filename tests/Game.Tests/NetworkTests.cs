@@ -1,55 +1,17 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
-using System.Linq;
 using System.Threading;
 using UnityEngine;
 using Xunit;
 using static World;
 
-/// <summary>
-/// The lobby jobs through the game's GameServer, joined as the scene joins it, against the server
-/// stand-in on a free loopback port.
-/// </summary>
-public class NetworkTests : IDisposable
+/// <summary>The connection: the game's GameServer, as the scene's prefab holds it, against the server stand-in.</summary>
+public class NetworkTests : LobbyTest
 {
-	readonly TankServer server;
-	readonly List<GameServer> players = new List<GameServer>();
-
-	public NetworkTests()
-	{
-		World.Fresh();
-		DataMgr.loadAllData();
-		ServerData data = ServerData.Load(ServerData.DefaultPath());
-		data.testers = 0;                               // no load-test accounts in the rank lists
-		server = new TankServer(0, data);
-		server.Start();
-	}
-
-	public void Dispose()
-	{
-		foreach (GameServer gs in players)
-			gs.disconnect();
-		server.Stop();
-	}
-
-	GameServer Player()
-	{
-		GameServer gs = World.Player("GameServer" + players.Count, server.Port);
-		players.Add(gs);
-		return gs;
-	}
-
-	GameServer LoggedIn(string name)
-	{
-		return Registered(Player(), name, "pw", name + "@mail");
-	}
-
 	[Fact]
 	public void ConnectsAndMeasuresPingFromTheHeartbeatEcho()
 	{
-		GameServer gs = Player();
+		GameServer gs = World.Player("GameServer", server.Port);
 		string connected = null;
 		int thread = 0;
 		gs.onConnected += m => { connected = m; thread = Environment.CurrentManagedThreadId; };
@@ -70,24 +32,5 @@ public class NetworkTests : IDisposable
 			Assert.InRange(gs.ping, (ping - 33) / 2, (float)(ping + most - 33) / 2);
 			ping = gs.ping;
 		}
-	}
-
-	[Fact]
-	public void MyItemsAfterLoginAndEquipASkin()
-	{
-		GameServer gs = LoggedIn("eve");
-		Until(() => gs.slots.Count == 2);
-		Assert.Equal(1000, gs.myPlyData.tmpl.meshID);
-		Assert.Equal(100f, gs.myPlyData.tmpl.maxHealth);
-		string bought = null;
-		gs.onShopBuy += m => bought = m;
-		gs.requestShopBuy(8, true, 1);                  // skin 2002
-		Until(() => bought != null);
-		int changed = 0;
-		gs.onMyItemsChanged += m => changed++;
-		gs.equipItem(2002, gs.myPlyData.tmpl.meshID);   // as the garage equips a skin (DataManager.itemUseTrue)
-		Until(() => changed == 1);
-		Assert.Equal(new[] { "1000 True", "2000 False", "2002 True" }, Array.ConvertAll(gs.slots.ToArray(), o => ((Slot)o).tmpl + " " + ((Slot)o).used));
-		Assert.Equal(1000, gs.myPlyData.tmpl.meshID);
 	}
 }
