@@ -716,6 +716,8 @@ public class MenuUI : MonoBehaviour
     private void onShopBuy(string msg)
     {
         DataManager.i.ShowBuyMsg(msg);
+        // The goods bought join my items.
+        this.StartCoroutine(requestMyItems());
     }
 
     private void onAbandonItems(string msg)

@@ -44,7 +44,7 @@ public class LobbyShopTests : LobbyTest
 		Assert.Equal("3", Text(prompt, "AuraBuy/Label_NUM"));
 		Assert.Equal(DataMgr.lan.str("BUY_SUCCESSED"), Buy(prompt));
 		Assert.Equal(money - 3 * 100, me.money);
-		Until(() => Shop.activeSelf);
+		Until(() => Shop.activeSelf && DataManager.i.mAuraSlots.Exists(a => a.tmpl == 1 && a.num == 3));   // my items after the buy
 
 		// Japan's first ship costs more than the player has: refused, and the exchange opens.
 		Press(Shop, "BUTTONS/BTN_Back");
