@@ -1,4 +1,4 @@
-// The start: `dotnet run --project Player -- [SCENE] [--frames N] [--server 127.0.0.1:PORT]`.
+// The start: `dotnet run --project Player -- [MainMenu|Garage-SingleGame] [--frames N] [--server 127.0.0.1:PORT]`.
 using System;
 using UnityEngine;
 
@@ -18,6 +18,14 @@ public static class Program
 				Scenes.ServerPort = int.Parse(s[1]);
 			}
 			else scene = args[i];
+		}
+		// A user starts from the lobby or the single-player garage; a map and the result screen are reached from a
+		// garage, which makes the GameServer they need.
+		string[] starts = { "MainMenu", "Garage-SingleGame" };
+		if (Array.IndexOf(starts, scene) < 0)
+		{
+			Console.Error.WriteLine("Player: no start " + scene + "; the starts are " + string.Join(", ", starts));
+			return 2;
 		}
 		Scenes.Setup(Scenes.FindDataPath());
 		// The saved account and settings live outside the repository, as on a device: ~/.local/share/tank-player.

@@ -66,8 +66,8 @@ public static partial class Scenes
 		ui.easeInSound.clip = Clip("easein", 0.3f);
 		ui.sound = new[] { Clip("win", 3f), Clip("lose", 3f) };
 		ui.effectTran = At(uiCam, "Effects").transform;
-		for (int i = 1; i <= 3; i++) Add<TweenAlpha>(uiCam, "Effects/Sprite_effect" + i);
 		Tagged(At(uiCam, "LabelDamageRoot"), "LabelDamageRoot");
+		BattleScreens(cam, uiCam, ui);
 
 		GameObject sys = At(null, "Systems");
 		PlayMusic music = sys.AddComponent<PlayMusic>();
@@ -120,6 +120,7 @@ public static partial class Scenes
 		gm.BonusBox = At(prefabs, "BonusBox").transform;
 		gm.BonusBox.gameObject.AddComponent<BoxCollider>();
 		gm.BonusBox.gameObject.AddComponent<BonusBox>();
+		Add<MeshRenderer>(gm.BonusBox.gameObject, "mesh");   // seen in the camera's view, the box spins
 		gm.LandMine = At(prefabs, "LandMine").transform;
 		gm.LandMine.gameObject.AddComponent<BoxCollider>();
 		LandMine mine = gm.LandMine.gameObject.AddComponent<LandMine>();
@@ -139,6 +140,51 @@ public static partial class Scenes
 		At(gmGo, "_BASE/_LOCALGAME2/MODE1/RESPAWN");
 		At(gmGo, "_BASE/_LOCALGAME2/MODE1/EnemySpawn/P1").transform.position = new Vector3(0f, 0f, 400f);
 		At(gmGo, "_BASE/_LOCALGAME2/MODE1/EnemySpawn/P2").transform.position = new Vector3(120f, 0f, 380f);
+	}
+
+	/// <summary>The battle's screens, each button a UIButtonMessage sending its GameUI handler to the main camera: the
+	/// sight buttons, the function menu (option, exit) and its option screen, the result and the round-over rank list,
+	/// the chat input, and the hit flash.</summary>
+	static void BattleScreens(GameObject cam, GameObject uiCam, GameUI ui)
+	{
+		// A turret's sight view (forward, middle, back turret), and back to the free view.
+		foreach (string s in new[] { "FORWARD", "MIDDLE", "BACK", "ENTERTOBATTLEMODE" })
+			Button(ui.AliveUIGO, "RightBottom/SIGHT/BTN_" + s, cam, "ON_BUTTON_CLICKED_SIGHT_" + s + "_HANDLER");
+		// The function menu: its option button opens OptionUI beside the menu, whose back button saves and returns to it.
+		GameObject func = At(uiCam, "FUNC");
+		Button(func, "BTN_FUNC", cam, "ShowFunctionUI");
+		Button(func, "OPT_MAIN/BTN_OPTION", cam, "ON_BTN_CLICKED_FUNC_OPTION_SETTING");
+		Button(func, "OPT_MAIN/BTN_EXIT", cam, "ON_BTN_CLICKED_FUNC_EXIT");
+		GameObject option = At(func, "OptionUI");
+		foreach (string c in new[] { "Checkbox_Music", "Checkbox_Shadow", "Checkbox_Sound" }) Add<UICheckbox>(option, c);
+		UISlider slider = Add<UISlider>(option, "Graphysic_Sensitity");
+		slider.eventReceiver = cam; slider.functionName = "ON_SLIDER_CHANGE_FUNC_OPTION_SETTING";
+		Add<UILabel>(option, "Graphysic_Sensitity/Label_Value");
+		Add<UIPopupList>(option, "PictureQuality").items = new List<string> { "Low", "High" };
+		Button(option, "BTN_BACK", cam, "ON_BTN_CLICKED_FUNC_OPTION_SETTING_BACK");
+		option.SetActive(false);
+		// The level's result, its lines shown one by one; the rank list a round over shows, a row (field1..6) for each
+		// player, whose OK leaves for the lobby and whose cancel closes it; the room's end (MODE_4) opens it again, and
+		// a lost connection's screen (MODE_3) leaves.
+		foreach (string t in new[] { "/Label_KILLED", "/Label_KillNum", "/Label_SCORE", "/Label_ScoreNum", "/RESULT", "" })
+			At(ui.CenterUI, "MODE_SINGLE" + t).SetActive(false);
+		ui.rootForRankList = Add<UIGrid>(ui.CenterUI, "RANKLIST/GRID").transform;
+		ui.item_rankList = At(prefabs, "RankItem");
+		for (int i = 1; i <= 6; i++) Add<UILabel>(ui.item_rankList, "field" + i);
+		Button(ui.CenterUI, "RANKLIST/BTN_OK", cam, "OnRoundOver");
+		Button(ui.CenterUI, "RANKLIST/BTN_CANCEL", cam, "ON_BTN_RANKLIST_CANCEL_HANDLER");
+		Button(ui.CenterUI, "MODE_4/BTN_RANK", cam, "RoundOver_ShowRank");
+		Button(ui.CenterUI, "MODE_3/BTN_EXIT", cam, "OnGameExitForConnectionLost");
+		At(ui.CenterUI, "RANKLIST").SetActive(false);
+		// The chat: the typed line beside its send button.
+		Add<UILabel>(ui.AliveUIGO, "CHAT/Input/Label");
+		Button(ui.AliveUIGO, "CHAT/BTN_SEND", cam, "ON_BTN_CLICKED_CHAT_SEND");
+		// The hit flash: three sprites, unseen until a hit's tween fades them from full.
+		for (int i = 1; i <= 3; i++)
+		{
+			Add<UISprite>(uiCam, "Effects/Sprite_effect" + i).color = new Color(1f, 1f, 1f, 0f);
+			Add<TweenAlpha>(uiCam, "Effects/Sprite_effect" + i).enabled = false;
+		}
 	}
 
 	/// <summary>The tank prefab GameMaster copies for every player and bot: body physics, GameData with its marks and

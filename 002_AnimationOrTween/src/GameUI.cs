@@ -939,6 +939,19 @@ public class GameUI : MonoBehaviour
         Application.LoadLevel(GameMaster.Instance.mainSceneStr);
     }
 
+    //====================chat
+
+    void ON_BTN_CLICKED_CHAT_SEND(GameObject _GO)
+    {
+        UILabel label = _GO.transform.parent.Find("Input/Label").GetComponent<UILabel>();
+        // Empty chat input is not sent. The field is cleared only after sending.
+        if (label.text.Length > 0)
+        {
+            GameMaster.Instance.sendChatMessage(mRichMsgFrame.chatTarget, label.text);
+            label.text = string.Empty;
+        }
+    }
+
     //====================action bar clicked
 
     void ON_BTN_CLICKED_AURA_HANDLER(GameObject _GO)

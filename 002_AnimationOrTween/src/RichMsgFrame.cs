@@ -21,6 +21,8 @@ public class RichMsgFrame : UIElement
     public RichMsgFrame()
     {
         visible = true;
+        // Chat goes to everyone (id 0, no name) until a target is picked.
+        chatTarget.name = string.Empty;
     }
 
     public void addMessage(string t)

@@ -22,9 +22,12 @@ public partial class TankServer
 		public Quaternion rot = Quaternion.identity;
 	}
 
-	// An explosion hits the enemies within this distance; an aura lasts as the game's own (20 s). A
-	// dead tank comes back after ServerData's respawn time.
-	private const float HIT_RANGE = 10f, AURA_LIFE = 20f;
+	// An explosion hits the enemies within this distance: a shell meeting a hull is reported where it
+	// was at the start of that frame, up to half a hull's length (20) and a frame's flight (500 a
+	// second, 25 in a frame of 0.05 s) from the ship's centre, which a moving ship's last reported
+	// place may miss by a few more. An aura lasts as the game's own (20 s). A dead tank comes back
+	// after ServerData's respawn time.
+	private const float HIT_RANGE = 50f, AURA_LIFE = 20f;
 
 	private void addRoundHandlers()
 	{

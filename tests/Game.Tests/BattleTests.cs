@@ -29,36 +29,95 @@ public class BattleTests
 
 	static Transform Bot() { return GameObject.Find("Bot11").transform; }
 
+	// Through the battle's own buttons: the fire button fires only in a turret's sight view; the back turret's gun
+	// cools down 4 s (the button locked, its sprite filling), the middle's 0.3 s. The enemy's hits flash the screen,
+	// which fades; the quick gun sinks the enemy, the level ends on the kill, the result is shown and saved, and the
+	// garage comes back.
 	[Fact]
-	public void LevelEndsWhenTheFireButtonSinksTheLevelsEnemyAndTheResultIsSaved()
+	public void LevelWonByFiringThroughTheSightViewTheResultSavedAndTheGarageBack()
 	{
 		GameMaster gm = EnterLevel(null);
-		Transform me = gm.getMainPlayer();
+		Transform me = gm.getMainPlayer(), ui = Camera.main.transform.Find("UI Camera");
 		GameData bot = Bot().GetComponent<GameData>();   // armour 4, health 110
-		Assert.True(gm.isGameStarted());
-		Assert.Equal(9, bot.gameObject.layer);
 		Assert.Equal(20f, me.GetComponent<GameData>().template.damage);   // the garage's first ship
-		UILabel score = Camera.main.transform.Find("UI Camera/Center/MODE_SINGLE/Label_ScoreNum").GetComponent<UILabel>();
-
-		GameObject fire = GameObject.Find("FIRE");
 		FireCtrl ctrl = me.GetComponent<FireCtrl>();
-		Missile shell = ctrl.getFreeMissile();
-		Camera.main.SendMessage("ON_BUTTON_CLICKED_SIGHT_MIDDLE_HANDLER");   // the quick gun: 0.3 s cool-down
-		fire.SendMessage("OnClick");
-		Assert.True(shell.busy);
-		Missile next = ctrl.getFreeMissile();
-		fire.SendMessage("OnClick");                   // cooling down: no second shell
-		Assert.False(next.busy);
+		UISprite fill = ui.Find("Alive/RightBottom/BattleBTN/FIRE/Sprite").GetComponent<UISprite>();
+		UISprite flash = ui.Find("Effects/Sprite_effect1").GetComponent<UISprite>();
+		Transform result = ui.Find("Center/MODE_SINGLE");
+		System.Action<string> sight = b => Click(ui, "Alive/RightBottom/SIGHT/BTN_" + b);
+		System.Action fire = () => Click(ui, "Alive/RightBottom/BattleBTN/FIRE");
 
-		// Each shell bursts 1 s out, beside the bot: (20 - 4) x (1 - distance / 100) a shot.
-		for (int f = 1; f < 300 && !bot.dead; f++) { Host.Step(0.1f); if (f % 4 == 0) fire.SendMessage("OnClick"); }
+		fire();                                        // the free view: nothing
+		Assert.False(ctrl.cding());
+		sight("BACK");
+		Assert.Equal(2, ctrl.curSelectTurretNO);
+		Assert.True(SmoothFollow.i.BattleView);
+		fire();
+		Assert.True(ctrl.cding());
+		Host.Frames(20, 0.1f);
+		fire();                                        // locked: the cool-down goes on
+		Assert.InRange(fill.fillAmount, 0.49f, 0.51f);
+		sight("ENTERTOBATTLEMODE");
+		Assert.False(SmoothFollow.i.BattleView);
+		Host.Frames(21, 0.1f);
+		Assert.Equal(1f, fill.fillAmount);
+
+		// The bot's turret turns to the player and its shells hit: the screen flashes, then fades in 0.4 s.
+		for (int f = 0; f < 200 && flash.color.a < 0.5f; f++) Host.Step(0.1f);
+		Assert.InRange(flash.color.a, 0.5f, 1f);
+		Host.Frames(5, 0.1f);
+		Assert.Equal(0f, flash.color.a);
+
+		// Each quick shell bursts at the bot's bow: (20 - 4) x (1 - distance / 100) a shot.
+		sight("MIDDLE");
+		Assert.Equal(1, ctrl.curSelectTurretNO);
+		for (int f = 1; f < 300 && !bot.dead; f++) { Host.Step(0.1f); if (f % 4 == 0) fire(); }
 		Assert.True(bot.dead);
 		Assert.True(gm.isGameEnded());
-		Host.Frames(80, 0.1f);                         // result after 2 s, back to the garage 5 s later
-		Assert.Equal("650", score.text);               // 600 a kill + 50 x level 1
+		Host.Frames(45, 0.1f);                         // the result after 2 s, its lines one by one in 2.2 s
+		Assert.True(result.Find("RESULT").gameObject.activeInHierarchy);
+		Assert.Equal("1", result.Find("Label_KillNum").GetComponent<UILabel>().text);
+		Assert.Equal("650", result.Find("Label_ScoreNum").GetComponent<UILabel>().text);   // 600 a kill + 50 x level 1
+		Host.Frames(30, 0.1f);                         // back to the garage 5 s after the result
 		Assert.Equal("Garage-SingleGame", Host.LoadedLevel);
 		Assert.Equal(650, PlayerPrefs.GetInt("ZJIAN_MONEY"));
 		Assert.Equal(1, PlayerPrefs.GetInt("BTN_STATE1_Level"));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// The function menu's option screen shows the saved settings, its slider shows its value, and its back button saves
+	// them and applies the stick's sensitivity; the exit leaves the level for the result and the garage.
+	[Fact]
+	public void OptionScreenSavesTheSettingsAndTheExitLeavesTheLevel()
+	{
+		EnterLevel(null);
+		Transform func = Camera.main.transform.Find("UI Camera/FUNC");
+		Camera minimap = GameObject.FindWithTag("MinimapCamera").GetComponent<Camera>();
+		Click(func, "BTN_FUNC");
+		Assert.False(minimap.enabled);
+		Click(func, "OPT_MAIN/BTN_OPTION");
+		Assert.False(func.Find("OPT_MAIN").gameObject.activeSelf);
+		Transform option = func.Find("OptionUI");
+		Assert.True(option.gameObject.activeSelf);
+		Assert.Equal("High", option.Find("PictureQuality").GetComponent<UIPopupList>().selection);
+		Host.Step(0.1f);
+		bool music = option.Find("Checkbox_Music").GetComponent<UICheckbox>().isChecked;
+		Click(option, "Checkbox_Music");
+		option.Find("Graphysic_Sensitity").GetComponent<UISlider>().sliderValue = 0.6f;
+		Assert.Equal("60%", option.Find("Graphysic_Sensitity/Label_Value").GetComponent<UILabel>().text);
+		option.Find("PictureQuality").GetComponent<UIPopupList>().selection = "Low";
+		Click(option, "BTN_BACK");
+		Assert.True(func.Find("OPT_MAIN").gameObject.activeSelf);
+		Assert.False(option.gameObject.activeSelf);
+		Assert.True(minimap.enabled);
+		Assert.Equal(music ? 0 : 1, PlayerPrefs.GetInt("OpenMusic"));
+		Assert.Equal(0.6f, PlayerPrefs.GetFloat("Sensitity"));
+		Assert.Equal(0, PlayerPrefs.GetInt("PictureQuality"));
+		Assert.Equal(0.6f, JoyStickNGUI.i._SENSITYTY);
+
+		Click(func, "OPT_MAIN/BTN_EXIT");
+		Host.Frames(3, 0.1f);
+		Assert.Equal("Garage-SingleGame", Host.LoadedLevel);
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -136,7 +195,10 @@ public class BattleTests
 		box(GameAura.Type.Restore);
 		Assert.Equal(100f, data.template.health);
 
+		gm.createBonusBox(99, (int)GameAura.Type.SpeedUp, 0, me.position + me.forward * 30f, 20f);
 		Host.Frames(41, 0.5f);                          // 20 s
+		BonusBox seen = (BonusBox)System.Array.Find(Object.FindObjectsOfType(typeof(BonusBox)), b => ((BonusBox)b).id == 99);
+		Assert.InRange(Quaternion.Angle(Quaternion.identity, seen.transform.rotation), 1f, 180f);   // in the camera's view: it spins
 		Assert.Equal(20f, data.template.damage);
 		Assert.Equal(10f, data.template.armor);
 		Assert.False(data.hasAura(GameAura.Type.Powerful));

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -17,8 +15,6 @@ public class FramesTests
     class ExposedGameUI : GameUI
     {
         public ScoreFrame Score { get { return mScoreFrame; } }
-        public RichMsgFrame Msgs { get { return mRichMsgFrame; } }
-        public TimerBar Bar { get { return mFireCDBar; } }
     }
 
     // A GameServer that is not running (no connection, no settings read).
@@ -31,20 +27,14 @@ public class FramesTests
         return gs;
     }
 
-    static ExposedGameUI BattleUI(out GameObject fireButton, out UISprite fireSprite)
+    static ExposedGameUI BattleUI()
     {
         World.Fresh();
         GameObject uiGo = new GameObject("GameUI");
         ExposedGameUI ui = uiGo.AddComponent<ExposedGameUI>();
         ui.gameTitle = new GameObject("Title").AddComponent<GUIText>();
-        fireButton = new GameObject("FireButton");
-        GameObject sprite = new GameObject("Sprite");
-        sprite.transform.parent = fireButton.transform;
-        fireSprite = sprite.AddComponent<UISprite>();
-        UIButtonMessage msg = fireButton.AddComponent<UIButtonMessage>();
-        msg.target = uiGo;
-        msg.functionName = "ON_BUTTON_CLICKED_FIRE_HANDLER";
-        ui.FireButton = fireButton;
+        ui.FireButton = new GameObject("FireButton");
+        new GameObject("Sprite").transform.parent = ui.FireButton.transform;
         Host.Step(0.1f);
         ui.gameServer = IdleServer();
         return ui;
@@ -70,43 +60,9 @@ public class FramesTests
     }
 
     [Fact]
-    public void FireButtonLockedForCoolDownOpensOnTimeEnd()
-    {
-        GameObject fireButton;
-        UISprite fill;
-        ExposedGameUI ui = BattleUI(out fireButton, out fill);
-        GameObject camGo = new GameObject("Main Camera");
-        camGo.SetActive(false);
-        SmoothFollow.i = camGo.AddComponent<SmoothFollow>();
-        typeof(SmoothFollow).GetField("battleView", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(SmoothFollow.i, true);
-        GameObject player = new GameObject("Player");
-        player.SetActive(false);
-        player.AddComponent<FireCtrl>();
-        ui.setMainPlayer(player.transform);
-        int ends = 0;
-        ui.Bar.onTimeEnd += tb => ends++;
-
-        fireButton.SendMessage("OnClick");          // main turret: 4 s cool-down
-        Host.Frames(10, 0.1f);
-        fireButton.SendMessage("OnClick");          // locked: the cool-down goes on
-        Host.Frames(10, 0.1f);
-        Assert.InRange(fill.fillAmount, 0.49f, 0.51f);
-        Assert.Equal(0, ends);
-
-        Host.Frames(21, 0.1f);
-        Assert.Equal(1, ends);
-        Assert.Equal(1f, fill.fillAmount);
-        fireButton.SendMessage("OnClick");          // open again: a new cool-down starts
-        Host.Step(0.1f);
-        Assert.InRange(fill.fillAmount, 0.02f, 0.03f);
-    }
-
-    [Fact]
     public void KillsAndDeathsReachTheScoreBoard()
     {
-        GameObject fireButton;
-        UISprite fill;
-        ExposedGameUI ui = BattleUI(out fireButton, out fill);
+        ExposedGameUI ui = BattleUI();
         GameObject gmGo = new GameObject("GameMaster");
         gmGo.SetActive(false);
         GameMaster.Instance = gmGo.AddComponent<GameMaster>();
@@ -118,18 +74,5 @@ public class FramesTests
         Assert.Equal(2, ui.Score.getkillnum("Ann"));
         Assert.Equal(1, ui.Score.getkillnum("Bob"));
         Assert.Equal(0, ui.Score.getkillnum("Cid"));
-    }
-
-    [Fact]
-    public void ChatMessageReachesTheRichMessageFrame()
-    {
-        GameObject fireButton;
-        UISprite fill;
-        ExposedGameUI ui = BattleUI(out fireButton, out fill);
-
-        ui.receChatMsg("Bob", string.Empty, "hello");
-        ui.addMessage("system note");
-        string[] lines = ui.Msgs.lines.Select(l => string.Concat(l.parts.Select(p => p.text))).ToArray();
-        Assert.Equal(new[] { "[Bob] said:hello", "system note" }, lines);
     }
 }

@@ -1,5 +1,7 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -35,8 +37,10 @@ public class OnlineRoundTests : IDisposable
 		server.Stop();
 	}
 
+	static void Press(Transform parent, string path) { parent.Find(path).gameObject.SendMessage("OnClick"); }
+
 	[Fact]
-	public void RoundWithANetTesterHitDeathRespawnAndRoundOver()
+	public void ShotsFlownIntoTheOtherShipSinkItAndTheRoundOverListsTheRanksBackToTheLobby()
 	{
 		gs = Registered(World.Player("GameServer", server.Port), "host", "pw", string.Empty);
 		server.data.battleAuras.Clear();                 // no bonus boxes: an aura would change the figures below
@@ -70,15 +74,36 @@ public class OnlineRoundTests : IDisposable
 		Assert.True(other.GetComponent<BotAI>().isNetTester);
 		Until(() => other.transform.position.x < 299f);
 
-		// The fire button sends the shot; the server's echo launches the shell, which bursts by the foe.
+		// The middle turret's sight; the stick, held right, turns its gun onto the other ship's middle, where the sight's
+		// centre is red. The chat line typed and sent comes back from the room.
+		Transform alive = gm.gameUI.AliveUIGO.transform, stick = alive.Find("LeftBottom/Stick");
 		FireCtrl fire = me.GetComponent<FireCtrl>();
+		Func<float> off = () => Vector3.Angle(Vector3.Scale(fire._FirePoint1.forward, new Vector3(1f, 0f, 1f)), Vector3.Scale(other.transform.position - fire._FirePoint1.position, new Vector3(1f, 0f, 1f)));
+		Press(alive, "RightBottom/SIGHT/BTN_MIDDLE");
+		Camera uiCam = UICamera.currentCamera;
+		Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = uiCam.WorldToScreenPoint(stick.position) } };
+		for (int f = 0; f < 1000 && off() > 0.2f; f++)
+		{
+			Host.Step(0.1f);
+			Input.touches = new[] { new Touch { phase = TouchPhase.Moved, position = uiCam.WorldToScreenPoint(stick.TransformPoint(new Vector3(0.45f, 0f, 0f))) } };
+		}
+		Input.touches = new[] { new Touch { phase = TouchPhase.Ended } };   // the stick let go
+		Host.Step(0.05f);
+		Input.touches = new Touch[0];
+		Assert.Equal(Color.red, alive.Find("Center/_OFFSET/viewport1/ViewPoint").GetComponent<UISprite>().color);
+		alive.Find("CHAT/Input/Label").GetComponent<UILabel>().text = "hello";
+		Press(alive, "CHAT/BTN_SEND");
+		RichMsgFrame msgs = (RichMsgFrame)typeof(GameUI).GetField("mRichMsgFrame", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(gm.gameUI);
+		Until(() => msgs.lines.Exists(l => l.parts[l.parts.Length - 1].text == "hello"));
+
+		// The fire button sends the shot; the server's echo launches the shell, which flies into the other ship's bow,
+		// and the server's verdict hurts it.
 		Action shoot = () =>
 		{
 			Until(() => !fire.cding() && !fire.missileAllBusy());
-			fire.autoFire(Vector3.zero);
+			Press(alive, "RightBottom/BattleBTN/FIRE");
 			Missile shell = null;
 			Until(() => (shell = (Missile)Array.Find(UnityEngine.Object.FindObjectsOfType(typeof(Missile)), m => ((Missile)m).busy && ((Missile)m).creater == me)) != null);
-			shell.shoot(other.transform.position, Vector3.zero);     // the flight: no physics here
 			Until(() => !shell.busy);
 		};
 		shoot();
@@ -88,11 +113,27 @@ public class OnlineRoundTests : IDisposable
 		Until(() => foe.dead);
 		Assert.Equal(1, gm.GetPlayer(foeId).death);
 
-		Until(() => !foe.dead && foe.template.health == 100f);
+		// It comes back at its spawn and heads for the host again, up to 250 away.
+		Until(() => !foe.dead && foe.template.health == 100f && other.transform.position.x < 251f);
 
 		shoot();
 		shoot();
 		Until(() => gm.isGameEnded());
 		Assert.Equal(2, gs.mStatistics[gs.myPlyData.id].destroys);
+
+		// The round over lists the ranks, a row for each player; its cancel shows the room's end, whose button shows the
+		// list again; its OK goes back to the lobby.
+		Transform center = gm.gameUI.CenterUI.transform, list = center.Find("RANKLIST");
+		Assert.True(list.gameObject.activeInHierarchy);
+		Assert.False(alive.gameObject.activeSelf);
+		Assert.Equal(new[] { "host", NetTester.testName + "0" }, new[] { 0, 1 }.Select(i => list.Find("GRID").GetChild(i).Find("field2").GetComponent<UILabel>().text).OrderBy(n => n));
+		Press(list, "BTN_CANCEL");
+		Assert.True(center.Find("MODE_4").gameObject.activeSelf);
+		Press(center, "MODE_4/BTN_RANK");
+		Assert.True(list.gameObject.activeSelf);
+		Press(list, "BTN_OK");
+		Until(() => Host.LoadedLevel == "MainMenu");
+		Assert.Equal(2, gs.iGameEndKills);
+		Assert.Empty(Host.Exceptions);
 	}
 }

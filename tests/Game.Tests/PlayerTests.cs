@@ -78,4 +78,16 @@ public class PlayerTests
 		Assert.Equal(Environment.CurrentManagedThreadId, thread);
 		Assert.True(DataManager.i.mUIList[(int)UIINDEX.U_INDEX_MAINMENU].ui.activeSelf);
 	}
+
+	[Fact]
+	public void PlayerStartsOnlyTheLobbyOrTheSingleGarage()
+	{
+		StringWriter err = new StringWriter();
+		TextWriter console = Console.Error;
+		Console.SetError(err);
+		// Player's Program (the server stand-in has one too).
+		try { Assert.Equal(2, typeof(Scenes).Assembly.GetType("Program").GetMethod("Main").Invoke(null, new object[] { new[] { "Stage1" } })); }
+		finally { Console.SetError(console); }
+		Assert.Contains("MainMenu, Garage-SingleGame", err.ToString());
+	}
 }
