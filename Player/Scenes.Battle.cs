@@ -24,7 +24,10 @@ public static partial class Scenes
 		cam.AddComponent<Camera>();
 		cam.AddComponent<SmoothFollow>().cameraTran = cam.transform;
 		GameUI ui = cam.AddComponent<GameUI>();
-		GameObject uiCam = At(cam, "UI Camera");
+		// The UI camera stands apart from the map, as NGUI's UI root does: the 3D camera's turns do not move the widgets
+		// (the stick's knob keeps to its plane), and the map's rays do not meet them.
+		GameObject uiCam = At(null, "UI Camera");
+		uiCam.transform.position = new Vector3(0f, -10000f, 0f);
 		uiCam.AddComponent<Camera>().orthographic = true;
 		uiCam.AddComponent<UICamera>();
 		ui.gameTitle = Add<GUIText>(uiCam, "Title");

@@ -37,7 +37,7 @@ public class BattleTests
 	public void LevelWonByFiringThroughTheSightViewTheResultSavedAndTheGarageBack()
 	{
 		GameMaster gm = EnterLevel(null);
-		Transform me = gm.getMainPlayer(), ui = Camera.main.transform.Find("UI Camera");
+		Transform me = gm.getMainPlayer(), ui = GameObject.Find("UI Camera").transform;
 		GameData bot = Bot().GetComponent<GameData>();   // armour 4, health 110
 		Assert.Equal(20f, me.GetComponent<GameData>().template.damage);   // the garage's first ship
 		FireCtrl ctrl = me.GetComponent<FireCtrl>();
@@ -91,7 +91,7 @@ public class BattleTests
 	public void OptionScreenSavesTheSettingsAndTheExitLeavesTheLevel()
 	{
 		EnterLevel(null);
-		Transform func = Camera.main.transform.Find("UI Camera/FUNC");
+		Transform func = GameObject.Find("UI Camera/FUNC").transform;
 		Camera minimap = GameObject.FindWithTag("MinimapCamera").GetComponent<Camera>();
 		Click(func, "BTN_FUNC");
 		Assert.False(minimap.enabled);
