@@ -14,9 +14,9 @@ public static partial class Scenes
 		At(result, "Root/LOADING").SetActive(false);
 	}
 
-	/// <summary>A battle map: the main camera with GameUI over its UI camera, the scene-wide players of music, voices,
-	/// blood bars, auras, damage labels and explosions, the minimap camera, the dock, the bots' paths, and GameMaster
-	/// with its prefabs and the level layout.</summary>
+	/// <summary>A battle map: the main camera with GameUI, the UI camera with its screens, the scene-wide players of
+	/// music, voices, blood bars, auras, damage labels and explosions, the minimap camera, the dock, the bots' paths, and
+	/// GameMaster with its prefabs and the level layout.</summary>
 	static void Battle()
 	{
 		GameObject cam = Tagged(At(null, "Main Camera"), "MainCamera");

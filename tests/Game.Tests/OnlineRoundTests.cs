@@ -78,7 +78,8 @@ public class OnlineRoundTests : IDisposable
 		// centre is red. The chat line typed and sent comes back from the room.
 		Transform alive = gm.gameUI.AliveUIGO.transform, stick = alive.Find("LeftBottom/Stick");
 		FireCtrl fire = me.GetComponent<FireCtrl>();
-		Func<float> off = () => Vector3.Angle(Vector3.Scale(fire._FirePoint1.forward, new Vector3(1f, 0f, 1f)), Vector3.Scale(other.transform.position - fire._FirePoint1.position, new Vector3(1f, 0f, 1f)));
+		Vector3 flat = new Vector3(1f, 0f, 1f);
+		Func<float> off = () => Vector3.Angle(Vector3.Scale(fire._FirePoint1.forward, flat), Vector3.Scale(other.transform.position - me.position, flat));
 		Press(alive, "RightBottom/SIGHT/BTN_MIDDLE");
 		Camera uiCam = UICamera.currentCamera;
 		Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = uiCam.WorldToScreenPoint(stick.position) } };
