@@ -20,6 +20,8 @@ public static partial class Scenes
 		Add<UISprite>(mp, "FUNCTION_LEFTTOP_Garage/FN1/Icon");
 		Add<UISprite>(Button(mp, "FUNCTION_LEFTTOP_Garage/FN2/Button_VIP", EventTypeForNGUI.ON_BUTTON_CLICKED_VIP_SHOP, null), "Background");
 		Button(mp, "STATUS/BTN_SHIP", cam, "ShowMeshDetail");
+		// The function list's button shows or hides the list (shop, research, ranks, ...) and turns its arrow.
+		At(Button(mp, "FUNCTION/BTN_FUNC", cam, "On_BUTTON_CLICKED_GARAGE_FUNC"), "Show");
 		// My items: the cells of the unused auras (with a delete button) and of the ships; each equips or takes off its item.
 		GameObject aura = Cell("AuraCell"), ship = Cell("ShipCell");
 		Button(aura, "BTN_DELETE", EventTypeForNGUI.ON_BUTTON_CLICKED_GARAGE_DELETE_ITEM, null);
