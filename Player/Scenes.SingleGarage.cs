@@ -84,10 +84,10 @@ public static partial class Scenes
 			GameObject b = At(missions, "_MAIN/LEVEL/BTN_LEVEL" + i);
 			b.AddComponent<MissionInfo>()._Info = new SingleEventController.Info { level = i };
 			EventButton(b, root, EV.ON_BTN_CLICKED_SUBMENU_MISSIONLIST, b, missions);
-			b.AddComponent<UIButtonTween>();
+			b.AddComponent<UIButtonTween>().tweenTarget = At(missions, "_MAIN/BTN_START");
 			Add<UILabel>(b, "Label_CMP"); Add<UISprite>(b, "Sprit_Lock");
 		}
-		Button(missions, "_MAIN/BTN_START", root, "ShowSplash");
+		Button(missions, "_MAIN/BTN_START", root, "ShowSplash").SetActive(false);   // shown by a level's button
 		GameObject info = At(ships, "INFO");
 		Add<UILabel>(info, "Label_Name");
 		for (int i = 1; i <= 4; i++) { Add<UISprite>(info, "STATUS/status" + i + "/Progress_v"); Add<UILabel>(info, "STATUS/status" + i + "/Label_AttValue"); }

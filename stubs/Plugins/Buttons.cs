@@ -1,4 +1,4 @@
-// Stand-in of NGUI's button scripts (UIButtonMessage, UIButtonSound, UIButtonTween): a click sends the message; sound and tween only keep their enabled state.
+// Stand-in of NGUI's button scripts (UIButtonMessage, UIButtonSound, UIButtonTween): a click sends the message; sound only keeps its enabled state, a tween button shows its target.
 using UnityEngine;
 
 public class UIButtonMessage : MonoBehaviour
@@ -31,6 +31,13 @@ public class UIButtonSound : MonoBehaviour
 {
 }
 
+// A click brings in tweenTarget (shown, as NGUI's "enable then play"), while the button is enabled.
 public class UIButtonTween : MonoBehaviour
 {
+	public GameObject tweenTarget;
+
+	void OnClick()
+	{
+		if (enabled && tweenTarget != null) tweenTarget.SetActive(true);
+	}
 }

@@ -112,7 +112,10 @@ public class SingleGameTests
 		Assert.True(open(4) && !done(4));
 		Assert.True(!open(5) && Get<UISprite>(L + "5/Sprit_Lock").enabled);
 
+		Press(L + "5");                                  // locked: no level, no start button
+		Assert.False(Shown("SubMenu_1/_OFFSET_SUBMENU1/MISSIONLIST/_MAIN/BTN_START"));
 		Press(L + "4");
+		Assert.True(Shown("SubMenu_1/_OFFSET_SUBMENU1/MISSIONLIST/_MAIN/BTN_START"));
 		Assert.Equal(4, SingleGameInfoMaster.i.level);
 		Assert.Equal(2, SingleGameInfoMaster.i.curLevel.enemys);
 		Assert.Equal("BTN_STATE2", SingleGameInfoMaster.i.map);
