@@ -7,10 +7,8 @@ using static World;
 /// and exit, the settings screen and the notices.</summary>
 public class LobbyAccountTests : LobbyTest
 {
-	static GameObject Garage { get { return GameObject.FindWithTag("Garage"); } }
 	static GameObject Form(string name) { return Screen(UIINDEX.U_INDEX_LOGIN).transform.Find("_OFFSET/" + name).gameObject; }
 	static void Type(GameObject form, string input, string text) { form.transform.Find(input + "/Label").GetComponent<UILabel>().text = text; }
-	static string Text(Transform t, string path) { return t.Find(path).GetComponent<UILabel>().text; }
 
 	/// <summary>No exception came from these screens' own methods (other areas' screens may lack widgets until merged).</summary>
 	static void NoneFromTheseScreens()

@@ -40,7 +40,7 @@ public class LobbyGarageTests : LobbyTest
 		PlayerPrefs.SetString("userpass", "pw");
 		Lobby();
 		Transform mp = null;
-		Until(() => (mp = GameObject.FindWithTag("Garage")?.transform.Find("MutiPlayer")) != null && mp.Find("EquitemsUI") != null);
+		Until(() => (mp = Garage?.transform.Find("MutiPlayer")) != null && mp.Find("EquitemsUI") != null);
 		Transform auras = mp.Find("EquitemsUI/Auras/_OFFSET/Scroll View/LIST_AURAS").GetChild(0);
 		Transform ships = mp.Find("EquitemsUI/Warship/_OFFSET/Scroll View/LIST_WARSHIPS").GetChild(0);
 		Until(() => auras.childCount == 1 && ships.childCount == 4);   // ships 1000, 1001, skins 2000, 2002
@@ -91,14 +91,13 @@ public class LobbyGarageTests : LobbyTest
 	{
 		InGarage();
 		GameServer me = GameServer.i;
-		GameServer other = Registered(World.Player("Other", server.Port), "pong", "pw", string.Empty);
-		GameServer.i = me;                              // the game has one GameServer a process; the other's Start took the name
+		GameServer other = Other("pong");
 		bool entered = false;
 		other.onMyItemsChanged += m => entered = true;
 		other.EnterChatRoom(1);
 		other.requestMyItems();                         // its answer: the room entered before
 		Until(() => entered);
-		Transform chat = GameObject.FindWithTag("Garage").transform.Find("ChatSystem"), grid = chat.Find("_OFFSET/UP/LIST/GRID");
+		Transform chat = Garage.transform.Find("ChatSystem"), grid = chat.Find("_OFFSET/UP/LIST/GRID");
 		chat.Find("_OFFSET/DOWN/Input/Label").GetComponent<UILabel>().text = "hello";
 		Press(chat.gameObject, "_OFFSET/DOWN/BTN_SEND");
 		// One line from each player's connection: the writer's echo and the other's; in one process both land in MenuUI's list.
@@ -108,7 +107,6 @@ public class LobbyGarageTests : LobbyTest
 		Assert.Equal(string.Empty, chat.Find("_OFFSET/DOWN/Input/Label").GetComponent<UILabel>().text);
 		Press(chat.parent.gameObject, "CHAT_SWITCH/Checkbox");
 		Assert.False(chat.gameObject.activeSelf);
-		other.disconnect();
 		NoneFromTheGarage();
 	}
 
@@ -117,7 +115,7 @@ public class LobbyGarageTests : LobbyTest
 	{
 		InGarage();
 		GameServer gs = GameServer.i;
-		Transform panel = GameObject.FindWithTag("Garage").transform.Find("MutiPlayer/MaintainUI");
+		Transform panel = Garage.transform.Find("MutiPlayer/MaintainUI");
 		int money = gs.myPlyData.money, price = gs.iAuras[0].money;
 		Press(panel.gameObject, "LINE1/BTN_ADD");
 		Press(panel.gameObject, "LINE1/BTN_ADD");

@@ -9,22 +9,7 @@ public class LobbyInfoTests : LobbyTest
 {
 	GameServer mate;
 
-	public override void Dispose()
-	{
-		if (mate) mate.disconnect();
-		base.Dispose();
-	}
-
-	/// <summary>The other player, logged in once the lobby is; the lobby's GameServer stays the one its screens read.</summary>
-	void Mate(string name)
-	{
-		GameServer lobby = GameServer.i;
-		mate = Registered(World.Player(name, server.Port), name, "pw", name + "@mail");
-		GameServer.i = lobby;
-	}
-
 	static Transform Info(InfoUIManage.UINFO_INDEX i) { return InfoUIManage.i.mInfoGos[(int)i].target.transform; }
-	static string Text(Transform t, string path) { return t.Find(path).GetComponent<UILabel>().text; }
 	static string[] Column(Transform grid, string field)
 	{
 		string[] values = new string[grid.childCount];
@@ -38,7 +23,7 @@ public class LobbyInfoTests : LobbyTest
 	public void RankListsAndBattleRecordsShownByTheirButtons()
 	{
 		InGarage();
-		Mate("rich");
+		mate = Other("rich");
 		bool made = false;
 		mate.onCreateArmyGroupSuccess += r => made = true;
 		mate.CreateArmyGroup("Navy", string.Empty, "Sail");         // rich leads the army group list, the lobby's player the others
@@ -76,7 +61,7 @@ public class LobbyInfoTests : LobbyTest
 	public void ArmyGroupFoundedJoinedKickedDeletedAndLeftByItsButtons()
 	{
 		InGarage();
-		Mate("mate");
+		mate = Other("mate");
 		string me = GameServer.i.myPlyData.name;
 		Transform army = Info(InfoUIManage.UINFO_INDEX.U_INDEX_ARM_GROUP), mine = army.Find("Army List/DOWN/Fields_MyGroup");
 		Transform members = mine.Find("HaveArmygroup/List/Grid"), form = mine.Find("Create Army");

@@ -8,10 +8,8 @@ using static World;
 /// <summary>The lobby's shop and parts research, reached from the garage through the scene's buttons.</summary>
 public class LobbyShopTests : LobbyTest
 {
-	static GameObject Garage { get { return GameObject.FindWithTag("Garage"); } }
 	static GameObject Shop { get { return Screen(UIINDEX.U_INDEX_SHOP); } }
 	static GameObject Message { get { return Screen(UIINDEX.U_INDEX_MESSAGEINFO); } }
-	static string Text(GameObject parent, string path) { return parent.transform.Find(path).GetComponent<UILabel>().text; }
 
 	/// <summary>Opens a shop from the garage's button list and waits for its goods.</summary>
 	static void OpenShop(string button)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using static World;
 
@@ -6,6 +7,7 @@ using static World;
 public abstract class LobbyTest : IDisposable
 {
 	protected readonly TankServer server;
+	readonly List<GameServer> others = new List<GameServer>();
 
 	protected LobbyTest()
 	{
@@ -16,8 +18,9 @@ public abstract class LobbyTest : IDisposable
 		server.Start();
 	}
 
-	public virtual void Dispose()
+	public void Dispose()
 	{
+		foreach (GameServer other in others) other.disconnect();
 		if (GameServer.i) GameServer.i.disconnect();
 		server.Stop();
 	}
@@ -40,7 +43,21 @@ public abstract class LobbyTest : IDisposable
 		Until(() => DataManager.i.curUIINDEX == UIINDEX.U_INDEX_GARAGE);
 	}
 
+	/// <summary>Another player, a plain GameServer logged in beside the lobby (one lobby runs a process); the lobby's
+	/// GameServer stays the one its screens read.</summary>
+	protected GameServer Other(string name)
+	{
+		GameServer lobby = GameServer.i;
+		GameServer other = Registered(World.Player(name, server.Port), name, "pw", name + "@mail");
+		GameServer.i = lobby;
+		others.Add(other);
+		return other;
+	}
+
 	protected static GameObject Screen(UIINDEX ui) { return DataManager.i.mUIList[(int)ui].ui; }
+	protected static GameObject Garage { get { return GameObject.FindWithTag("Garage"); } }
+	protected static string Text(Transform t, string path) { return t.Find(path).GetComponent<UILabel>().text; }
+	protected static string Text(GameObject parent, string path) { return Text(parent.transform, path); }
 
 	/// <summary>Presses the button at a path below parent, as a click does: its object is sent OnClick.</summary>
 	protected static void Press(GameObject parent, string path) { parent.transform.Find(path).gameObject.SendMessage("OnClick"); }
