@@ -36,10 +36,8 @@ public static partial class Scenes
 		Add<UISprite>(ui.AliveUIGO, "Center/_OFFSET/viewport1/ViewPoint");
 		Add<UISprite>(ui.AliveUIGO, "RightBottom/BattleBTN/BloodUI_MAINPLAYER/blood_fg");
 		Add<UILabel>(ui.AliveUIGO, "RightBottom/BattleBTN/BloodUI_MAINPLAYER/Label");
-		ui.FireButton = At(ui.AliveUIGO, "RightBottom/BattleBTN/FIRE");
+		ui.FireButton = Button(ui.AliveUIGO, "RightBottom/BattleBTN/FIRE", cam, "ON_BUTTON_CLICKED_FIRE_HANDLER");
 		Add<UISprite>(ui.FireButton, "Sprite");
-		UIButtonMessage fire = ui.FireButton.AddComponent<UIButtonMessage>();
-		fire.target = cam; fire.functionName = "ON_BUTTON_CLICKED_FIRE_HANDLER";
 		// The stick sits at the screen's lower left, in front of the UI camera, whose rays its collider takes.
 		ui.mJoyStickNGUI = Add<JoyStickNGUI>(ui.AliveUIGO, "LeftBottom/Stick");
 		ui.mJoyStickNGUI.transform.localPosition = new Vector3(-5f, -3f, 10f);
@@ -50,9 +48,7 @@ public static partial class Scenes
 		Transform[] auras = new Transform[3];
 		for (int i = 0; i < auras.Length; i++)
 		{
-			GameObject a = At(ui.AliveUIGO, "RightBottom/AURAS/Aura" + (i + 1));
-			UIButtonMessage m = a.AddComponent<UIButtonMessage>();
-			m.target = cam; m.functionName = "ON_BTN_CLICKED_AURA_HANDLER";
+			GameObject a = Button(ui.AliveUIGO, "RightBottom/AURAS/Aura" + (i + 1), cam, "ON_BTN_CLICKED_AURA_HANDLER");
 			a.AddComponent<UIButtonSound>();
 			ItemInfo item = a.AddComponent<ItemInfo>();
 			item.it = new Item(); item.pd = new PropData();

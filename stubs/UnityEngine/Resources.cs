@@ -10,6 +10,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		internal static Dictionary<string, Object> cache = new Dictionary<string, Object>();
+		static Dictionary<string, Type> componentTypes = new Dictionary<string, Type>();
 		static string Root { get { return Path.Combine(Application.dataPath, "Resources"); } }
 
 		public static Object Load(string path)
@@ -65,10 +66,19 @@ namespace UnityEngine
 				{
 					string[] kv = type.Split('=');
 					if (kv.Length == 2) { var f = last.GetType().GetField(kv[0]); f.SetValue(last, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, kv[1]) : Convert.ChangeType(kv[1], f.FieldType)); }
-					else last = Host.Attach(go, AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == type && typeof(Component).IsAssignableFrom(t)));
+					else last = Host.Attach(go, ComponentType(type));
 				}
 			}
 			return root;
+		}
+
+		/// <summary>A component type by its short name, looked up once among the loaded assemblies.</summary>
+		static Type ComponentType(string name)
+		{
+			Type type;
+			if (!componentTypes.TryGetValue(name, out type))
+				componentTypes[name] = type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
+			return type;
 		}
 	}
 
