@@ -5,14 +5,15 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	/// <summary>The main menu shown on a connection failure (reconnect, cancel), the login screen with its login and
+	/// <summary>The main menu shown on a connection failure (reconnect, online game, cancel), the login screen with its login and
 	/// register forms (their buttons below the form, which they read as source.parent.parent) and the buttons that switch
-	/// between them, the message box, the settings screen's holder (MenuUI fills it from Setting/SettingUI), and the
-	/// garage's buttons for settings, notices, the login screen and logging out to the start.</summary>
+	/// between them, the message box, the settings screen's holder (MenuUI fills it from Setting/SettingUI), the player's info screen, and
+	/// the garage's buttons for settings, notices, the player's info, the login screen and logging out to the start.</summary>
 	static void LobbyAccount(GameObject cam, DataManager dm)
 	{
 		GameObject menu = dm.mUIList[(int)UIINDEX.U_INDEX_MAINMENU].ui;
 		Button(menu, "BUTTONS/BTN_Reconnect", EventTypeForNGUI.ON_BUTTON_CLICKED_MAINMENU_RECONECT, null);
+		Button(menu, "BUTTONS/BTN_MutiGame", EventTypeForNGUI.ON_BUTTON_CLICKED_MUTIGAME, null);
 		Button(menu, "BUTTONS/BTN_Cancel", EventTypeForNGUI.ON_BUTTON_CLICKED_MAINMENU_CANCEL, null);
 
 		GameObject login = dm.mUIList[(int)UIINDEX.U_INDEX_LOGIN].ui;
@@ -33,9 +34,15 @@ public static partial class Scenes
 
 		At(dm.mUIList[(int)UIINDEX.U_INDEX_SETTINGUI].ui, "_OFFSET");
 
+		GameObject info = At(dm.mUIList[(int)UIINDEX.U_INDEX_USERINFO].ui, "USERINFO_BASE");
+		Add<UISprite>(info, "Icon");
+		foreach (string label in new[] { "Label_Name", "Label_VIP", "Label_EXP", "Label_Money", "Label_SignDays" }) Add<UILabel>(info, label);
+		Button(info, "BTN_Back", EventTypeForNGUI.ON_BUTTON_CLICKED_BACKTOGARAGE, null);
+
 		GameObject garage = At(dm.mUIList[(int)UIINDEX.U_INDEX_GARAGE].ui, "Anchor/GARAGE1/MutiPlayer");
 		Button(garage, "TOP/_OFFSET/BTN_Setting", cam, "ON_BTN_CLICKED_SETTING_HANDLER");
 		Button(garage, "TOP/_OFFSET/BTN_Notice", cam, "ShowNoticeUI");
+		Button(garage, "TOP/_OFFSET/BTN_UserInfo", EventTypeForNGUI.ON_BUTTON_CLICKED_USERINFO_SHOW, null);
 		Button(garage, "RIGHT/BTN_Back", EventTypeForNGUI.ON_BUTTON_CLICKED_GARAGE_RIGHT_BACK, null);
 		Button(garage, "RIGHT/BTN_Exit", EventTypeForNGUI.ON_BUTTON_CLICKED_CHECKCOUNTRY_BACK, null);
 	}

@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 using static World;
 
-/// <summary>The lobby's account screens through their buttons: the main menu's reconnect, login, registration, log out
-/// and exit, the settings screen and the notices.</summary>
+/// <summary>The lobby's account screens through their buttons: the main menu's reconnect, login, registration, the
+/// player's info, log out and exit, the settings screen and the notices.</summary>
 public class LobbyAccountTests : LobbyTest
 {
 	static GameObject Form(string name) { return Screen(UIINDEX.U_INDEX_LOGIN).transform.Find("_OFFSET/" + name).gameObject; }
@@ -13,7 +13,7 @@ public class LobbyAccountTests : LobbyTest
 	/// <summary>No exception came from these screens' own methods (other areas' screens may lack widgets until merged).</summary>
 	static void NoneFromTheseScreens()
 	{
-		Assert.DoesNotContain(Host.Exceptions, e => Regex.IsMatch(e.TargetSite.Name, "Login|Regis|Message|Setting|CheckBox|SLIDER|Notice|MAINMENU|CHECKCOUNTRY"));
+		Assert.DoesNotContain(Host.Exceptions, e => Regex.IsMatch(e.TargetSite.Name, "Login|Regis|Message|Setting|CheckBox|SLIDER|Notice|MAINMENU|CHECKCOUNTRY|UserInfo|USERINFO"));
 	}
 
 	[Fact]
@@ -93,6 +93,21 @@ public class LobbyAccountTests : LobbyTest
 		Press(register, "BUTTONS/BTN_Fast");
 		Until(() => GameServer.i.myPlyData.name.Length > 0 && GameServer.i.myPlyData.name != "sam");
 		Assert.Equal(GameServer.i.myPlyData.name, PlayerPrefs.GetString("username"));
+		NoneFromTheseScreens();
+	}
+
+	[Fact]
+	public void TheInfoButtonShowsThePlayersNameMoneyAndSignInDaysAndBackReturnsToTheGarage()
+	{
+		InGarage();
+		PlayerNetData me = GameServer.i.myPlyData;
+		Press(Garage, "MutiPlayer/TOP/_OFFSET/BTN_UserInfo");
+		Transform info = Screen(UIINDEX.U_INDEX_USERINFO).transform.Find("USERINFO_BASE");
+		Assert.Equal(DataMgr.lan.str("Name") + me.name, Text(info, "Label_Name"));
+		Assert.Equal(DataMgr.lan.str("GoldCoin") + ":" + me.money, Text(info, "Label_Money"));
+		Assert.Equal(DataMgr.lan.str("SignDays") + 1, Text(info, "Label_SignDays"));
+		Press(info.gameObject, "BTN_Back");
+		Assert.Equal(UIINDEX.U_INDEX_GARAGE, DataManager.i.curUIINDEX);
 		NoneFromTheseScreens();
 	}
 
