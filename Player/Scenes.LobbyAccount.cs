@@ -50,9 +50,6 @@ public static partial class Scenes
 	/// <summary>A button that shows another form in place of its own.</summary>
 	static void Switch(GameObject form, string path, GameObject other)
 	{
-		GameObject button = At(form, path);
-		button.AddComponent<UIButtonActivate>().target = other;
-		UIButtonActivate hide = button.AddComponent<UIButtonActivate>();
-		hide.target = form; hide.state = false;
+		Closes(At(form, path), form).AddComponent<UIButtonActivate>().target = other;
 	}
 }

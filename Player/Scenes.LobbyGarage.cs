@@ -77,9 +77,10 @@ public static partial class Scenes
 		for (int i = 1; i <= 4; i++) Add<UILabel>(d, "Pargmas/_STATUS/Value/Label_VALUE" + i);
 		Add<UISprite>(d, "Sprite_Icon"); Add<UISprite>(d, "Sprite_Cty");
 		At(d, "Nor/BUTONS/BTN1"); At(d, "Nor/BUTONS/BTN3");
-		Button(d, "Nor/BUTONS/BTN_BACK", EventTypeForNGUI.ON_BUTTON_CLICKED_BACKTOGARAGE, null);
-		// Equipping goes back to the garage too, whose screen the items' refresh fills.
+		Closes(Button(d, "Nor/BUTONS/BTN_BACK", EventTypeForNGUI.ON_BUTTON_CLICKED_BACKTOGARAGE, null), d);
+		// Equipping goes back to the garage too, whose screen the items' refresh fills; the detail hides last, as the
+		// equip handler finds it among the shown objects.
 		Button(d, "Nor/BUTONS/BTN2", EventTypeForNGUI.ON_BUTTON_CLICKED_BACKTOGARAGE, null);
-		Button(d, "Nor/BUTONS/BTN2", cam, "ON_BUTTON_CLICKED_MY_GARAGE_EQUIP_MESH_HANDLER");
+		Closes(Button(d, "Nor/BUTONS/BTN2", cam, "ON_BUTTON_CLICKED_MY_GARAGE_EQUIP_MESH_HANDLER"), d);
 	}
 }

@@ -41,7 +41,9 @@ public static partial class Scenes
 		Add<UIGrid>(record, "DOWN/Fields/RankList2/List/Grid");
 
 		GameObject army = info.mInfoGos[(int)InfoUIManage.UINFO_INDEX.U_INDEX_ARM_GROUP].target;
-		foreach (GameObject screen in new[] { rank, record, army }) Button(screen, "UP/BTN_BACK", EventTypeForNGUI.ON_BUTTON_CLICKED_BACKTOGARAGE, null);
+		// Back shows the garage through DataManager, which does not hide InfoUIManage's screens: the button hides its own.
+		foreach (GameObject screen in new[] { rank, record, army })
+			Closes(Button(screen, "UP/BTN_BACK", EventTypeForNGUI.ON_BUTTON_CLICKED_BACKTOGARAGE, null), screen);
 		// A group's or a member's row: its labels, the group id and the action button (apply, kick, leave or disband).
 		GameObject armyRow = At(prefabs, "ArmyRow");
 		foreach (string f in new[] { "field1", "field2", "field3", "field4", "field5", "armygroupid" }) Add<UILabel>(armyRow, f);

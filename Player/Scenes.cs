@@ -87,6 +87,14 @@ public static partial class Scenes
 		return m.gameObject;
 	}
 
+	/// <summary>The button also hides screen when clicked (NGUI's UIButtonActivate), for a screen its handler leaves shown.</summary>
+	static GameObject Closes(GameObject button, GameObject screen)
+	{
+		UIButtonActivate hide = button.AddComponent<UIButtonActivate>();
+		hide.target = screen; hide.state = false;
+		return button;
+	}
+
 	static GameObject Tagged(GameObject go, string tag) { go.tag = tag; return go; }
 	static AudioClip Clip(string name, float seconds) { return new AudioClip { name = name, length = seconds }; }
 	static AudioClip[] Clips(string name, int count, float seconds)

@@ -81,6 +81,7 @@ public class LobbyGarageTests : LobbyTest
 		Press(detail, "Nor/BUTONS/BTN2");
 		Until(() => GameServer.i.myPlyData.tmpl.meshID == 1000 && Cell(ships, 1000).Find("Sprite_Right").GetComponent<UISprite>().enabled);
 		Assert.Equal(UIINDEX.U_INDEX_GARAGE, DataManager.i.curUIINDEX);
+		Assert.False(detail.activeSelf);
 		Press(mp.gameObject, "STATUS/BTN_SHIP");
 		Until(() => detail.activeSelf && detail.transform.Find("Nor/BUTONS/BTN1").gameObject.activeSelf);
 		NoneFromTheGarage();

@@ -48,6 +48,7 @@ public class LobbyInfoTests : LobbyTest
 
 		Transform record = Info(InfoUIManage.UINFO_INDEX.U_INDEX_ZJRECORD);
 		Press(rank.gameObject, "UP/BTN_BACK");
+		Assert.False(rank.gameObject.activeSelf);
 		PressGarage("BTN_RECORD");
 		Until(() => record.gameObject.activeSelf);
 		Assert.Equal(GameServer.i.myPlyData.mGameRecord.compatPower.ToString(), Text(record, "DOWN/Fields/RankList1/List/Grid/Item2/value"));
