@@ -159,7 +159,7 @@ public static partial class Scenes
 		UISlider slider = Add<UISlider>(option, "Graphysic_Sensitity");
 		slider.eventReceiver = cam; slider.functionName = "ON_SLIDER_CHANGE_FUNC_OPTION_SETTING";
 		Add<UILabel>(option, "Graphysic_Sensitity/Label_Value");
-		Add<UIPopupList>(option, "PictureQuality").items = new List<string> { "Low", "High" };
+		Add<UIPopupList>(option, "PictureQuality").items.AddRange(Qualities);
 		Button(option, "BTN_BACK", cam, "ON_BTN_CLICKED_FUNC_OPTION_SETTING_BACK");
 		option.SetActive(false);
 		// The level's result, its lines shown one by one; the rank list a round over shows, a row (field1..6) for each

@@ -135,7 +135,7 @@ public static partial class Scenes
 			if (c != "Shadow") { box.eventReceiver = root; box.functionName = "ON_CHECKBOX_SETTING_" + c.ToUpper() + "_CLICKED"; }
 		}
 		Add<UISlider>(setting, "Graphysic_Sensitity");
-		Add<UIPopupList>(setting, "PictureQuality").items.AddRange(new[] { "Low", "Mid", "High" });
+		Add<UIPopupList>(setting, "PictureQuality").items.AddRange(Qualities);
 		HelpController help = Add<HelpController>(root, "UI_HELP");
 		help.uroot = root.GetComponent<UIRoot>();
 		Add<UITexture>(help.gameObject, "_OFFSET/Texture");

@@ -12,6 +12,10 @@ public static partial class Scenes
 	public static readonly string[] Names = { "MainMenu", "Garage-MutiGame", "Garage-SingleGame", "Result",
 		"Stage1", "Stage2", "Stage3", "Stage4", "Stage5", "Stage6" };
 
+	/// <summary>The picture quality list of the single garage's settings and the battle's options, one list as both read
+	/// the saved ConfigParser.pictureQuality as its index (0 low, 1 high).</summary>
+	static readonly string[] Qualities = { "Low", "High" };
+
 	/// <summary>The server the lobby's GameServer connects to (--server); empty: none.</summary>
 	public static string ServerIp = string.Empty;
 	public static int ServerPort;

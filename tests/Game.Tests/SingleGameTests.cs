@@ -41,12 +41,12 @@ public class SingleGameTests
 		Press("MainMenu/_OFFSET_MAINMENU/BTN3");
 		Assert.True(Shown("SubMenu_3/_OFFSET_SETTING") && !Shown("MainMenu/_OFFSET_MAINMENU") && !Shown("MainMenu/OFFSET_RIGHTTOP/BTN_HELP"));
 		Assert.True(Get<UICheckbox>(S + "Checkbox_Music").isChecked);
-		Assert.Equal("Mid", Get<UIPopupList>(S + "PictureQuality").selection);
+		Assert.Equal("High", Get<UIPopupList>(S + "PictureQuality").selection);
 		Host.Frames(2, 0.02f);
 		Press(S + "Checkbox_Music");
 		Press(S + "Checkbox_Shadow");
 		Get<UISlider>(S + "Graphysic_Sensitity").sliderValue = 0.5f;
-		Get<UIPopupList>(S + "PictureQuality").selection = "High";
+		Get<UIPopupList>(S + "PictureQuality").selection = "Low";
 		Press(S + "BTN_BACK");
 		Assert.True(Shown("MainMenu/_OFFSET_MAINMENU") && !Shown("SubMenu_3/_OFFSET_SETTING") && Shown("MainMenu/OFFSET_RIGHTTOP/BTN_HELP"));
 		Assert.False(music.isPlaying);
@@ -54,7 +54,7 @@ public class SingleGameTests
 		Assert.Equal(0, PlayerPrefs.GetInt("OpenMusic"));
 		Assert.Equal(0, PlayerPrefs.GetInt("OpenSound"));          // the music switch sets the sound too
 		Assert.Equal(0, PlayerPrefs.GetInt("OpenShadaw"));
-		Assert.Equal(2, PlayerPrefs.GetInt("PictureQuality"));
+		Assert.Equal(0, PlayerPrefs.GetInt("PictureQuality"));
 
 		// The next start shows the saved settings.
 		string saved = Application.persistentDataPath;
@@ -65,7 +65,7 @@ public class SingleGameTests
 		Press("MainMenu/_OFFSET_MAINMENU/BTN3");
 		Assert.False(Get<UICheckbox>(S + "Checkbox_Music").isChecked || Get<UICheckbox>(S + "Checkbox_Shadow").isChecked || Get<UICheckbox>(S + "Checkbox_Sound").isChecked);
 		Assert.Equal(0.5f, Get<UISlider>(S + "Graphysic_Sensitity").sliderValue);
-		Assert.Equal("High", Get<UIPopupList>(S + "PictureQuality").selection);
+		Assert.Equal("Low", Get<UIPopupList>(S + "PictureQuality").selection);
 		Press(S + "BTN_BACK");
 
 		// Help: three pages, the last one's button reads Finish and leaves; back from the first page leaves too.
