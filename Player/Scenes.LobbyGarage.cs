@@ -66,16 +66,23 @@ public static partial class Scenes
 		return cell;
 	}
 
-	/// <summary>InfoUIManage's ship detail, named as MenuUI finds it: title, text, icon, flag, armour, damage, speed and
-	/// the ship's id, its values, and its buttons (the second equips the ship shown; back to the garage).</summary>
-	static void MeshDetail(GameObject cam, GameObject d)
+	/// <summary>A ship's attributes as InfoUIManage.LoadDataForMeshDetail fills them, in the detail and in the shop's
+	/// buy prompt: title, text, icon, flag, armour, damage, speed, the ship's id and its values.</summary>
+	static void MeshAttributes(GameObject d)
 	{
-		d.name = "Mesh Detail";
 		foreach (string l in new[] { "Label_Des", "Label_Title", "Nor/_STATUS/Label_ARM_Back", "Nor/_STATUS/Label_ARM_For", "Nor/_STATUS/Label_ARM_Left",
 			"Nor/_STATUS/Label_ARM_Right", "Nor/_STATUS/Label_Damage", "Nor/_STATUS/Label_Speed", "Nor/_STATUS/Label_MeshId" })
 			Add<UILabel>(d, l);
 		for (int i = 1; i <= 4; i++) Add<UILabel>(d, "Pargmas/_STATUS/Value/Label_VALUE" + i);
 		Add<UISprite>(d, "Sprite_Icon"); Add<UISprite>(d, "Sprite_Cty");
+	}
+
+	/// <summary>InfoUIManage's ship detail, named as MenuUI finds it: the ship's attributes and its buttons (the second
+	/// equips the ship shown; back to the garage).</summary>
+	static void MeshDetail(GameObject cam, GameObject d)
+	{
+		d.name = "Mesh Detail";
+		MeshAttributes(d);
 		At(d, "Nor/BUTONS/BTN1"); At(d, "Nor/BUTONS/BTN3");
 		Closes(Button(d, "Nor/BUTONS/BTN_BACK", EventTypeForNGUI.ON_BUTTON_CLICKED_BACKTOGARAGE, null), d);
 		// Equipping goes back to the garage too, whose screen the items' refresh fills; the detail hides last, as the

@@ -55,16 +55,10 @@ public static partial class Scenes
 		return pages.ToArray();
 	}
 
-	/// <summary>The buy prompt of a ship: the ship's attributes as InfoUIManage.LoadDataForMeshDetail fills them, and
-	/// the buy and close buttons.</summary>
+	/// <summary>The buy prompt of a ship: the ship's attributes, and the buy and close buttons.</summary>
 	static GameObject ShipPrompt(GameObject prompt)
 	{
-		foreach (string s in new[] { "Label_Des", "Label_Title", "Nor/_STATUS/Label_ARM_Back", "Nor/_STATUS/Label_ARM_For",
-			"Nor/_STATUS/Label_ARM_Left", "Nor/_STATUS/Label_ARM_Right", "Nor/_STATUS/Label_Damage", "Nor/_STATUS/Label_Speed",
-			"Nor/_STATUS/Label_MeshId", "Pargmas/_STATUS/Value/Label_VALUE1", "Pargmas/_STATUS/Value/Label_VALUE2",
-			"Pargmas/_STATUS/Value/Label_VALUE3", "Pargmas/_STATUS/Value/Label_VALUE4" })
-			Add<UILabel>(prompt, s);
-		Add<UISprite>(prompt, "Sprite_Icon"); Add<UISprite>(prompt, "Sprite_Cty");
+		MeshAttributes(prompt);
 		return PromptButtons(prompt);
 	}
 
