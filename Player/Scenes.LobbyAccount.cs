@@ -1,14 +1,15 @@
-// The start's scenes: the lobby's account screens (login, register, message box, settings, notices).
+// The start's scenes: the lobby's account screens (login, register, message box, settings, notices, player info).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class Scenes
 {
-	/// <summary>The main menu shown on a connection failure (reconnect, online game, cancel), the login screen with its login and
-	/// register forms (their buttons below the form, which they read as source.parent.parent) and the buttons that switch
-	/// between them, the message box, the settings screen's holder (MenuUI fills it from Setting/SettingUI), the player's info screen, and
-	/// the garage's buttons for settings, notices, the player's info, the login screen and logging out to the start.</summary>
+	/// <summary>The main menu shown on a connection failure (reconnect, online game, cancel), the login screen with its
+	/// login and register forms (their buttons below the form, which they read as source.parent.parent) and the buttons
+	/// that switch between them, the message box, the settings screen's holder (MenuUI fills it from
+	/// Setting/SettingUI), the player's info screen, and the garage's buttons for settings, notices, the player's info,
+	/// the login screen and logging out to the start.</summary>
 	static void LobbyAccount(GameObject cam, DataManager dm)
 	{
 		GameObject menu = dm.mUIList[(int)UIINDEX.U_INDEX_MAINMENU].ui;

@@ -32,7 +32,7 @@ public static partial class Scenes
 		Add<UITable>(zj, "WarshipShop/ScrollView/List/GRID");
 		Button(mp, "BTN_ZJGARAGE", EventTypeForNGUI.ON_BUTTON_CLICKED_ZJGARAGE, zj);
 		for (int i = 0; i < 4; i++) Button(zj, "COUNTRY/BTN_COUNTRY" + (i + 1), EventTypeForNGUI.ON_BUTTON_CLICKED_COUNTRY1 + i, zj);
-		Button(zj, "BTN_BACK", EventTypeForNGUI.ON_BUTTON_CLICKED_BACKTOGARAGE, null);
+		Closes(Button(zj, "BTN_BACK", EventTypeForNGUI.ON_BUTTON_CLICKED_BACKTOGARAGE, null), zj);
 		zj.SetActive(false);
 		MeshDetail(cam, cam.GetComponent<InfoUIManage>().mInfoGos[(int)InfoUIManage.UINFO_INDEX.U_INDEX_MESH_DETAIL].target);
 		// The chat: its list, the input line and send button, and the check box that shows or hides it.

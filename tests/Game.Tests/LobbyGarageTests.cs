@@ -69,6 +69,9 @@ public class LobbyGarageTests : LobbyTest
 		Assert.True(grid.Find("Item2/Sprite_Used").gameObject.activeSelf);
 		Press(zj.gameObject, "COUNTRY/BTN_COUNTRY2");
 		Until(() => grid.childCount == 0);
+		Press(zj.gameObject, "BTN_BACK");
+		Assert.False(zj.gameObject.activeSelf);
+		Press(mp.gameObject, "BTN_ZJGARAGE");
 		Press(zj.gameObject, "COUNTRY/BTN_COUNTRY1");
 		Until(() => grid.childCount == 2);
 
