@@ -7,7 +7,8 @@ public static partial class Scenes
 {
 	/// <summary>The lobby: the 3D garage with its TankShow, and the UI camera holding DataManager (one empty screen per
 	/// UIINDEX; the settings screen tagged "SettingUI", the garage screen's Anchor/GARAGE1 tagged "Garage"; the shop's
-	/// pages), InfoUIManage, EventController and MenuUI.</summary>
+	/// pages), InfoUIManage (its loading and garage screens are DataManager's, its other screens hidden until its ShowUI
+	/// shows one), EventController and MenuUI.</summary>
 	static void Lobby()
 	{
 		GameObject gameServer = GameServerPrefab();
@@ -28,7 +29,11 @@ public static partial class Scenes
 		InfoUIManage info = cam.AddComponent<InfoUIManage>();
 		info.mInfoGos = new List<InfoUIManage.Prefab>();
 		foreach (InfoUIManage.UINFO_INDEX i in Enum.GetValues(typeof(InfoUIManage.UINFO_INDEX)))
-			info.mInfoGos.Add(new InfoUIManage.Prefab { target = At(cam, i.ToString()) });
+		{
+			GameObject screen = At(cam, i.ToString());
+			if (i >= InfoUIManage.UINFO_INDEX.U_INDEX_MESH_DETAIL) screen.SetActive(false);
+			info.mInfoGos.Add(new InfoUIManage.Prefab { target = screen });
+		}
 		SignIn(dm.mUIList[(int)UIINDEX.U_INDEX_SIGNUI].ui);
 		LobbyAccount(cam, dm);
 		LobbyGarage(cam, dm);

@@ -7,7 +7,7 @@ public static partial class Scenes
 {
 	/// <summary>The main menu shown on a connection failure (reconnect, online game, cancel), the login screen with its
 	/// login and register forms (their buttons below the form, which they read as source.parent.parent) and the buttons
-	/// that switch between them, the message box, the settings screen's holder (MenuUI fills it from
+	/// that switch between them, the message box, the label message, the settings screen's holder (MenuUI fills it from
 	/// Setting/SettingUI), the player's info screen, and the garage's buttons for settings, notices, the player's info,
 	/// the login screen and logging out to the start.</summary>
 	static void LobbyAccount(GameObject cam, DataManager dm)
@@ -32,6 +32,11 @@ public static partial class Scenes
 		GameObject box = dm.mUIList[(int)UIINDEX.U_INDEX_MESSAGEINFO].ui;
 		Add<UILabel>(box, "BUTTONS/Button_Close/Label");
 		Button(box, "BUTTONS/Button_Close", EventTypeForNGUI.ON_BUTTON_CLICKED_MESSAGEINFO_CLOSE, Add<UILabel>(box, "Message").gameObject);
+
+		// The label message: its background and label fade in, then out (DataManager.ShowLabelMessage, HideLabelMessage).
+		GameObject labelMessage = dm.mUIList[(int)UIINDEX.U_INDEX_LAABEL_MESSAGE].ui;
+		foreach (UIWidget w in new UIWidget[] { Add<UISprite>(labelMessage, "_OFFSET/INFO/_Background"), Add<UILabel>(labelMessage, "_OFFSET/INFO/Label") })
+			w.gameObject.AddComponent<TweenAlpha>().enabled = false;
 
 		At(dm.mUIList[(int)UIINDEX.U_INDEX_SETTINGUI].ui, "_OFFSET");
 

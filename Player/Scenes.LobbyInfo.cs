@@ -62,7 +62,8 @@ public static partial class Scenes
 		Add<UIGrid>(army, "Army List/DOWN/Fields_OtherGroup/_OFFSET/List/Grid");
 		info.MsgFrame = At(army, "MsgFrame");
 		Add<UILabel>(info.MsgFrame, "_OFFSET/Label_Content");
-		Button(info.MsgFrame, "_OFFSET/BTN_CONFIRM", cam, "BTN_MSG_CONFIRM");
+		// The confirm sends the request and shows the loading screen, leaving the frame shown: the button closes it, as the cancel does.
+		Closes(Button(info.MsgFrame, "_OFFSET/BTN_CONFIRM", cam, "BTN_MSG_CONFIRM"), info.MsgFrame);
 		Button(info.MsgFrame, "_OFFSET/BTN_CANCEL", cam, "BTN_MSG_CANCEL");
 		info.MsgFrame.SetActive(false);
 	}

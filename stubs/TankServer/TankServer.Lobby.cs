@@ -615,7 +615,7 @@ public partial class TankServer
 			return;
 		}
 		a.money -= part.price;
-		sendMoney(c, a);
+		sendServerInfo(c, a);
 		int[] p = partsOf(a, tank);
 		p[type - 1] = Math.Max(p[type - 1] / 10, level) * 10 + p[type - 1] % 10;
 		Packet r = reply(NetCode.CMD_RECV.RSP_BUY_PART);

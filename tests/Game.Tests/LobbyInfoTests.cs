@@ -30,6 +30,9 @@ public class LobbyInfoTests : LobbyTest
 		Until(() => made);
 		string me = GameServer.i.myPlyData.name;
 		Transform rank = Info(InfoUIManage.UINFO_INDEX.U_INDEX_RANKLIST), persons = rank.Find("DOWN/Fields/Rank1_Person/List/Grid");
+		// No info screen stands over the garage until its button opens it.
+		for (int i = (int)InfoUIManage.UINFO_INDEX.U_INDEX_MESH_DETAIL; i < InfoUIManage.i.mInfoGos.Count; i++)
+			Assert.False(InfoUIManage.i.mInfoGos[i].target.activeSelf);
 		PressGarage("BTN_RANK");
 		Until(() => rank.gameObject.activeSelf && persons.childCount == 2);
 		UIPopupList lists = rank.Find("DOWN/Fields/Rank1_Person/PopupList").GetComponent<UIPopupList>();
@@ -72,7 +75,16 @@ public class LobbyInfoTests : LobbyTest
 			Press(grid.gameObject, row + "/field6");
 			Assert.True(InfoUIManage.i.MsgFrame.activeSelf);
 			Press(InfoUIManage.i.MsgFrame, "_OFFSET/BTN_CONFIRM");
+			Assert.False(InfoUIManage.i.MsgFrame.activeSelf);
 		};
+		PressGarage("BTN_ARMY");
+		Until(() => army.gameObject.activeSelf && form.gameObject.activeSelf);
+		// A nameless group is refused: the label message fades in with the verdict, then out.
+		Press(form.gameObject, "BTN_CREATE");
+		Transform label = Screen(UIINDEX.U_INDEX_LAABEL_MESSAGE).transform.Find("_OFFSET/INFO/Label");
+		Until(() => label.gameObject.activeInHierarchy && label.GetComponent<UILabel>().color.a == 1f);
+		Assert.Equal(DataMgr.lan.str("Legion_NameNull"), label.GetComponent<UILabel>().text);
+		Until(() => label.GetComponent<UILabel>().color.a == 0f);
 		PressGarage("BTN_ARMY");
 		Until(() => army.gameObject.activeSelf && form.gameObject.activeSelf);
 		form.Find("Input_ArmyName/Label").GetComponent<UILabel>().text = "Navy";

@@ -109,6 +109,9 @@ public class LobbyShopTests : LobbyTest
 		Press(prompt, "BTN_Confirm");
 		Until(() => me.tmpl.mCmptAura[0].level == 1 && research.Find("PARTS").gameObject.activeInHierarchy);
 		Assert.Equal(money - 300, me.money);
+		// A part is no shop purchase: no "Bought." message, the money told as the garage shows it.
+		Assert.NotEqual(DataMgr.lan.str("BUY_SUCCESSED"), Text(Message, "Message"));
+		Assert.Equal((money - 300).ToString(), Text(garage, "FUNCTION_RIGHTTOP_Garage/FN5/Money/Label"));
 		Press(part.gameObject, "ICON1");
 		Assert.Equal(DataMgr.lan.str("ToUse"), Text(prompt, "BTN_Confirm/Label"));
 		Press(prompt, "BTN_Confirm");
