@@ -117,11 +117,11 @@ public static partial class Scenes
 		gm.warterRingPrefab = At(prefabs, "WaterRing");
 		gm._WaterPrefabs = At(prefabs, "WaterEffect");
 		gm.BonusBox = At(prefabs, "BonusBox").transform;
-		gm.BonusBox.gameObject.AddComponent<BoxCollider>();
+		gm.BonusBox.gameObject.AddComponent<BoxCollider>().isTrigger = true;   // a ship's collider entering it takes it
 		gm.BonusBox.gameObject.AddComponent<BonusBox>();
 		Add<MeshRenderer>(gm.BonusBox.gameObject, "mesh");   // seen in the camera's view, the box spins
 		gm.LandMine = At(prefabs, "LandMine").transform;
-		gm.LandMine.gameObject.AddComponent<BoxCollider>();
+		gm.LandMine.gameObject.AddComponent<BoxCollider>().isTrigger = true;   // and sets it off
 		LandMine mine = gm.LandMine.gameObject.AddComponent<LandMine>();
 		mine.meshRender = Add<MeshRenderer>(gm.LandMine.gameObject, "mesh");
 		mine.meshRender.materials = new[] { new Material((Shader)null), new Material((Shader)null) };
@@ -207,7 +207,11 @@ public static partial class Scenes
 		data.damageSmoke = At(tank, "damageSmoke").transform;
 		data.bigFireSys = Add<ParticleSystem>(tank, "bigFire");
 		data.bigFireSys.gameObject.SetActive(false);
-		data.fireSoundPos = At(tank, "fireSound").transform;
+		// A ship in the camera's view shows its shots: the guns' flashes (the middle turret's cannon by emitters) and sound.
+		data.fireEffect1 = Add<ParticleSystem>(tank, "fireEffect1").transform; data.fireEffect2 = Add<ParticleSystem>(tank, "fireEffect2").transform;
+		data.fireEffect3 = Add<ParticleEmitter>(tank, "fireEffect3").transform; data.fireEffect4 = Add<ParticleEmitter>(tank, "fireEffect4").transform;
+		data.fireSoundPos = Add<AudioSource>(tank, "fireSound").transform;
+		data.openFireSound = Clips("fire", 3, 1f);
 		data.unrotates = At(tank, "unrotates").transform;
 		data.charName = Add<TextMesh>(tank, "unrotates/name");
 		Add<MeshRenderer>(tank, "unrotates/name");

@@ -59,13 +59,14 @@ public static partial class Scenes
 		else if (scene.StartsWith("Stage")) Battle();
 	}
 
-	/// <summary>The object at a path below a parent (a new root when parent is null), made where missing.</summary>
+	/// <summary>The object at a path below a parent (a new root when parent is null), made where missing at its parent's
+	/// origin, as a scene holds a child by its local position.</summary>
 	public static GameObject At(GameObject parent, string path)
 	{
 		foreach (string name in path.Split('/'))
 		{
 			Transform t = parent == null ? null : parent.transform.Find(name);
-			if (t == null) { t = new GameObject(name).transform; if (parent != null) t.parent = parent.transform; }
+			if (t == null) { t = new GameObject(name).transform; if (parent != null) t.SetParent(parent.transform, false); }
 			parent = t.gameObject;
 		}
 		return parent;

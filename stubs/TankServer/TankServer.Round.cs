@@ -42,8 +42,8 @@ public partial class TankServer
 		mHandlers[NetCode.CMD_SEND.USER_BUY_RELIVE] = onBuyRelive;
 		mHandlers[NetCode.CMD_SEND.USER_USE_ACTBAR] = onUseActBar;
 		mHandlers[NetCode.CMD_SEND.USER_USE_BONUSBOX] = onUseBonusBox;
-		mHandlers[NetCode.CMD_SEND.USER_USE_LANDMINE] = (c, p) => explodeMine(c, p);
-		mHandlers[NetCode.CMD_SEND.USER_COLLIDE_LANDMINE] = (c, p) => explodeMine(c, p);
+		mHandlers[NetCode.CMD_SEND.USER_USE_LANDMINE] = (c, p) => explodeMine(c, p, false);
+		mHandlers[NetCode.CMD_SEND.USER_COLLIDE_LANDMINE] = (c, p) => explodeMine(c, p, true);
 	}
 
 	private static Vector3 vec(Packet p)
@@ -384,15 +384,18 @@ public partial class TankServer
 	}
 
 	/// <summary>
-	/// A mine set off by its owner or run into: it bursts where it lies, hitting as its owner's shell.
+	/// A mine set off by its owner or run into by another player, who is then where it lies (its owner
+	/// stands on it as it is laid): it bursts there, hitting as its owner's shell.
 	/// </summary>
-	private void explodeMine(Client c, Packet pkt)
+	private void explodeMine(Client c, Packet pkt, bool runInto)
 	{
 		Fighter f = fighter(c, pkt);
 		int id = pkt.readInt32();
 		KeyValuePair<Fighter, Vector3> mine;
-		if (f == null || !c.room.mines.TryGetValue(id, out mine))
+		if (f == null || !c.room.mines.TryGetValue(id, out mine) || (runInto && mine.Key == f))
 			return;
+		if (runInto)
+			f.pos = mine.Value;
 		c.room.mines.Remove(id);
 		Packet r = reply(NetCode.CMD_RECV.GAME_BOOM_EXPLODE);
 		r.writeInt32(id);

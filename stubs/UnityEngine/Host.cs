@@ -103,18 +103,22 @@ namespace UnityEngine
 		/// <summary>Runs frames with a fixed deltaTime.</summary>
 		public static void Frames(int count, float deltaTime) { for (int i = 0; i < count; i++) Step(deltaTime); }
 
-		/// <summary>One frame: Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, visibility, OnGUI, end of frame, destroys, scene load.</summary>
+		/// <summary>One frame: Start, FixedUpdate, triggers, Update, Invoke, coroutines, Start of what they made, LateUpdate,
+		/// visibility, OnGUI, end of frame, destroys, scene load.</summary>
 		public static void Step(float deltaTime)
 		{
 			Time.deltaTime = deltaTime * Time.timeScale;
 			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += deltaTime;
 			Time.frameCount++;
-			foreach (MonoBehaviour b in Live()) if (!b.started && b.awoken) { b.started = true; Send(b, "Start", null); }
+			StartNew();
 			foreach (MonoBehaviour b in Live()) if (b.started) Send(b, "FixedUpdate", null);
+			Physics.SendTriggers();
 			foreach (MonoBehaviour b in Live()) if (b.started) Send(b, "Update", null);
 			RunInvokes();
 			Resume(r => !(r.wait is WaitForEndOfFrame));
+			// As Unity, a behaviour made during the frame starts before the frame's LateUpdate and render.
+			StartNew();
 			foreach (MonoBehaviour b in Live()) if (b.started) Send(b, "LateUpdate", null);
 			SendVisibility();
 			foreach (MonoBehaviour b in Live()) if (b.started) Send(b, "OnGUI", null);
@@ -146,6 +150,11 @@ namespace UnityEngine
 					if (now) seen.Add(r); else seen.Remove(r);
 					foreach (Component c in go.components.ToArray()) Send(c, now ? "OnBecameVisible" : "OnBecameInvisible", null);
 				}
+		}
+
+		static void StartNew()
+		{
+			foreach (MonoBehaviour b in Live()) if (!b.started && b.awoken) { b.started = true; Send(b, "Start", null); }
 		}
 
 		static IEnumerable<MonoBehaviour> Live()

@@ -1,5 +1,6 @@
-// Stand-in of Unity's physics: colliders and rigidbodies keep what is set on them; no simulation; a raycast or linecast gives the nearest of the scene's enabled colliders it meets.
+// Stand-in of Unity's physics: colliders and rigidbodies keep what is set on them; no simulation; a raycast or linecast gives the nearest of the scene's enabled colliders it meets; a trigger is told when a rigidbody's collider enters it.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -33,6 +34,7 @@ namespace UnityEngine
 	{
 		bool isEnabled = true;
 		public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
+		public bool isTrigger;
 
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
@@ -173,5 +175,23 @@ namespace UnityEngine
 		// No physics scene for a swept sphere: nothing is met.
 		public static bool SphereCast(Ray ray, float radius, float distance, int layerMask) { return false; }
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
+
+		// The pairs (trigger, other) whose bounds overlapped at the last step.
+		static HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
+		/// <summary>Once a frame after FixedUpdate: a trigger's object gets OnTriggerEnter with the other collider when an
+		/// enabled collider on an object with a Rigidbody first overlaps the trigger's bounds. No forces, no contacts.</summary>
+		internal static void SendTriggers()
+		{
+			List<Collider> live = Host.SceneObjects().Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<Collider>()).Where(c => c.enabled).ToList();
+			HashSet<KeyValuePair<Collider, Collider>> now = new HashSet<KeyValuePair<Collider, Collider>>();
+			foreach (Collider trigger in live.Where(c => c.isTrigger))
+				foreach (Collider other in live)
+					if (other.gameObject != trigger.gameObject && other.GetComponent<Rigidbody>() != null && trigger.bounds.Intersects(other.bounds))
+						now.Add(new KeyValuePair<Collider, Collider>(trigger, other));
+			foreach (KeyValuePair<Collider, Collider> pair in now)
+				if (!touching.Contains(pair) && pair.Key.enabled) Host.SendToObject(pair.Key.gameObject, "OnTriggerEnter", pair.Value);
+			touching = now;
+		}
 	}
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using garvoTia.PreDefine;
@@ -28,6 +29,9 @@ public class BattleTests
 	}
 
 	static Transform Bot() { return GameObject.Find("Bot11").transform; }
+
+	// Runs make inside the next frame, after the scripts' Update, as a server's message is handled.
+	static IEnumerator InAFrame(System.Action make) { yield return null; make(); }
 
 	// Through the battle's own buttons: the fire button fires only in a turret's sight view; the back turret's gun
 	// cools down 4 s (the button locked, its sprite filling), the middle's 0.3 s. The enemy's hits flash the screen,
@@ -176,15 +180,21 @@ public class BattleTests
 		Transform me = gm.getMainPlayer();
 		GameData data = me.GetComponent<GameData>();
 		int boxes = 0;
-		System.Action<GameAura.Type> box = type =>
+		// A box made inside a frame, as the server's message makes one online; my ship's collider entering it takes it.
+		System.Action<GameAura.Type, Vector3> box = (type, at) =>
 		{
-			gm.createBonusBox(++boxes, (int)type, 0, me.position, 20f);
-			Object made = System.Array.Find(Object.FindObjectsOfType(typeof(BonusBox)), b => ((BonusBox)b).id == boxes);
-			((BonusBox)made).SendMessage("OnTriggerEnter", me.GetComponent<BoxCollider>());
+			int id = ++boxes;
+			gm.StartCoroutine(InAFrame(() => gm.createBonusBox(id, (int)type, 0, at, 20f)));
+			Host.Frames(2, 0.1f);
 		};
-		box(GameAura.Type.Powerful);
-		box(GameAura.Type.Powerful);                   // again: the timer is refreshed, no second bonus
-		box(GameAura.Type.Invincible);
+		box(GameAura.Type.Powerful, me.position + me.forward * 30f);   // ahead: the stick pushed forward drives onto it
+		Assert.False(data.hasAura(GameAura.Type.Powerful));
+		World.Stick(TouchPhase.Began, 0f, 0f);
+		Host.Step(0.1f);
+		for (int f = 0; f < 100 && !data.hasAura(GameAura.Type.Powerful); f++) { World.Stick(TouchPhase.Moved, 0f, 0.45f); Host.Step(0.1f); }
+		World.LetGo();
+		box(GameAura.Type.Powerful, me.position);      // again: the timer is refreshed, no second bonus
+		box(GameAura.Type.Invincible, me.position);
 		Assert.Equal(120f, data.template.damage);      // the first ship's 20 and 10, each raised by 100
 		Assert.Equal(110f, data.template.armor);
 		Assert.True(data.hasAura(GameAura.Type.Invincible));
@@ -192,12 +202,12 @@ public class BattleTests
 		Assert.Equal(100f, data.template.health);
 		data.onDamaged(Bot(), 125f, 1f);
 		Assert.Equal(85f, data.template.health);
-		box(GameAura.Type.Restore);
+		box(GameAura.Type.Restore, me.position);
 		Assert.Equal(100f, data.template.health);
 
-		gm.createBonusBox(99, (int)GameAura.Type.SpeedUp, 0, me.position + me.forward * 30f, 20f);
+		box(GameAura.Type.SpeedUp, me.position + me.forward * 30f);
 		Host.Frames(41, 0.5f);                          // 20 s
-		BonusBox seen = (BonusBox)System.Array.Find(Object.FindObjectsOfType(typeof(BonusBox)), b => ((BonusBox)b).id == 99);
+		BonusBox seen = (BonusBox)System.Array.Find(Object.FindObjectsOfType(typeof(BonusBox)), b => ((BonusBox)b).id == boxes);
 		Assert.InRange(Quaternion.Angle(Quaternion.identity, seen.transform.rotation), 1f, 180f);   // in the camera's view: it spins
 		Assert.Equal(20f, data.template.damage);
 		Assert.Equal(10f, data.template.armor);

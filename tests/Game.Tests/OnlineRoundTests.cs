@@ -74,23 +74,48 @@ public class OnlineRoundTests : IDisposable
 		Assert.True(other.GetComponent<BotAI>().isNetTester);
 		Until(() => other.transform.position.x < 299f);
 
-		// The middle turret's sight; the stick, held right, turns its gun onto the other ship's middle, where the sight's
-		// centre is red. The chat line typed and sent comes back from the room.
-		Transform alive = gm.gameUI.AliveUIGO.transform, stick = alive.Find("LeftBottom/Stick");
-		FireCtrl fire = me.GetComponent<FireCtrl>();
+		// The other player lays a mine where it stands (one bought and used on its own connection). The stick, touched
+		// where it is seen, turns my ship to the mine and drives it on: by the server's verdict it costs my ship the other's
+		// damage. My ship backs off, facing the other.
+		Packet buy = new Packet(), lay = new Packet();                 // goods 12 of ServerData.txt: a mine (item 6)
+		buy.writeInt32((int)NetCode.CMD_SEND.USER_REQ_SHOP_BUY); buy.writeInt32(foeId); buy.writeInt32(12); buy.writeBool(true); buy.writeInt8(1);
+		lay.writeInt32((int)NetCode.CMD_SEND.USER_USE_ACTBAR); lay.writeInt32(foeId); lay.writeInt32(6); lay.writeInt32(1);
+		tester.sentPacket(buy, 0);
+		tester.sentPacket(lay, 0);
+		UnityEngine.Object mine = null;
+		Until(() => (mine = UnityEngine.Object.FindObjectsOfType(typeof(LandMine)).FirstOrDefault()) != null);
+		Transform mineAt = ((LandMine)mine).transform;
+		GameData myData = me.GetComponent<GameData>();
 		Vector3 flat = new Vector3(1f, 0f, 1f);
+		Func<Vector3, Vector3, float> side = (from, to) => Vector3.Cross(from, Vector3.Scale(to, flat)).y > 0f ? 1f : -1f;
+		Stick(TouchPhase.Began, 0f, 0f);
+		Host.Step(0.1f);
+		for (int f = 0; f < 1000 && myData.template.health == 100f; f++)
+		{
+			Vector3 to = Vector3.Scale(mineAt.position - me.position, flat);
+			float angle = Vector3.Angle(me.forward, to);
+			Stick(TouchPhase.Moved, angle > 2f ? side(me.forward, to) * 0.45f : 0f, angle < 10f ? 0.45f : 0f);
+			Host.Step(0.1f);
+			Thread.Sleep(2);
+		}
+		Assert.Equal(50f, myData.template.health);
+		Assert.False(mine);
+		while ((other.transform.position - me.position).magnitude < 120f) { Stick(TouchPhase.Moved, 0f, -0.45f); Host.Step(0.1f); }
+		LetGo();
+
+		// The middle turret's sight; the stick, held to the other ship's side, turns its gun onto the other ship's middle,
+		// where the sight's centre is red. The chat line typed and sent comes back from the room.
+		Transform alive = gm.gameUI.AliveUIGO.transform;
+		FireCtrl fire = me.GetComponent<FireCtrl>();
 		Func<float> off = () => Vector3.Angle(Vector3.Scale(fire._FirePoint1.forward, flat), Vector3.Scale(other.transform.position - me.position, flat));
 		Press(alive, "RightBottom/SIGHT/BTN_MIDDLE");
-		Camera uiCam = UICamera.currentCamera;
-		Input.touches = new[] { new Touch { phase = TouchPhase.Began, position = uiCam.WorldToScreenPoint(stick.position) } };
+		Stick(TouchPhase.Began, 0f, 0f);
 		for (int f = 0; f < 1000 && off() > 0.2f; f++)
 		{
 			Host.Step(0.1f);
-			Input.touches = new[] { new Touch { phase = TouchPhase.Moved, position = uiCam.WorldToScreenPoint(stick.TransformPoint(new Vector3(0.45f, 0f, 0f))) } };
+			Stick(TouchPhase.Moved, side(fire._FirePoint1.forward, other.transform.position - me.position) * 0.45f, 0f);
 		}
-		Input.touches = new[] { new Touch { phase = TouchPhase.Ended } };   // the stick let go
-		Host.Step(0.05f);
-		Input.touches = new Touch[0];
+		LetGo();
 		Assert.Equal(Color.red, alive.Find("Center/_OFFSET/viewport1/ViewPoint").GetComponent<UISprite>().color);
 		alive.Find("CHAT/Input/Label").GetComponent<UILabel>().text = "hello";
 		Press(alive, "CHAT/BTN_SEND");
@@ -114,8 +139,8 @@ public class OnlineRoundTests : IDisposable
 		Until(() => foe.dead);
 		Assert.Equal(1, gm.GetPlayer(foeId).death);
 
-		// It comes back at its spawn and heads for the host again, up to 250 away.
-		Until(() => !foe.dead && foe.template.health == 100f && other.transform.position.x < 251f);
+		// It comes back at its spawn, in the gun's line and within 250 of the host, so it stays there.
+		Until(() => !foe.dead && foe.template.health == 100f && other.transform.position.x > 299f);
 
 		shoot();
 		shoot();

@@ -66,6 +66,23 @@ static class World
 		return gs;
 	}
 
+	/// <summary>A finger on the battle's stick at a point of its plane, x right and y forward (0.5 its edge), touched where
+	/// the UI camera shows it, which is inside the screen.</summary>
+	public static void Stick(TouchPhase phase, float x, float y)
+	{
+		Transform stick = GameObject.Find("UI Camera/Alive/LeftBottom/Stick").transform;
+		Vector3 at = UICamera.currentCamera.WorldToScreenPoint(stick.TransformPoint(new Vector3(x, y, 0f)));
+		Xunit.Assert.True(new Rect(0f, 0f, Screen.width, Screen.height).Contains(at), "the stick off the screen at " + at);
+		Input.touches = new[] { new Touch { phase = phase, position = at } };
+	}
+	/// <summary>The finger lifted from the stick.</summary>
+	public static void LetGo()
+	{
+		Stick(TouchPhase.Ended, 0f, 0f);
+		Host.Step(0.05f);
+		Input.touches = new Touch[0];
+	}
+
 	/// <summary>Runs frames (with the real time the network needs) until done, for at most 5 s.</summary>
 	public static void Until(Func<bool> done)
 	{
