@@ -33,9 +33,8 @@ public class ChangeViewPort : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		// Whenever the turret is found, the turret view is switched off every frame, so it only
-		// stays on while the turret transform is missing.
-		if(null != mSpinTran)
+		// A tank without a turret spin transform has no turret view; it is switched off every frame.
+		if(null == mSpinTran)
 		{
 			bUseTurretViewPort	= false;
 		}

@@ -465,8 +465,9 @@ public class DataManager : MonoBehaviour
             }
         }
         
-        // Item1 shows yesterday's reward, and only from the second day on.
-        if(days>0)
+        // Item1 shows yesterday's reward, and only from the second day on; a day past the end of the
+        // reward list leaves it unchanged, as above.
+        if(days>0 && days<=signedItems.Count)
         {
             Transform t=b.transform.Find("Item1");
             DaySignedItem lastItem=signedItems[days-1];
@@ -1492,14 +1493,14 @@ public class DataManager : MonoBehaviour
         
         PropData pData=DataMgr.prop(id);
         Debuger.Log(pData.tmpl+"\t\titemUseTrue  \t\t"+pData.type);
-        // Skins also go down this path. They are compared against the current meshID and sent as a
-        // swap from that mesh.
+        // Skins also go down this path. A skin is compared against the current skinID and sent as a
+        // swap from that skin.
         if(pData.type.Equals("mesh") || pData.type.Equals("skin")){
 
             int destMesh    =id;
             int currentMesh =-1;
 
-            currentMesh =gameServer.myPlyData.tmpl.meshID;
+            currentMesh =pData.type.Equals("skin")?gameServer.myPlyData.tmpl.skinID:gameServer.myPlyData.tmpl.meshID;
 
             destMesh    =pData.tmpl;
 
@@ -1734,8 +1735,9 @@ public class DataManager : MonoBehaviour
 
     public void RegistemFast()
     {
-        // Fast sign-up registers with an empty name and a fixed password stored in the config.
-        gameServer.cfg.userPass="123456";
+        // Fast sign-up registers with an empty name and a random password of the account's own, kept in the
+        // config (the login's answer writes it).
+        gameServer.cfg.userPass=System.Guid.NewGuid().ToString("N");
         gameServer.registerAccount("",
                                    gameServer.cfg.userPass,
                                    "");

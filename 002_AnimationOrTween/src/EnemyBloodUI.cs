@@ -94,12 +94,10 @@ public class EnemyBloodUI : MonoBehaviour {
 		
 		Vector3 dir = this.transform.position - mainPlayer.position;
 		angles = Vector3.Angle(dir,mainPlayer.forward);
-		// Out of the forward 60 degree cone the shared static flag is also cleared, which hides
-		// the bars of every tank until something sets it again.
+		// Out of the forward 60 degree cone only this tank's bar is hidden.
 		if(angles> 60 )
 		{
 			bAngleVisible =false;
-			bVisible =false;
 		}
 		else {
 			bAngleVisible = true;

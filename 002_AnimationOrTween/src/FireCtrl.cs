@@ -268,7 +268,7 @@ public class FireCtrl : MonoBehaviour {
 
 		StartCoroutine ("PlayGunMainEffect");
 
-		// A twin-barrel turret uses two pool shells per shot.
+		// A twin-barrel turret uses two pool shells per shot; with one shell free only the first barrel fires.
 		if(_FirePoint1) {
 			Missile missile = getFreeMissile();
 			missile.gameObject.layer = (transform.gameObject.layer + 2);
@@ -278,7 +278,7 @@ public class FireCtrl : MonoBehaviour {
 			GetComponent<GameData>().playFireSound();
 			missile.shoot(_FirePoint1.position, _FirePoint1.forward * missleSpd);
 		}
-		if(_FirePoint2){
+		if(_FirePoint2 && !missileAllBusy()){
 			Missile missile = getFreeMissile();
 			missile.gameObject.layer = (transform.gameObject.layer + 2);
 			missile.isMine = GameMaster.Instance.needNetWork(this.transform);
@@ -368,7 +368,7 @@ public class FireCtrl : MonoBehaviour {
 
 		if(mRPCTimer >= 0.1f){
 			mRPCTimer = 0;
-			GameMaster.Instance.rpcAimRotation(this.transform, mAimTransform.rotation);
+			GameMaster.Instance.rpcAimRotation(this.transform, selectedTurret.rotation);
 		} else {
 			mRPCTimer += Time.deltaTime;
 		}

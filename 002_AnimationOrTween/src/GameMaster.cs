@@ -2121,8 +2121,8 @@ public class GameMaster : MonoBehaviour
 
         foreach (KeyValuePair<int, Player> p1 in mPlayers) {
 
-            // Tanks whose layer number, combined bitwise with the mask, gives 0 are skipped.
-            if ((p1.Value.ts.gameObject.layer & mask) == 0)
+            // Tanks whose layer's bit is not in the mask are skipped.
+            if (((1 << p1.Value.ts.gameObject.layer) & mask) == 0)
             { continue; }
 
 

@@ -348,6 +348,10 @@ public class GameUI : MonoBehaviour
             {
                 newMesh = blj.tmpl;
             }
+            if (blj.used && pp.type.Equals("skin"))
+            {
+                newSkin = blj.tmpl;
+            }
         }
         // Single play stops here, after the auras are set up, so it never asks the server for item
         // or avatar changes.

@@ -150,7 +150,7 @@ public class JoyStickNGUI : MonoBehaviour {
 						deltaPos = tempPosition;
 					}
 					
-				}else if(t.phase == TouchPhase.Ended){
+				}else if(t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled){
 					if(Id == fingerId)
 					{
 						DIR_FG.localPosition = Vector3.zero;

@@ -27,6 +27,8 @@ public class MainPlayerOutline : MonoBehaviour {
 		if(!mMainPlayer)
 		{
 			mMainPlayer	= GameMaster.Instance.getMainPlayer();
+			if(!mMainPlayer)
+				return;
 		}
 		if(!camera_tran)
 		{

@@ -598,8 +598,8 @@ public class MenuUI : MonoBehaviour
 
     private void Login()
     {
-        // A stored name means log in. No name means register a random account with the fixed
-        // default password; the server picks the name when the name is empty.
+        // A stored name means log in. No name means register a new account with a random password of
+        // its own; the server picks the name when the name is empty.
         if (gameServer.cfg.userName.Length > 0)
         {
             // If the name is rejected, no login is sent and the profile frame shows the error
@@ -609,7 +609,7 @@ public class MenuUI : MonoBehaviour
         }
         else
         {
-            gameServer.cfg.userPass = "123456";
+            gameServer.cfg.userPass = System.Guid.NewGuid().ToString("N");
             //random user name 
             gameServer.registerAccount(string.Empty, gameServer.cfg.userPass, string.Empty);
         }
@@ -1609,7 +1609,9 @@ public class MenuUI : MonoBehaviour
 		gameServer.singleGameHardLevel = 1;
 		// Seeds Unity's random generator from the current time text before the single game loads.
 		UnityEngine.Random.seed = System.DateTime.Now.ToString().GetHashCode();
-		currentSelected  = "Warship_2";
+		// The level chosen above loads; with none chosen, the second map.
+		if(currentSelected.Length == 0)
+			currentSelected  = "Warship_2";
         // Handlers are removed before the scene load, as in onJoinRoom.
         clear();
         DataManager.i.ShowUI(UIINDEX.U_INDEX_LOADING);

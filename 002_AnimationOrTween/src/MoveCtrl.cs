@@ -129,15 +129,21 @@ public class MoveCtrl : MonoBehaviour {
 	}
 
 	Vector3 lastEulerAngle;
+	// Set by a pause; the next focus change restores the angle kept then, once.
+	bool bPaused;
 
 	void OnApplicationPause()
 	{
 		lastEulerAngle = transform.localEulerAngles;
+		bPaused = true;
 		Debug.LogError("TEST\t\t\tOnApplicationPause");
 	}
 
 	void OnApplicationFocus()
 	{
+		if(!bPaused)
+			return;
+		bPaused = false;
 		transform.localEulerAngles = lastEulerAngle;
 		Debug.LogError("TEST\t\t\tOnApplicationFocus");
 	}
@@ -245,7 +251,7 @@ public class MoveCtrl : MonoBehaviour {
 			ftime = Time.time;
 		}
 
-		moveAudio.volume = Mathf.Abs(curMoveSpd / TargetMoveSpdMax);
+		moveAudio.volume = Mathf.Abs(curMoveSpd / (gameData.template.speed * SPD));
 
 		rpcMoveState(transform.position);
 		rigidbody.MovePosition(rigidbody.position + curMoveDir * curMoveSpd * deltaTime);

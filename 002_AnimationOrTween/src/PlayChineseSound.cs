@@ -136,8 +136,8 @@ public class PlayChineseSound : MonoBehaviour {
 
 	public	void StopSound1(int index)
 	{
-		// Stops the looping source only when the given index is still the last one played.
-		if(index == curIndex&&audio3.isPlaying)
+		// Stops the looping source only when it holds the given index's clip.
+		if(audio3.clip == soundClip[index]&&audio3.isPlaying)
 		{
 			audio3.Stop();
 		}

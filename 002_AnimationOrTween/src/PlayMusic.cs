@@ -53,6 +53,8 @@ public class PlayMusic : MonoBehaviour
             AudioListener.volume = 0;
         }
 
+        // A running rotation stops here, whether music goes off or on; on starts it again below.
+        StopCoroutine("PlayAudioClip");
         if(bTrue)
         {
             // The saved volume is only reloaded when the two cached values differ; with oldVolumn
@@ -96,8 +98,8 @@ public class PlayMusic : MonoBehaviour
         yield return new WaitForSeconds(5);
         index++;
         source.clip = battleClip[index % battleClip.Length];
-        // Restarts itself by name rather than looping, so CancelInvoke in enablePlayMusic only
-        // stops a pending start, not a running chain; StopCoroutine is needed for that.
+        // Restarts itself by name rather than looping, so enablePlayMusic stops a running chain by
+        // that name.
         StartCoroutine("PlayAudioClip");
     }
 

@@ -123,7 +123,12 @@ public class SmoothFollow : MonoBehaviour
     {
         distance = 0;
         this.mTarget = trans;
+        // A null target clears the follow; the camera then stays where it is.
+        if (mTarget == null)
+            return;
         norPosTran = mTarget.Find("body/CameraPos");
+        // Free follow waits for RotateToNorPos again, which sets the distance for the new target.
+        bCanFollow = false;
         ExitBattleMode();
         lastPos = mTarget.position;
         transform.position = mTarget.position - mTarget.forward * 300 + Vector3.up * h * 3;

@@ -79,8 +79,12 @@ public class TankShow : MonoBehaviour
 
 		TankSkin ts = DataMgr.tank(mCurMeshID,mCurSkinID);
 		
+		// A pair with no data entry keeps the body shown.
 		if(ts == null)
+		{
 			Debug.LogError("mCurMeshID\tresetTankBody\t"+mCurMeshID);
+			return;
+		}
 		
 		// A skin change alone keeps the current body. Only a new mesh, or a lost body, forces a
 		// rebuild.

@@ -13,7 +13,7 @@ namespace UnityEngine
 	}
 
 	public enum KeyCode { Escape = 27, Alpha1 = 49, Alpha2 = 50, Home = 278 }
-	public enum TouchPhase { Began = 0, Moved = 1, Ended = 3 }
+	public enum TouchPhase { Began = 0, Moved = 1, Ended = 3, Canceled = 4 }
 	public struct Touch
 	{
 		public int fingerId;

@@ -125,6 +125,32 @@ public class BattleTests
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// A touch on the stick that the system cancels (a call comes in) lets go of the stick as a lifted finger does: the ship
+	// runs down and stops, the engine's sound with it. The camera set on the ship again, as a respawn does, comes in from behind.
+	[Fact]
+	public void ACancelledTouchLetsGoOfTheStickAndTheCameraFollowsAgainFromBehind()
+	{
+		Transform me = EnterLevel(null).getMainPlayer();
+		AudioSource engine = me.GetComponent<MoveCtrl>().moveAudio;
+		World.Stick(TouchPhase.Began, 0f, 0f);
+		Host.Step(0.1f);
+		for (int f = 0; f < 10; f++) { World.Stick(TouchPhase.Moved, 0f, 0.45f); Host.Step(0.1f); }
+		Assert.InRange(engine.volume, 0.5f, 1f);
+		World.Stick(TouchPhase.Canceled, 0f, 0.45f);
+		Host.Step(0.1f);
+		Input.touches = new Touch[0];
+		Assert.Equal(Vector3.zero, JoyStickNGUI.i.joystickPos);
+		Host.Frames(10, 0.1f);
+		Vector3 stopped = me.position;
+		Assert.Equal(0f, engine.volume);
+		Host.Frames(5, 0.1f);
+		Assert.Equal(stopped, me.position);
+
+		SmoothFollow.i.setFollowTarget(me);
+		Host.Step(0.1f);
+		Assert.True(Vector3.Scale(Camera.main.transform.position - me.position, new Vector3(1f, 0f, 1f)).magnitude >= 75f);
+	}
+
 	[Fact]
 	public void BotWalksTheNodesOfItsRanksPath()
 	{

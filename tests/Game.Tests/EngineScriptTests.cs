@@ -106,6 +106,15 @@ public class EngineScriptTests
 		Host.Frames(60, 0.1f);
 		Assert.Same(b, music.source.clip);
 		Assert.True(music.source.isPlaying);
+
+		// Off while b plays and on again: the one rotation goes on from b's end (b from 16 s to 26 s, then a at 34 s).
+		music.enablePlayMusic(false);
+		music.enablePlayMusic(true);
+		Host.Frames(145, 0.1f);
+		Assert.False(music.source.isPlaying);
+		Host.Frames(30, 0.1f);
+		Assert.Same(a, music.source.clip);
+		Assert.True(music.source.isPlaying);
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -145,12 +154,14 @@ public class EngineScriptTests
 		GameMaster.Instance = gm.AddComponent<GameMaster>();
 		GameObject ship = new GameObject("Player", typeof(BoxCollider));
 		ship.transform.position = new Vector3(0, 0, 10);
-		typeof(GameMaster).GetField("mMainPlayer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GameMaster.Instance, ship.transform);
 		Renderer turret = Scenes.Add<MeshRenderer>(ship, "body/Turret");
 		Scenes.Add<MeshRenderer>(ship, "body/Body"); Scenes.Add<MeshRenderer>(ship, "body/Turret/GunMain");
 		MainPlayerOutline outline = ship.AddComponent<MainPlayerOutline>();
 		GameObject tree = new GameObject("Tree", typeof(BoxCollider));
 		tree.transform.position = new Vector3(0, 0, 5);
+		Host.Frames(2, 0.02f);                         // before the main player is made
+		Assert.Empty(Host.Exceptions);
+		typeof(GameMaster).GetField("mMainPlayer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GameMaster.Instance, ship.transform);
 		Host.Frames(2, 0.02f);
 		Assert.Same(outline.outline_Mat, turret.material);
 		tree.collider.enabled = false;
@@ -193,7 +204,7 @@ public class EngineScriptTests
 		World.Fresh();
 		MainCamera();
 		PlayChineseSound voice = new GameObject("Voice").AddComponent<PlayChineseSound>();
-		voice.audio1 = voice.audio2 = voice.audio3 = voice.audio4 = voice.gameObject.AddComponent<AudioSource>();
+		voice.audio1 = voice.audio2 = voice.audio3 = voice.audio4 = voice.audio5 = voice.audio6 = voice.gameObject.AddComponent<AudioSource>();
 		voice.soundClip = new[] { new AudioClip { length = 5f } };
 		foreach (bool on in new[] { false, true })
 		{

@@ -38,7 +38,7 @@ public class LobbyAccountTests : LobbyTest
 	public void LogOutThenAWrongPasswordIsShownATypedLoginOpensTheGarageAndBackExits()
 	{
 		InGarage();
-		string name = GameServer.i.myPlyData.name;
+		string name = GameServer.i.myPlyData.name, pass = PlayerPrefs.GetString("userpass");
 		Press(Garage, "MutiPlayer/TOP/_OFFSET/BTN_Setting");
 		Press(Screen(UIINDEX.U_INDEX_SETTINGUI), "_OFFSET/SettingUI/_OFFSET/Other/BUTTONS/BTN_2");
 		Assert.False(GameServer.i.isLoginOK);
@@ -53,7 +53,7 @@ public class LobbyAccountTests : LobbyTest
 		Press(box, "BUTTONS/Button_Close");
 		Assert.True(login.activeInHierarchy);
 		Type(login, "Input_Name", name);
-		Type(login, "Input_Password", "123456");         // the password the lobby registered the new player with
+		Type(login, "Input_Password", pass);             // the password the lobby registered the new player with
 		Press(login, "BUTTONS/BTN_Login");
 		Until(() => GameServer.i.isLoginOK && DataManager.i.curUIINDEX == UIINDEX.U_INDEX_GARAGE);
 		Assert.Equal(name, GameServer.i.myPlyData.name);
@@ -92,7 +92,18 @@ public class LobbyAccountTests : LobbyTest
 		Press(Form("USERINFO_LOGIN"), "BUTTONS/BTN_ToRegister");
 		Press(register, "BUTTONS/BTN_Fast");
 		Until(() => GameServer.i.myPlyData.name.Length > 0 && GameServer.i.myPlyData.name != "sam");
-		Assert.Equal(GameServer.i.myPlyData.name, PlayerPrefs.GetString("username"));
+		string fast = GameServer.i.myPlyData.name, pass = PlayerPrefs.GetString("userpass");
+		Assert.Equal(fast, PlayerPrefs.GetString("username"));
+
+		// A second fast registration: another player, with a password of its own.
+		Until(() => Screen(UIINDEX.U_INDEX_SIGNUI).activeSelf);
+		Press(Screen(UIINDEX.U_INDEX_SIGNUI), "_OFFSET/_DOWN/_OFFSET/BTN_SIGNUP");
+		Until(() => DataManager.i.curUIINDEX == UIINDEX.U_INDEX_GARAGE);
+		Press(Garage, "MutiPlayer/RIGHT/BTN_Back");
+		Press(Form("USERINFO_LOGIN"), "BUTTONS/BTN_ToRegister");
+		Press(register, "BUTTONS/BTN_Fast");
+		Until(() => GameServer.i.myPlyData.name != fast);
+		Assert.NotEqual(pass, PlayerPrefs.GetString("userpass"));
 		NoneFromTheseScreens();
 	}
 

@@ -91,6 +91,23 @@ public class LobbyGarageTests : LobbyTest
 	}
 
 	[Fact]
+	public void AShipTheShipTableDoesNotDrawIsEquippedFromItsCell()
+	{
+		// Bought (the shop's path, here straight to the server); its message closed, the shop left, its cell equips it.
+		InGarage();
+		GameServer.i.requestShopBuy(2, true, 1);       // ship 1101
+		GameObject message = Screen(UIINDEX.U_INDEX_MESSAGEINFO);
+		Until(() => message.activeSelf);
+		Press(message, "BUTTONS/Button_Close");
+		Press(Screen(UIINDEX.U_INDEX_SHOP), "BUTTONS/BTN_Back");
+		Transform ships = Garage.transform.Find("MutiPlayer/EquitemsUI/Warship/_OFFSET/Scroll View/LIST_WARSHIPS").GetChild(0);
+		Until(() => ships.Cast<Transform>().Any(t => t.GetComponent<SlotItemInfo>().si.tmpl == 1101));
+		Cell(ships, 1101).SendMessage("OnClick");
+		Until(() => GameServer.i.myPlyData.tmpl.meshID == 1101 && Cell(ships, 1101).Find("Sprite_Right").GetComponent<UISprite>().enabled);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
 	public void AChatLineTypedInTheLobbyReachesASecondPlayer()
 	{
 		InGarage();
