@@ -73,7 +73,7 @@ public static partial class Scenes
 		foreach (string l in new[] { "Label_Des", "Label_Title", "Nor/_STATUS/Label_ARM_Back", "Nor/_STATUS/Label_ARM_For", "Nor/_STATUS/Label_ARM_Left",
 			"Nor/_STATUS/Label_ARM_Right", "Nor/_STATUS/Label_Damage", "Nor/_STATUS/Label_Speed", "Nor/_STATUS/Label_MeshId" })
 			Add<UILabel>(d, l);
-		for (int i = 1; i <= 4; i++) Add<UILabel>(d, "Pargmas/_STATUS/Value/Label_VALUE" + i);
+		for (int i = 1; i <= 5; i++) Add<UILabel>(d, "Pargmas/_STATUS/Value/Label_VALUE" + i);
 		Add<UISprite>(d, "Sprite_Icon"); Add<UISprite>(d, "Sprite_Cty");
 	}
 

@@ -884,7 +884,7 @@ public class BotAI : MonoBehaviour
 				stopTester();
 			}
 			if(UnityEngine.Random.Range(0, 100) > 50 && distance.sqrMagnitude <= 600 * 600) {
-				fireCtrl.UpdateTurret (mainPlayer.position);
+				fireCtrl.UpdateTurret (p.Value.ts.position);
 			}
 			fireCtrl.autoFire (p.Value.ts.position);
 				

@@ -1003,6 +1003,16 @@ public class DataManager : MonoBehaviour
                         go.transform.Find("Sprite_Cty").GetComponent<UISprite>().spriteName="us";
                     }
                     
+                    else if(country==2)
+                    {
+                        go.transform.Find("Sprite_Cty").GetComponent<UISprite>().spriteName="ru";
+                    }
+                    
+                    else if(country==3)
+                    {
+                        go.transform.Find("Sprite_Cty").GetComponent<UISprite>().spriteName="cn";
+                    }
+                    
                     else if(country==4)
                     {
                         go.transform.Find("Sprite_Cty").GetComponent<UISprite>().spriteName="gb";

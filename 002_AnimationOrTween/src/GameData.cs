@@ -262,8 +262,8 @@ public class GameData : MonoBehaviour
     public void onDataChanged(PlayerTmpl t)
     {
         template = t;
-        // The smoke threshold here is a fixed 100 health, while onDamaged and onHealth use 30.
-        if (template.health <= 100)
+        // Smoke at 30 health or below, as onDamaged and onHealth use.
+        if (template.health <= 30f)
         {
             playDamageEffect(true);
         }

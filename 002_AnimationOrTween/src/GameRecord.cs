@@ -55,6 +55,10 @@ public class TankRecord {
 		avgDamage = 0;
 		//此坦克平均毀滅數
 		avgDestroy = 0;
+		//戰鬥場數
+		numOfBattle = 0;
+		//勝利率
+		winRate = 0;
 	}
 }
 
@@ -106,9 +110,12 @@ public class GameRecord {
 		allDestroys = 0;
 		allDamages = 0;
 		maxDestroy = 0;
+		avgDestroy = 0;
 		maxDamage = 0;
+		avgDamage = 0;
 		rateOfWinning = 0;
 		rateOfAlive = 0;
+		compatPower = 0;
 		mTankZJ.Clear();
 	}
 }

@@ -2775,16 +2775,17 @@ public class GameServer : MonoBehaviour
 				{
 					int _ok = pkt.readInt8();
 					string newname = pkt.readUTF8String();
-					// Any status other than 1 or 0 fires neither event. The events are called
-					// without a null check.
+					// Any status other than 1 or 0 fires neither event.
 					if(_ok == 1)
 					{
-						onChangeUserNameSuccess(newname);						
+						if (onChangeUserNameSuccess != null)
+							onChangeUserNameSuccess(newname);						
 					}
 					else
 					if(_ok == 0)
 					{
-						onChangeUserNameError(newname);
+						if (onChangeUserNameError != null)
+							onChangeUserNameError(newname);
 					}
 				}
 				break;

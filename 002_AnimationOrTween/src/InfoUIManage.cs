@@ -409,8 +409,7 @@ public class InfoUIManage : MonoBehaviour
         tvalue.Find("Label_VALUE2").GetComponent<UILabel>().text = atts.dmg.ToString("0");
         tvalue.Find("Label_VALUE3").GetComponent<UILabel>().text = atts.arm.ToString("0");
         tvalue.Find("Label_VALUE4").GetComponent<UILabel>().text = atts.speed.ToString("0");
-        // Both the speed line and this line write to Label_VALUE4, so it ends up showing jc.
-        tvalue.Find("Label_VALUE4").GetComponent<UILabel>().text = atts.jc.ToString("0");
+        tvalue.Find("Label_VALUE5").GetComponent<UILabel>().text = atts.jc.ToString("0");
         Debuger.LogError(DataManager.i.strTip + "\t\t2");
         // The button set depends on a mode string stored in DataManager. BTN1 shows for an
         // equipped ship. For a ship that is only being checked, BTN2 shows if it is not the

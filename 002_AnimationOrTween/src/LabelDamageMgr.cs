@@ -59,6 +59,8 @@ public class LabelDamageMgr : MonoBehaviour {
 		Transform tran = getFreeLabelDamage();
 		tran.localEulerAngles = Vector3.zero;
 		UILabel label = tran.GetComponent<UILabel>();
+		// Shown at once, so the label is not handed out again before its fade starts.
+		label.color = new Color(label.color.r, label.color.g, label.color.b, 1f);
 
 		// The "0" format rounds, so 37.6 shows as "-38".
 		label.text = "-" + dropBlood.ToString("0");

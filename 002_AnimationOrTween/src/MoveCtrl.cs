@@ -210,6 +210,7 @@ public class MoveCtrl : MonoBehaviour {
 				
 				if (curMoveSpd < -2) {
 					WaterPos1.SetActive(false);
+					WaterPos2.SetActive(false);
 				}
 			}
 		}
@@ -221,6 +222,11 @@ public class MoveCtrl : MonoBehaviour {
 			SmoothFollow.i.distance = Mathf.Lerp(SmoothFollow.i.distance, stopDis, Time.deltaTime);
 			
 			curMoveSpd = Mathf.MoveTowards(curMoveSpd, 0, Time.deltaTime*10);
+			
+			if (curMoveSpd <= 2) {
+				WaterPos1.SetActive(false);
+				WaterPos2.SetActive(false);
+			}
 		}
 		
 		
@@ -228,8 +234,8 @@ public class MoveCtrl : MonoBehaviour {
 		// interval is 1 × (1 − 5/100) = 0.95 s.
 		lifeTime = maxTime * (1 - Mathf.Abs(curMoveSpd) / (TargetMoveSpdMax * TargetMoveSpdMax));
 		// A new wake pair spawns only after the emitter has moved fDis, the interval has passed,
-		// and speed exceeds 20% of the target.
-		if (Vector3.Distance(WaterTran1.position, _LPOS) > fDis && Time.time - ftime > lifeTime  && (Mathf.Abs(curMoveSpd) > TargetMoveSpdMax * 0.2f)) {
+		// and, driving forward, speed exceeds 20% of the target.
+		if (Vector3.Distance(WaterTran1.position, _LPOS) > fDis && Time.time - ftime > lifeTime  && TargetMoveSpdMax > 0 && (Mathf.Abs(curMoveSpd) > TargetMoveSpdMax * 0.2f)) {
 			Transform obj = GameMaster.Instance.getFreeWatereffect();
 			Transform obj1 = GameMaster.Instance.getFreeWatereffect();
 			Vector3 temp = Vector3.zero;
@@ -287,7 +293,7 @@ public class MoveCtrl : MonoBehaviour {
 		gameData = transform.GetComponent("GameData") as GameData;
 		outOfControl = false;
 		
-		curMoveSpd = gameData.template.speed;
+		curMoveSpd = 0;
 		oldMoveSpd = curMoveSpd;
 		curTurnSpd = baseTurnSpeed;
 		oldTurnSpd = curTurnSpd;
@@ -307,7 +313,7 @@ public class MoveCtrl : MonoBehaviour {
 	}
 	
 	public bool isRunning() {
-		return curMoveSpd > 0;
+		return curMoveSpd != 0;
 	}
 	
 	public void moveTo(Vector3 tp, float spd) {

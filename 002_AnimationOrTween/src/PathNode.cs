@@ -21,7 +21,7 @@ public class PathNode : MonoBehaviour
     {
         // Only nodes whose parent object carries a BuildPath are drawn. Colour and sphere radius
         // come from that BuildPath.
-        BuildPath _buildPath =  transform.parent.GetComponent<BuildPath>();
+        BuildPath _buildPath =  transform.parent ? transform.parent.GetComponent<BuildPath>() : null;
         if (_buildPath == null)
         {
             return;

@@ -37,6 +37,8 @@ public class PlayChineseSound : MonoBehaviour {
 		audio2.enabled = bTrue;
 		audio3.enabled = bTrue;
 		audio4.enabled = bTrue;
+		audio5.enabled = bTrue;
+		audio6.enabled = bTrue;
 	}
 	void Update () {
 		if (!gameMaster)

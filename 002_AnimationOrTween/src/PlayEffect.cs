@@ -36,9 +36,10 @@ public class PlayEffect : MonoBehaviour {
 		default:
 			break;
 		}
-		// Called every GUI pass while the effect is on, so many Reset calls queue up; the first
-		// one to fire ends the flash.
-		Invoke("Reset",2);
+		// Called every GUI pass while the effect is on; one Reset is queued at a time, and it ends
+		// the flash.
+		if(!IsInvoking("Reset"))
+			Invoke("Reset",2);
 	}
 	void	Reset()
 	{

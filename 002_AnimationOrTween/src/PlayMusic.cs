@@ -57,9 +57,9 @@ public class PlayMusic : MonoBehaviour
         StopCoroutine("PlayAudioClip");
         if(bTrue)
         {
-            // The saved volume is only reloaded when the two cached values differ; with oldVolumn
-            // starting at 0 and curVolumn at 0.8, the first enable always reads the config value.
-            if (curVolumn != oldVolumn)
+            // The saved volume is reloaded when the two cached values differ or it has changed; with
+            // oldVolumn starting at 0 and curVolumn at 0.8, the first enable always reads the config value.
+            if (curVolumn != oldVolumn || curVolumn != GameMaster.Instance.gameServer.cfg.musicVolume)
             {
                 oldVolumn = curVolumn;
                 curVolumn = GameMaster.Instance.gameServer.cfg.musicVolume;

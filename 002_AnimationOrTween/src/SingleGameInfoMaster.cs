@@ -246,7 +246,7 @@ public class SingleGameInfoMaster : MonoBehaviour
         for (int i = 1; i <= 6; ++i)
         {
             PlayerPrefs.SetInt("BTN_STATE" + i + "_Level", 0);
-            Debug.Log("BTN_STATE" + i + "_Level" + "\t\t" + PlayerPrefs.GetInt("BTN_STATE" + i));
+            Debug.Log("BTN_STATE" + i + "_Level" + "\t\t" + PlayerPrefs.GetInt("BTN_STATE" + i + "_Level"));
         }
         PlayerPrefs.Save();
     }

@@ -338,7 +338,7 @@ public class SmoothFollow : MonoBehaviour
 
     void LateUpdate()
     {
-        // Shaking runs last so its offset applies on top of this frame's follow result.
+        // Shaking runs last, so while it lasts it places the camera around where shake() found it.
         smoothFollow2();
         checkunder();
         Shaking();
@@ -354,7 +354,7 @@ public class SmoothFollow : MonoBehaviour
         // degrees pitch in either direction.
         if ((rot.z > 20 && rot.z < 340) || (rot.x > 30 && rot.x < 330))
         {
-            mTarget.localRotation = Quaternion.Lerp(mTarget.localRotation, Quaternion.identity, Time.time * 0.1f);
+            mTarget.localRotation = Quaternion.Lerp(mTarget.localRotation, Quaternion.identity, Time.deltaTime);
         }
     }
 
@@ -371,9 +371,6 @@ public class SmoothFollow : MonoBehaviour
     {
         if (shake_intensity > 0)
         {
-            originPosition = transform.position;
-            originRotation = transform.rotation;
-
             transform.position = originPosition + Random.insideUnitSphere * shake_intensity;
             transform.rotation = new Quaternion(
                 originRotation.x + Random.Range(-shake_intensity, shake_intensity) * .2f,

@@ -179,7 +179,8 @@ public class UserSignIn : UIElement
         rect.x = rBox.x + 10 + fBoxWidth + fpaddingX;
 
         Debuger.Log(rect + "\t\t" + curPos + "\t\t" + rect.Contains(curPos));
-        if (rect.Contains(curPos))
+        // Once today is signed, the prize image takes no second claim, as its button is disabled.
+        if (rect.Contains(curPos) && GameServer.i.myPlyData.iSigned != 1)
         {
             GameServer.i.UserSignUp();
             mark = 0;
@@ -281,7 +282,7 @@ public class UserSignIn : UIElement
                     tmpTexture = bgTex;
                 }
 
-                if (iTodayIndex == 14)
+                if (index == 14)
                 {
                     tmpTexture = sign14;
                 }

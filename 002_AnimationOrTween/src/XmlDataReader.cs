@@ -30,12 +30,14 @@ public class XmlDataReader
         mFileName = name;
         mFileName = Path.Combine(mFilePath, mFileName);
 
-        WWW www = new WWW(mFileName);
-        // Spins until the request is done; a failed read still ends the loop and hands on whatever
-        // text arrived.
-        while (!www.isDone) { }
-
-        mXmlParser.readString(www.text);
+        // Spins until the request is done; a failed read loads nothing and returns false.
+        using (WWW www = new WWW(mFileName))
+        {
+            while (!www.isDone) { }
+            if (www.error != null)
+                return false;
+            mXmlParser.readString(www.text);
+        }
         readDataImpl();
         return true;
     }
