@@ -86,22 +86,24 @@ public class LobbyAccountTests : LobbyTest
 		Until(() => GameServer.i.myPlyData.name == "sam" && Screen(UIINDEX.U_INDEX_SIGNUI).activeSelf);
 		Assert.Equal("sam", PlayerPrefs.GetString("username"));
 
-		Press(Screen(UIINDEX.U_INDEX_SIGNUI), "_OFFSET/_DOWN/_OFFSET/BTN_SIGNUP");
-		Until(() => DataManager.i.curUIINDEX == UIINDEX.U_INDEX_GARAGE);
-		Press(Garage, "MutiPlayer/RIGHT/BTN_Back");
-		Press(Form("USERINFO_LOGIN"), "BUTTONS/BTN_ToRegister");
-		Press(register, "BUTTONS/BTN_Fast");
+		// From the sign-in screen of the player just registered: signed in, the garage, back to the login screen, and a
+		// fast registration from the register form.
+		System.Action registerFast = () =>
+		{
+			Until(() => Screen(UIINDEX.U_INDEX_SIGNUI).activeSelf);
+			Press(Screen(UIINDEX.U_INDEX_SIGNUI), "_OFFSET/_DOWN/_OFFSET/BTN_SIGNUP");
+			Until(() => DataManager.i.curUIINDEX == UIINDEX.U_INDEX_GARAGE);
+			Press(Garage, "MutiPlayer/RIGHT/BTN_Back");
+			Press(Form("USERINFO_LOGIN"), "BUTTONS/BTN_ToRegister");
+			Press(register, "BUTTONS/BTN_Fast");
+		};
+		registerFast();
 		Until(() => GameServer.i.myPlyData.name.Length > 0 && GameServer.i.myPlyData.name != "sam");
 		string fast = GameServer.i.myPlyData.name, pass = PlayerPrefs.GetString("userpass");
 		Assert.Equal(fast, PlayerPrefs.GetString("username"));
 
 		// A second fast registration: another player, with a password of its own.
-		Until(() => Screen(UIINDEX.U_INDEX_SIGNUI).activeSelf);
-		Press(Screen(UIINDEX.U_INDEX_SIGNUI), "_OFFSET/_DOWN/_OFFSET/BTN_SIGNUP");
-		Until(() => DataManager.i.curUIINDEX == UIINDEX.U_INDEX_GARAGE);
-		Press(Garage, "MutiPlayer/RIGHT/BTN_Back");
-		Press(Form("USERINFO_LOGIN"), "BUTTONS/BTN_ToRegister");
-		Press(register, "BUTTONS/BTN_Fast");
+		registerFast();
 		Until(() => GameServer.i.myPlyData.name != fast);
 		Assert.NotEqual(pass, PlayerPrefs.GetString("userpass"));
 		NoneFromTheseScreens();

@@ -35,10 +35,7 @@ public class LobbyGarageTests : LobbyTest
 		shopper.UserSignUp();
 		Until(() => done == 5);
 		shopper.disconnect();
-		World.Fresh();
-		PlayerPrefs.SetString("username", "eve");
-		PlayerPrefs.SetString("userpass", "pw");
-		Lobby();
+		LobbyAs("eve", "pw");
 		Transform mp = null;
 		Until(() => (mp = Garage?.transform.Find("MutiPlayer")) != null && mp.Find("EquitemsUI") != null);
 		Transform auras = mp.Find("EquitemsUI/Auras/_OFFSET/Scroll View/LIST_AURAS").GetChild(0);

@@ -34,6 +34,15 @@ public abstract class LobbyTest : IDisposable
 		Host.LoadScene("MainMenu");
 	}
 
+	/// <summary>Player's lobby on a fresh device whose saved account is name and pass: the lobby logs in with it.</summary>
+	protected void LobbyAs(string name, string pass)
+	{
+		World.Fresh();
+		PlayerPrefs.SetString("username", name);
+		PlayerPrefs.SetString("userpass", pass);
+		Lobby();
+	}
+
 	/// <summary>A new player in the lobby: registered by the lobby, signed in for the day with the sign-in button, in the garage.</summary>
 	protected void InGarage()
 	{

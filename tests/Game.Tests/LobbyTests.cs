@@ -38,10 +38,7 @@ public class LobbyTests : LobbyTest
 		Registered(World.Player("Veteran", server.Port), "veteran", "pw", string.Empty).disconnect();
 		TankServer.Account veteran = (TankServer.Account)typeof(TankServer).GetMethod("findAccount", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(server, new object[] { "veteran" });
 		veteran.signDays = server.data.signIns.Count + 1;   // a day past the last reward
-		World.Fresh();
-		PlayerPrefs.SetString("username", "veteran");
-		PlayerPrefs.SetString("userpass", "pw");
-		Lobby();
+		LobbyAs("veteran", "pw");
 		GameObject sign = null;
 		Until(() => (sign = Screen(UIINDEX.U_INDEX_SIGNUI)).activeSelf);
 		Assert.EndsWith((veteran.signDays + 1) + DataMgr.lan.str("daystring"), sign.transform.Find("_OFFSET/Label_Day").GetComponent<UILabel>().text);
