@@ -3063,8 +3063,8 @@ public class GameServer : MonoBehaviour
 				}	
 			case NetCode.CMD_RECV.CHANGE_BULLET_RESULT:
 				{
-					myPlyData.bulletType = (int)pkt.readInt8();
-					myPlyData.bulletNum = (int)pkt.readInt8();
+					myPlyData.bulletType = pkt.readInt8();
+					myPlyData.bulletNum = pkt.readInt8();
 					break;	
 				}
 			case NetCode.CMD_RECV.RSP_PART_ATTRIBUTE:
