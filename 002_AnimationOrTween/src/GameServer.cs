@@ -1979,8 +1979,8 @@ public class GameServer : MonoBehaviour
                     GameMaster.Instance.gameStarted(t1, t2, totalTime, killsLimit, speed, relifetime);
                     // Bonus boxes and land mines each follow as a count-prefixed list, read in
                     // this order.
-                    int num1 = pkt.readInt32();
-                    for (int i = 0; i < num1; i++)
+                    int boxCount = pkt.readInt32();
+                    for (int i = 0; i < boxCount; i++)
                     {
                         Vector3 pos;
                         int BoxID = pkt.readInt32();
@@ -1992,8 +1992,8 @@ public class GameServer : MonoBehaviour
                         pos.z = pkt.readFloat();
                         GameMaster.Instance.createBonusBox(BoxID, type, life, pos, dir);
                     }
-                    int num2 = pkt.readInt32();
-                    for (int i = 0; i < num2; i++)
+                    int mineCount = pkt.readInt32();
+                    for (int i = 0; i < mineCount; i++)
                     {
                         Vector3 pos;
                         int lineID = pkt.readInt32();
@@ -2198,11 +2198,11 @@ public class GameServer : MonoBehaviour
 					//临时数据
 					myPlyData.nickNameChange = pkt.readInt8();
 					myPlyData.jgtime = pkt.readInt8();
-					string qqqt = pkt.readString();
-					char[] cqqqt = qqqt.ToCharArray();
+					string compBit = pkt.readString();
+					char[] ch = compBit.ToCharArray();
 					// The eight yj flags are set only when the string has exactly 8 characters.
 					// Otherwise the previous values stay. Each character must be a digit.
-					if(cqqqt.Length == 8)
+					if(ch.Length == 8)
 					{
 						myPlyData.yj1 = 0;
 						myPlyData.yj2 = 0;
@@ -2212,14 +2212,14 @@ public class GameServer : MonoBehaviour
 						myPlyData.yj6 = 0;
 						myPlyData.yj7 = 0;
 						myPlyData.yj8 = 0;
-						myPlyData.yj1 = Convert.ToInt16(cqqqt[0].ToString());
-						myPlyData.yj2 = Convert.ToInt16(cqqqt[1].ToString());
-						myPlyData.yj3 = Convert.ToInt16(cqqqt[2].ToString());
-						myPlyData.yj4 = Convert.ToInt16(cqqqt[3].ToString());
-						myPlyData.yj5 = Convert.ToInt16(cqqqt[4].ToString());
-						myPlyData.yj6 = Convert.ToInt16(cqqqt[5].ToString());
-						myPlyData.yj7 = Convert.ToInt16(cqqqt[6].ToString());
-						myPlyData.yj8 = Convert.ToInt16(cqqqt[7].ToString());
+						myPlyData.yj1 = Convert.ToInt16(ch[0].ToString());
+						myPlyData.yj2 = Convert.ToInt16(ch[1].ToString());
+						myPlyData.yj3 = Convert.ToInt16(ch[2].ToString());
+						myPlyData.yj4 = Convert.ToInt16(ch[3].ToString());
+						myPlyData.yj5 = Convert.ToInt16(ch[4].ToString());
+						myPlyData.yj6 = Convert.ToInt16(ch[5].ToString());
+						myPlyData.yj7 = Convert.ToInt16(ch[6].ToString());
+						myPlyData.yj8 = Convert.ToInt16(ch[7].ToString());
 					} 
 					myPlyData.parkinglots = pkt.readInt8();//停车位数
 					#region MMMMM
@@ -2301,9 +2301,9 @@ public class GameServer : MonoBehaviour
                 {
                     items.Clear();
                     mTankLevelRMB.Clear();
-                    int num0 = pkt.readInt32();
+                    int itemCount = pkt.readInt32();
 
-                    for (int i = 0; i < num0; i++)
+                    for (int i = 0; i < itemCount; i++)
                     {
                         Item it = new Item();
                         it.id = pkt.readInt32();
@@ -2378,9 +2378,9 @@ public class GameServer : MonoBehaviour
                 break;
             case NetCode.CMD_RECV.USER_TOP10:
                 {
-                    int num11 = pkt.readInt32();
+                    int count = pkt.readInt32();
                     topKills.Clear();
-                    for (int i = 0; i < num11; i++)
+                    for (int i = 0; i < count; i++)
                     {
                         Top10Item _t = new Top10Item();
                         _t.name = pkt.readUTF8String();
@@ -2401,9 +2401,9 @@ public class GameServer : MonoBehaviour
 						
                         topKills.Add(_t);
                     }
-                    num11 = pkt.readInt32();
+                    count = pkt.readInt32();
                     topRanks.Clear();
-                    for (int i = 0; i < num11; i++)
+                    for (int i = 0; i < count; i++)
                     {
                         Top10Item _t = new Top10Item();
                         _t.name = pkt.readUTF8String();
@@ -2922,12 +2922,12 @@ public class GameServer : MonoBehaviour
                         Debuger.Log(item.rank+"\t\t"+item.groupId +"\t"+item.name+"\t\t"+ item.allDamages+"\t"+ item.allDestroys);
                         mTopArmy.Add(item);
 					}
-					TopArmyGroup output = myPlyData.mTopArmyGroup;
-					output.rank = pkt.readInt32();
-					output.groupId = pkt.readUTF8String();
-					output.name = pkt.readUTF8String();
-					output.allDamages = pkt.readFloat();
-					output.allDestroys = pkt.readFloat();
+					TopArmyGroup self = myPlyData.mTopArmyGroup;
+					self.rank = pkt.readInt32();
+					self.groupId = pkt.readUTF8String();
+					self.name = pkt.readUTF8String();
+					self.allDamages = pkt.readFloat();
+					self.allDestroys = pkt.readFloat();
 					// The player's own entry carries no combat power or master fields.
 					Debuger.LogError("RSP_GET_LEGION_TOP ================= END\t" + mTopArmy.Count);
                     if (onGetArmyGroupRankSuccess != null)
