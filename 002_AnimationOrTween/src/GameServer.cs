@@ -2025,7 +2025,7 @@ public class GameServer : MonoBehaviour
                         int destroys = pkt.readInt32();
                         int exp = pkt.readInt32();
                         int money = pkt.readInt32();
-						PlayerData statistics = null;
+						PlayerData statistics;
 						Debuger.LogError("BEGIN");
             			if (mStatistics.TryGetValue(uid, out statistics))
 		 	    		{
@@ -2846,9 +2846,8 @@ public class GameServer : MonoBehaviour
 					// bMaster is set again only when a member is the local player, in their own
 					// legion, and has a rank containing the localized colonel text.
 					myPlyData.bMaster = false;
-					ArmyGroup armyGroup = null;
 					string groupid = pkt.readUTF8String();
-					armyGroup = myPlyData.mMyArmyGroupInfo;
+					ArmyGroup armyGroup = myPlyData.mMyArmyGroupInfo;
 					armyGroup.Reset();
 					armyGroup.groupId = groupid;
 					armyGroup.name = pkt.readUTF8String();
