@@ -1623,7 +1623,7 @@ public class GameServer : MonoBehaviour
                         tmpl.meshID = pkt.readInt32();
                         tmpl.skinID = pkt.readInt32();
                         tmpl.level = pkt.readInt8();
-                        if (tmpl.skinID != 2000 && tmpl.skinID != 2002)
+                        if (tmpl.skinID != (int)TankSkinTmpl.TST_Yellow && tmpl.skinID != 2002)
                         {
                             tmpl.skinID = 2002;
                         }
@@ -1747,7 +1747,7 @@ public class GameServer : MonoBehaviour
 						
 						tmpl.meshID = pkt.readInt32();
                         tmpl.skinID = pkt.readInt32();
-                        if (tmpl.skinID != 2000 && tmpl.skinID != 2002)
+                        if (tmpl.skinID != (int)TankSkinTmpl.TST_Yellow && tmpl.skinID != 2002)
                         {
                             tmpl.skinID = 2002;
                         }
