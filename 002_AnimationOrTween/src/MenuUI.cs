@@ -1174,7 +1174,7 @@ public class MenuUI : MonoBehaviour
         mShop.mode = 1;
         mShop.shoptype = 0;
         this.mShop.iTmpId = GameServer.i.curComponentTankID;
-        this.mShop.selected = (int)selected; 
+        this.mShop.selected = selected; 
         this.StartCoroutine(requestShop());
         mLoadFrame.randomText();
         mLoadFrame.visible = true;
@@ -1412,10 +1412,8 @@ public class MenuUI : MonoBehaviour
 		nums[1] = System.Convert.ToInt16(root.Find("LINE2/Label_NUM").GetComponent<UILabel>().text);
 		nums[2] = System.Convert.ToInt16(root.Find("LINE3/Label_NUM").GetComponent<UILabel>().text);
 		nums[3] = System.Convert.ToInt16(root.Find("LINE4/Label_NUM").GetComponent<UILabel>().text);
-		int total = 0;
-		int coin = 0;
-        total = gameServer.iAuras[0].money * nums[0] + gameServer.iAuras[1].money * nums[1] + gameServer.iAuras[2].money * nums[2] + gameServer.iAuras[3].money * nums[3];
-        coin = gameServer.iAuras[3].money * nums[3];
+        int total = gameServer.iAuras[0].money * nums[0] + gameServer.iAuras[1].money * nums[1] + gameServer.iAuras[2].money * nums[2] + gameServer.iAuras[3].money * nums[3];
+        int coin = gameServer.iAuras[3].money * nums[3];
 		root.Find("_TOTAL/Label_SILVER").GetComponent<UILabel>().text = total.ToString();
 		root.Find("_TOTAL/Label_COIN").GetComponent<UILabel>().text = coin.ToString();
 	}
@@ -2495,7 +2493,7 @@ public class MenuUI : MonoBehaviour
         // Toggles the garage function list open and closed.
         BUTTON_LIST.SetActive(!BUTTON_LIST.activeSelf);
         //箭头的方向
-        GameObject arrow = BUTTON_LIST = _GO.transform.Find("Show").gameObject;
-        arrow.SetActive(!BUTTON_LIST.activeSelf);
+        GameObject arrow = _GO.transform.Find("Show").gameObject;
+        arrow.SetActive(!arrow.activeSelf);
     }	
 }
