@@ -580,7 +580,7 @@ public class GameMaster : MonoBehaviour
             Debuger.LogError("onFire\t\t\t" + Time.time);
             Packet pkt = new Packet(64);
 
-            pkt.writeInt32(4109);
+            pkt.writeInt32((int)NetCode.CMD_SEND.USER_ONE_SHOOT);
             pkt.writeInt32(ts.GetComponent<GameData>().playerID);
             pkt.writeVector3(ts.position.x, ts.position.y, ts.position.z);
             pkt.writeVector4(ts.rotation.x, ts.rotation.y, ts.rotation.z, ts.rotation.w);
@@ -634,7 +634,7 @@ public class GameMaster : MonoBehaviour
                 return;
             }
             Packet pkt = new Packet(24);
-            pkt.writeInt32(4110);
+            pkt.writeInt32((int)NetCode.CMD_SEND.USER_BOMB_EXPLODE);
             pkt.writeInt32(missile.creater.GetComponent<GameData>().playerID);
             pkt.writeInt32(missile.index);
             pkt.writeVector3(p.x, p.y, p.z);
@@ -711,7 +711,7 @@ public class GameMaster : MonoBehaviour
             gameUI.actionBarCD(tmpl);
         } else {
             Packet pkt = new Packet(16);
-            pkt.writeInt32(4116);
+            pkt.writeInt32((int)NetCode.CMD_SEND.USER_USE_ACTBAR);
             pkt.writeInt32(gameServer.myPlyData.id);
             pkt.writeInt32(tmpl);
             pkt.writeInt32(1);
@@ -743,7 +743,7 @@ public class GameMaster : MonoBehaviour
 
             if (needNetWork(user)) {
                 Packet pkt = new Packet(12);
-                pkt.writeInt32(4112);
+                pkt.writeInt32((int)NetCode.CMD_SEND.USER_USE_BONUSBOX);
                 pkt.writeInt32(user.GetComponent<GameData>().playerID);
                 pkt.writeInt32(box.GetComponent<BonusBox>().id);
 
@@ -786,7 +786,7 @@ public class GameMaster : MonoBehaviour
 
             if (needNetWork(user)) {
                 Packet pkt = new Packet(12);
-                pkt.writeInt32(4113);
+                pkt.writeInt32((int)NetCode.CMD_SEND.USER_COLLIDE_LANDMINE);
                 pkt.writeInt32(user.GetComponent<GameData>().playerID);
                 pkt.writeInt32(box.GetComponent<LandMine>().id);
 
@@ -955,7 +955,7 @@ public class GameMaster : MonoBehaviour
             gameUI.receChatMsg(string.Empty, ct.name, cm);
         } else {
             Packet pkt = new Packet();
-            pkt.writeInt32(4129);
+            pkt.writeInt32((int)NetCode.CMD_SEND.USER_CHAT_MSG);
             pkt.writeInt32(gameServer.myPlyData.id);
             pkt.writeInt32(ct.id);
             pkt.writeUTF8String(cm);
@@ -2073,7 +2073,7 @@ public class GameMaster : MonoBehaviour
             onLandMineUsed(play.ts, lm, mine.owner, mine.layer);
         } else {
             Packet pkt = new Packet(12);
-            pkt.writeInt32(4117);
+            pkt.writeInt32((int)NetCode.CMD_SEND.USER_USE_LANDMINE);
             pkt.writeInt32(play.id);
             pkt.writeInt32(mine.id);
             Instance.gameServer.sentPacket(pkt);
@@ -2085,7 +2085,7 @@ public class GameMaster : MonoBehaviour
             return;
         }
         Packet pkt = new Packet();
-        pkt.writeInt32(4108);
+        pkt.writeInt32((int)NetCode.CMD_SEND.USER_AIM_ROT);
         pkt.writeInt32(ts.GetComponent<GameData>().playerID);
         pkt.writeVector4(r.x, r.y, r.z, r.w);
         gameServer.sentPacket(pkt);
