@@ -84,10 +84,10 @@ public class GameMaster : MonoBehaviour
 
     public Transform getFreeWatereffect() {
         // Inactive effects are reused first; a new one is instantiated only when all are in use.
-        foreach (GameObject obj in waterEffectList) {
-            if (obj.activeSelf == false) {
-                obj.SetActive(true);
-                return obj.transform;
+        foreach (GameObject effect in waterEffectList) {
+            if (effect.activeSelf == false) {
+                effect.SetActive(true);
+                return effect.transform;
             }
         }
         GameObject waterRoot = GameObject.Find("_WATERROOT");
@@ -209,8 +209,8 @@ public class GameMaster : MonoBehaviour
         gameServer.slots.Clear();
         
         SingleGameInfoMaster.AURA[] tempAuras = SingleGameInfoMaster.i._MyInfo.auras;
-        int[] xx = new int[] { 0, 1, 2, 3 };
-        int randIndex = UnityEngine.Random.Range(0, xx.Length);
+        int[] auraIndexes = new int[] { 0, 1, 2, 3 };
+        int randIndex = UnityEngine.Random.Range(0, auraIndexes.Length);
         for (int i = 0; i < 4; i++) {
             // The scan starts at a random aura and wraps around. With randIndex 2 the order is 2,
             // 3, 0, 1. Auras with no count left are skipped, and at most 3 slots are filled.
@@ -259,14 +259,14 @@ public class GameMaster : MonoBehaviour
         maxBotNumber = tempL.enemys;
         const int teamid = 2;
 
-        Transform localGameTran = localGame.transform.Find("MODE1/EnemySpawn");
-        int transCount = localGameTran.childCount;
+        Transform enemySpawn = localGame.transform.Find("MODE1/EnemySpawn");
+        int transCount = enemySpawn.childCount;
         int startIndex = UnityEngine.Random.Range(0, transCount - 1);
 
         for (int i = 0; i < tempL.enemyKinds; ++i) {
             Enemy temp = tempL.mEnemys[i];
-            int num = temp.num;
-            for (int j = 0; j < num; ++j) {
+            int count = temp.num;
+            for (int j = 0; j < count; ++j) {
 
                 string name = temp.name + (j + 1);
 
@@ -284,7 +284,7 @@ public class GameMaster : MonoBehaviour
                 t.htime = temp.htime;
                 // The spawn transform is looked up by the name held in the enemy's pos, under
                 // MODE1/EnemySpawn.
-                CreateEnemy(teamid, winMode, name, ref t, localGameTran.Find(t.pos));
+                CreateEnemy(teamid, winMode, name, ref t, enemySpawn.Find(t.pos));
                 Debuger.LogError(t.pos + "\t\t\t" + name + "\t\t\t" + t.aiLevel);
                 startIndex = (++startIndex) % transCount;
                 // Bots appear 5 seconds apart. Because this is a coroutine, the StopAllCoroutines
@@ -441,8 +441,8 @@ public class GameMaster : MonoBehaviour
         return mGamePaused;
     }
 
-    public void networkPaused(bool b) {
-        if (b) {
+    public void networkPaused(bool paused) {
+        if (paused) {
             if (!mMainPlayer) {
                 return;
             }
@@ -622,11 +622,11 @@ public class GameMaster : MonoBehaviour
                         }
                     }
 
-                    GameData data2 = missile.creater.GetComponent<GameData>();
+                    GameData attData = missile.creater.GetComponent<GameData>();
                     // Splash damage is scaled linearly by 1 - distance/100. A target at distance 0
                     // takes the full template damage, one at 50 takes half, and one at 100 takes
                     // nothing.
-                    data.onDamaged(missile.creater, data2.template.damage, (1 - distance / 100));
+                    data.onDamaged(missile.creater, attData.template.damage, (1 - distance / 100));
                 }
             }
         } else {
@@ -969,18 +969,18 @@ public class GameMaster : MonoBehaviour
             return;
         }
 
-        string sddp = play.name;
-        string srcp = string.Empty;
+        string senderName = play.name;
+        string targetName = string.Empty;
         if (mPlayers.TryGetValue(to, out play)) {
-            srcp = play.name;
+            targetName = play.name;
         }
 
         // The local player's own messages are shown without a sender name.
         if (sender == gameServer.myPlyData.id) {
-            sddp = string.Empty;
+            senderName = string.Empty;
         }
 
-        gameUI.receChatMsg(sddp, srcp, msg);
+        gameUI.receChatMsg(senderName, targetName, msg);
     }
 
     public void nextChatTarget(ref ChatTarget ct) { //下一个聊天目标
@@ -1339,19 +1339,19 @@ public class GameMaster : MonoBehaviour
         player.rigidbody.useGravity = true;
         player.rigidbody.useConeFriction = false;
 
-        Player play1 = new Player();
-        play1.id = id;
-        play1.teamid = teamid;
-        play1.name = name;
-        play1.ts = player;
-        play1.kills = k;
-        play1.death = d;
-        play1.ctry = cty;
+        Player play = new Player();
+        play.id = id;
+        play.teamid = teamid;
+        play.name = name;
+        play.ts = player;
+        play.kills = k;
+        play.death = d;
+        play.ctry = cty;
 
-        mPlayers.Add(id, play1);
+        mPlayers.Add(id, play);
         mTransforms.Add(player);
 
-        changeCharModel(play1, t);
+        changeCharModel(play, t);
 
         gameUI.onPlayerJoined(id, name, k, d, teamid, cty);
 
@@ -1359,7 +1359,7 @@ public class GameMaster : MonoBehaviour
             player.GetComponent<GameData>().hideTankBody();
         }
 
-        createBlood(play1);
+        createBlood(play);
 
         if (gameServer.myPlyData.roomMode == 5) {
             gameUI.UpdateBalanceUI(mPlayers);
@@ -1802,10 +1802,10 @@ public class GameMaster : MonoBehaviour
         GameData data = ts.GetComponent<GameData>();
         PlayerTeam team = checkPlayerTeam(ts);
         bool friend = (team == PlayerTeam.Friend);
-        // Despite its name, self is true for every tank except the main player. Names therefore
+        // notSelf is true for every tank except the main player. Names therefore
         // show only on other tanks that are alive, and friendly names also need cfg.teamName.
-        bool self = (team != PlayerTeam.Self);
-        bool szNotDead = self && (!data.dead);
+        bool notSelf = (team != PlayerTeam.Self);
+        bool szNotDead = notSelf && (!data.dead);
         bool mTeamName = friend ? gameServer.cfg.teamName : true;
         data.showCharName(szNotDead && mTeamName, friend ? Color.green : Color.red);
     }
@@ -2119,20 +2119,20 @@ public class GameMaster : MonoBehaviour
     public List<Transform> checkSphere(Vector3 p, float d, int mask) {
         List<Transform> list = new List<Transform>();
 
-        foreach (KeyValuePair<int, Player> p1 in mPlayers) {
+        foreach (KeyValuePair<int, Player> kvp in mPlayers) {
 
             // Tanks whose layer's bit is not in the mask are skipped.
-            if (((1 << p1.Value.ts.gameObject.layer) & mask) == 0)
+            if (((1 << kvp.Value.ts.gameObject.layer) & mask) == 0)
             { continue; }
 
 
-            Vector3 temp = p1.Value.ts.position - p;
+            Vector3 temp = kvp.Value.ts.position - p;
             // Only horizontal distance counts; height is ignored. The comparison uses squared
             // values.
             temp.y = 0;
-            Debuger.Log(p1.Value.ts.name + " checkSphere distance is " + temp.sqrMagnitude);
+            Debuger.Log(kvp.Value.ts.name + " checkSphere distance is " + temp.sqrMagnitude);
             if (temp.sqrMagnitude <= d * d) {
-                list.Add(p1.Value.ts);
+                list.Add(kvp.Value.ts);
             }
         }
 
