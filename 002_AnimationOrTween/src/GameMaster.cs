@@ -867,10 +867,9 @@ public class GameMaster : MonoBehaviour
                 tmpTransform = this.RoadPoint.GetChild(Noid);
             }
         } else {
-            int n = Noid;
             // Outside mode 2, layer 8 (team 1) spawns at Respawn1 and every other layer spawns at
             // Respawn2.
-            tmpTransform = (teamid == 8) ? Respawn1[n] : Respawn2[n];
+            tmpTransform = (teamid == 8) ? Respawn1[Noid] : Respawn2[Noid];
         }
 
         return tmpTransform;
