@@ -132,10 +132,10 @@ public class GameData : MonoBehaviour
     /// </summary>
     public static Vector3 WorldToUI(Vector3 point)
     {
-        Vector3 pos = mainCamera.WorldToScreenPoint(point);
-        Vector3 pos2 = uiCamera.ScreenToWorldPoint(pos);
-        pos2.z = 0f;
-        return pos2;
+        Vector3 screenPos = mainCamera.WorldToScreenPoint(point);
+        Vector3 uiPos = uiCamera.ScreenToWorldPoint(screenPos);
+        uiPos.z = 0f;
+        return uiPos;
     }
 
     public void SetBloodUI(Transform target)
@@ -713,7 +713,7 @@ public class GameData : MonoBehaviour
     {
         GameServer server = GameMaster.Instance.gameServer;
         PlayerTeam mainTeam = GameMaster.Instance.checkPlayerTeam(transform);
-        bool isEnemy = (mainTeam != PlayerTeam.Self);
+        bool isNotSelf = (mainTeam != PlayerTeam.Self);
         bool isFriend = (mainTeam == PlayerTeam.Friend);
         bool isAlive = (template.health > 0f);
         // Friendly names show only when the server config enables team names. All other teams
@@ -724,7 +724,7 @@ public class GameData : MonoBehaviour
         charName.characterSize = 0.4f;
         charName.font = server.lan.strFont(name);
         charName.renderer.material.mainTexture = charName.font.material.mainTexture;
-        charName.renderer.enabled = (isEnemy && isAlive && isTeamMode);
+        charName.renderer.enabled = (isNotSelf && isAlive && isTeamMode);
         charName.renderer.material.color = (mode == 2 || !isFriend) ? Color.red : Color.green;
         fixRankPosition();
         charRank.renderer.enabled = charName.renderer.enabled;
@@ -736,7 +736,7 @@ public class GameData : MonoBehaviour
         {
             mark.renderer.material.SetColor("_Color", Color.red);
         }
-        else if (isEnemy) //===PlayerTeam.Friend
+        else if (isNotSelf) //===PlayerTeam.Friend
         {
             mark.renderer.material.SetColor("_Color", Color.green);
         }
@@ -744,7 +744,7 @@ public class GameData : MonoBehaviour
         {
             mark.renderer.material.SetColor("_Color", Color.blue);
         }
-        if (isEnemy)
+        if (isNotSelf)
         {
             // Enemy and friend name objects are deactivated at the end, even though their renderer
             // was enabled above.
