@@ -336,7 +336,7 @@ public class DataManager : MonoBehaviour
     {
 
         // Index 2 is taken as the login screen in mUIList.
-        int index=2;
+        int index=(int)UIINDEX.U_INDEX_LOGIN;
         Transform rootTrans=this.mUIList[index].ui.transform;	
 
         rootTrans.transform.Find("_OFFSET/USERINFO_LOGIN/Input_Name/Label").GetComponent<UILabel>().text=string.Empty;
@@ -845,7 +845,7 @@ public class DataManager : MonoBehaviour
         {
             // Index 5 is the shop screen. The exchange view replaces the goods list inside the
             // AuraShop root.
-            int index=5;
+            int index=(int)UIINDEX.U_INDEX_SHOP;
             Transform rootTran=this.mUIList[index].ui.transform.Find("SHOP/AuraShop");
             rootTran.Find("SHOP").gameObject.SetActive(false);
             Transform switchUI=  rootTran.Find("SwitchUI");
@@ -1111,10 +1111,10 @@ public class DataManager : MonoBehaviour
         rootTran.gameObject.SetActive(true);
         if(curShopType==SHOPTYPE.TYPE_WARSHIP)
         {
-            int index=5;
+            int index=(int)UIINDEX.U_INDEX_SHOP;
             // For ships the detail view lives on screen 5. Screen 0 is hidden by hand, without
             // going through ShowUI.
-            mUIList[0].ui.SetActive(false);
+            mUIList[(int)UIINDEX.U_INDEX_LOADING].ui.SetActive(false);
             mUIList[index].ui.SetActive(true);	
             InfoUIManage.i.LoadDataForMeshDetail(rootTran);
             
@@ -1624,7 +1624,7 @@ public class DataManager : MonoBehaviour
         // ShowUI hides every screen first, so the message frame stands alone. Index 7 must be the
         // message screen in mUIList.
         ShowUI(UIINDEX.U_INDEX_MESSAGEINFO);
-        int index=7;
+        int index=(int)UIINDEX.U_INDEX_MESSAGEINFO;
         
         Transform rootTrans    =this.mUIList[index].ui.transform;
         UILabel label_msg      =rootTrans.transform.Find("Message").GetComponent<UILabel>();
@@ -1640,7 +1640,7 @@ public class DataManager : MonoBehaviour
 
     public void ShowLabelMessage(string msg)
     {
-        int index=9;
+        int index=(int)UIINDEX.U_INDEX_LAABEL_MESSAGE;
         GameObject rootObj=this.mUIList[index].ui;
         rootObj.SetActive(true);
         TweenAlpha tween1=rootObj.transform.Find("_OFFSET/INFO/_Background").GetComponent<TweenAlpha>();
@@ -1869,7 +1869,7 @@ public class DataManager : MonoBehaviour
     {
         curNotice   =   notice;
         // Notices live under screen 4. The panel is created once and found by name afterwards.
-        Transform uiTransNoticeUI		=	mUIList[4].ui.transform.Find("Anchor/GARAGE1");
+        Transform uiTransNoticeUI		=	mUIList[(int)UIINDEX.U_INDEX_GARAGE].ui.transform.Find("Anchor/GARAGE1");
         Transform noticeTran			=	uiTransNoticeUI.Find("NoticeUI");
 
         if(noticeTran==null)
@@ -1901,12 +1901,12 @@ public class DataManager : MonoBehaviour
         // Other NOTICE values leave items null, and Count then throws.
         if(curNotice==NOTICE.U_INDEX_ACTIVITY)
         {
-            itemParent	=	mUIList[4].ui.transform.Find("Anchor/GARAGE1").transform .Find("NoticeUI/_OFFET/ScrollView/_OFFSET_Activity/Grid");
+            itemParent	=	mUIList[(int)UIINDEX.U_INDEX_GARAGE].ui.transform.Find("Anchor/GARAGE1").transform .Find("NoticeUI/_OFFET/ScrollView/_OFFSET_Activity/Grid");
             items	=	gameServer.mActivities;
         }
         else if(curNotice==NOTICE.U_INDEX_NEWS)
         {
-            itemParent	=	mUIList[4].ui.transform.Find("Anchor/GARAGE1").transform .Find("NoticeUI/_OFFET/ScrollView/_OFFSET_News/Grid");
+            itemParent	=	mUIList[(int)UIINDEX.U_INDEX_GARAGE].ui.transform.Find("Anchor/GARAGE1").transform .Find("NoticeUI/_OFFET/ScrollView/_OFFSET_News/Grid");
             items	=	gameServer.mNews;
         }
         
