@@ -377,7 +377,7 @@ public class DataManager : MonoBehaviour
         Transform rootTrans=this.mUIList[index].ui.transform.Find("_OFFSET");
         rootTrans.parent.Find("_RESULT").gameObject.SetActive(false);
         rootTrans.gameObject.SetActive(true);
-        Transform b=rootTrans.Find("_DOWN/_OFFSET/ITEMS");
+        Transform itemsTrans=rootTrans.Find("_DOWN/_OFFSET/ITEMS");
 
         PlayerNetData p=gameServer.myPlyData;
         // nays counts days already signed. The title shows the next one. For example, nays = 4
@@ -393,7 +393,7 @@ public class DataManager : MonoBehaviour
         for(int i=0;i<3;i++)
         {
             if(days+i>= signedItems.Count)continue;
-            Transform t=b.transform.Find("Item"+(i+2));
+            Transform t=itemsTrans.transform.Find("Item"+(i+2));
 
             // A mesh of "0" means no ship reward. A driver of "0" as well means a coin reward.
             if(signedItems[i+days].mesh.Equals("0"))
@@ -469,7 +469,7 @@ public class DataManager : MonoBehaviour
         // reward list leaves it unchanged, as above.
         if(days>0 && days<=signedItems.Count)
         {
-            Transform t=b.transform.Find("Item1");
+            Transform t=itemsTrans.transform.Find("Item1");
             DaySignedItem lastItem=signedItems[days-1];
 
             if(lastItem.mesh.Equals("0"))
@@ -1507,12 +1507,9 @@ public class DataManager : MonoBehaviour
         // swap from that skin.
         if(pData.type.Equals("mesh") || pData.type.Equals("skin")){
 
-            int destMesh    =id;
-            int currentMesh =-1;
+            int currentMesh =pData.type.Equals("skin")?gameServer.myPlyData.tmpl.skinID:gameServer.myPlyData.tmpl.meshID;
 
-            currentMesh =pData.type.Equals("skin")?gameServer.myPlyData.tmpl.skinID:gameServer.myPlyData.tmpl.meshID;
-
-            destMesh    =pData.tmpl;
+            int destMesh    =pData.tmpl;
 
             // Equipping the mesh already in use sends no request.
             if(destMesh!=currentMesh)
@@ -1633,9 +1630,9 @@ public class DataManager : MonoBehaviour
         Transform t            =rootTrans.transform.Find("BUTTONS/Button_Close");
         t.transform.Find("Label").GetComponent<UILabel>().text=DataMgr.lan.str("Confirm");
         
-        EventTypeForNGUI eventForTime = EventTypeForNGUI.ON_BUTTON_CLICKED_MESSAGEINFO_CLOSE;
+        EventTypeForNGUI closeEvent = EventTypeForNGUI.ON_BUTTON_CLICKED_MESSAGEINFO_CLOSE;
         // The close button raises the message-close event, which ends in CloseMessageInfo.
-        t.GetComponent<EventReceiver>().EVENT=eventForTime;
+        t.GetComponent<EventReceiver>().EVENT=closeEvent;
     }
 
     public void ShowLabelMessage(string msg)
@@ -1666,12 +1663,12 @@ public class DataManager : MonoBehaviour
 
     public void HideLabelMessage(UITweener t)
     {
-        TweenAlpha obj=  t.GetComponent<TweenAlpha>();
+        TweenAlpha tween=  t.GetComponent<TweenAlpha>();
         // Reuses the same tweener, so the next ShowLabelMessage restarts it from 0 to 1.
-        TweenAlpha.Begin(obj.gameObject, 1.0f, 0.0f);
-        obj.from=1.0f;
-        obj.to  =0.0f;
-        obj.delay=0.5f;
+        TweenAlpha.Begin(tween.gameObject, 1.0f, 0.0f);
+        tween.from=1.0f;
+        tween.to  =0.0f;
+        tween.delay=0.5f;
     }
     
     //confirm cancel..
