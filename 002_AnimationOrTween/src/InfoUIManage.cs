@@ -383,25 +383,25 @@ public class InfoUIManage : MonoBehaviour
         target.Find("Label_Title").GetComponent<UILabel>().text = DataMgr.lan.str("propname" + atts.tankid);
         // Side armour is shown at 70% of atts.arm and rear armour at 50%. For example, arm 200
         // shows 200 front, 140 on each side and 100 at the rear.
-        tstatus.Find("Label_ARM_Back").GetComponent<UILabel>().text = ((float)((float)atts.arm*0.5f)).ToString("0");
-		tstatus.Find("Label_ARM_For").GetComponent<UILabel>().text = ((float)((float)atts.arm)).ToString("0");
-		tstatus.Find("Label_ARM_Left").GetComponent<UILabel>().text = ((float)((float)atts.arm * 0.7f)).ToString("0");
-		tstatus.Find("Label_ARM_Right").GetComponent<UILabel>().text = ((float)((float)atts.arm * 0.7f)).ToString("0");
-		tstatus.Find("Label_Damage").GetComponent<UILabel>().text = ((float)((float)atts.dmg)).ToString("0");
-		tstatus.Find("Label_Speed").GetComponent<UILabel>().text = ((float)((float)atts.speed)).ToString("0");
+        tstatus.Find("Label_ARM_Back").GetComponent<UILabel>().text = (atts.arm*0.5f).ToString("0");
+		tstatus.Find("Label_ARM_For").GetComponent<UILabel>().text = atts.arm.ToString("0");
+		tstatus.Find("Label_ARM_Left").GetComponent<UILabel>().text = (atts.arm * 0.7f).ToString("0");
+		tstatus.Find("Label_ARM_Right").GetComponent<UILabel>().text = (atts.arm * 0.7f).ToString("0");
+		tstatus.Find("Label_Damage").GetComponent<UILabel>().text = atts.dmg.ToString("0");
+		tstatus.Find("Label_Speed").GetComponent<UILabel>().text = atts.speed.ToString("0");
         tstatus.Find("Label_MeshId").GetComponent<UILabel>().text = atts.tankid.ToString("0");
         target.Find("Sprite_Icon").GetComponent<UISprite>().spriteName = "warship" + atts.tankid;
         // Takes the hundreds digit of the ship id to pick the country flag. For example, 1405
         // gives (1405/100)%10 = 4, which is "gb". Digits with no branch leave the previous sprite
         // unchanged.
-        int IDtest = (int)(atts.tankid / 100) % 10;
-        if (IDtest == 0){
+        int country = (atts.tankid / 100) % 10;
+        if (country == 0){
             target.Find("Sprite_Cty").GetComponent<UISprite>().spriteName = "gm";
-        } else if (IDtest == 1) {
+        } else if (country == 1) {
             target.Find("Sprite_Cty").GetComponent<UISprite>().spriteName = "us";
-        }else if (IDtest == 4){
+        }else if (country == 4){
             target.Find("Sprite_Cty").GetComponent<UISprite>().spriteName = "gb";
-        }else if (IDtest == 5){
+        }else if (country == 5){
             target.Find("Sprite_Cty").GetComponent<UISprite>().spriteName = "jp";
         }
         Transform tvalue = target.Find("Pargmas/_STATUS/Value");
