@@ -98,14 +98,14 @@ public class GameUI : MonoBehaviour
                 // The counter is raised before use, so the first teammate fills LINE1; each team
                 // keeps its own counter and both start at LINE1.
                 NameCount++;
-                ((UILabel)tf.Find("LINE" + NameCount + "/Label1").GetComponent<UILabel>()).text = "[00ff00]" + p.name + "[-]";
-                ((UILabel)tf.Find("LINE" + NameCount + "/Label_ZJ1").GetComponent<UILabel>()).text = "[ff0000]" + DataMgr.lan.str("propname" + p.meshID) + "[-]";
+                tf.Find("LINE" + NameCount + "/Label1").GetComponent<UILabel>().text = "[00ff00]" + p.name + "[-]";
+                tf.Find("LINE" + NameCount + "/Label_ZJ1").GetComponent<UILabel>().text = "[ff0000]" + DataMgr.lan.str("propname" + p.meshID) + "[-]";
             }
             else
             {
                 NameCount2++;
-                ((UILabel)tf.Find("LINE" + NameCount2 + "/Label2").GetComponent<UILabel>()).text = "[ffff00]" + p.name + "[-]";
-                ((UILabel)tf.Find("LINE" + NameCount2 + "/Label_ZJ2").GetComponent<UILabel>()).text = "[ff0000]" + DataMgr.lan.str("propname" + p.meshID) + "[-]";
+                tf.Find("LINE" + NameCount2 + "/Label2").GetComponent<UILabel>().text = "[ffff00]" + p.name + "[-]";
+                tf.Find("LINE" + NameCount2 + "/Label_ZJ2").GetComponent<UILabel>().text = "[ff0000]" + DataMgr.lan.str("propname" + p.meshID) + "[-]";
             }
         }
         
@@ -113,7 +113,7 @@ public class GameUI : MonoBehaviour
 
     private void AimedEnemy(bool bAimed)
     {
-        UISprite Sprite_CenterAim = (UISprite)this.AliveUIGO.transform.Find("Center/_OFFSET/viewport1/ViewPoint").GetComponent<UISprite>();
+        UISprite Sprite_CenterAim = this.AliveUIGO.transform.Find("Center/_OFFSET/viewport1/ViewPoint").GetComponent<UISprite>();
         Sprite_CenterAim.color = bAimed ? Color.red : Color.white;
     }
 
@@ -789,11 +789,11 @@ public class GameUI : MonoBehaviour
         cfgParser.readSetting();
 
         Transform optionUITR = _GO.transform.parent.parent.Find("OptionUI");
-        (optionUITR.transform.Find("Checkbox_Music").GetComponent<UICheckbox>() as UICheckbox).isChecked = cfgParser.bOpenMusic;
-        (optionUITR.transform.Find("Checkbox_Shadow").GetComponent<UICheckbox>() as UICheckbox).isChecked = cfgParser.bOpenShadaw;
-        (optionUITR.transform.Find("Checkbox_Sound").GetComponent<UICheckbox>() as UICheckbox).isChecked = cfgParser.bOpenSound;
-        (optionUITR.transform.Find("Graphysic_Sensitity").GetComponent<UISlider>() as UISlider).sliderValue = cfgParser.sensitity;
-        UIPopupList pictureQualityList = optionUITR.transform.Find("PictureQuality").GetComponent<UIPopupList>() as UIPopupList;
+        optionUITR.transform.Find("Checkbox_Music").GetComponent<UICheckbox>().isChecked = cfgParser.bOpenMusic;
+        optionUITR.transform.Find("Checkbox_Shadow").GetComponent<UICheckbox>().isChecked = cfgParser.bOpenShadaw;
+        optionUITR.transform.Find("Checkbox_Sound").GetComponent<UICheckbox>().isChecked = cfgParser.bOpenSound;
+        optionUITR.transform.Find("Graphysic_Sensitity").GetComponent<UISlider>().sliderValue = cfgParser.sensitity;
+        UIPopupList pictureQualityList = optionUITR.transform.Find("PictureQuality").GetComponent<UIPopupList>();
         // The saved quality is used straight as an index into the list, so it must lie between 0
         // and the item count minus one.
         pictureQualityList.selection = pictureQualityList.items[cfgParser.pictureQuality];
@@ -820,11 +820,11 @@ public class GameUI : MonoBehaviour
         ConfigParser cfgParser = gameServer.cfg;
 
         Transform _OPTION_UITR = _GO.transform.parent.parent.Find("OptionUI");
-        cfgParser.bOpenMusic = (_OPTION_UITR.transform.Find("Checkbox_Music").GetComponent<UICheckbox>() as UICheckbox).isChecked;
-        cfgParser.bOpenShadaw = (_OPTION_UITR.transform.Find("Checkbox_Shadow").GetComponent<UICheckbox>() as UICheckbox).isChecked;
-        cfgParser.bOpenSound = (_OPTION_UITR.transform.Find("Checkbox_Sound").GetComponent<UICheckbox>() as UICheckbox).isChecked;
-        cfgParser.sensitity = (_OPTION_UITR.transform.Find("Graphysic_Sensitity").GetComponent<UISlider>() as UISlider).sliderValue;
-        UIPopupList pictureQualityList = _OPTION_UITR.transform.Find("PictureQuality").GetComponent<UIPopupList>() as UIPopupList;
+        cfgParser.bOpenMusic = _OPTION_UITR.transform.Find("Checkbox_Music").GetComponent<UICheckbox>().isChecked;
+        cfgParser.bOpenShadaw = _OPTION_UITR.transform.Find("Checkbox_Shadow").GetComponent<UICheckbox>().isChecked;
+        cfgParser.bOpenSound = _OPTION_UITR.transform.Find("Checkbox_Sound").GetComponent<UICheckbox>().isChecked;
+        cfgParser.sensitity = _OPTION_UITR.transform.Find("Graphysic_Sensitity").GetComponent<UISlider>().sliderValue;
+        UIPopupList pictureQualityList = _OPTION_UITR.transform.Find("PictureQuality").GetComponent<UIPopupList>();
         string pictureQualityStr = pictureQualityList.selection;
         // If the selected text matches no item, the stored quality is left unchanged.
         for (int i = 0; i < pictureQualityList.items.Count; i++)
@@ -852,7 +852,7 @@ public class GameUI : MonoBehaviour
         GameObject _OPTION_UI_GO = GameObject.Find("Graphysic_Sensitity");
         if (null != _OPTION_UI_GO)
         {
-            (_OPTION_UI_GO.transform.Find("Label_Value").GetComponent<UILabel>() as UILabel).text = (sliderValue * 100).ToString("0") + "%";
+            _OPTION_UI_GO.transform.Find("Label_Value").GetComponent<UILabel>().text = (sliderValue * 100).ToString("0") + "%";
         }
     }
     void OnRoundOver()
@@ -908,15 +908,15 @@ public class GameUI : MonoBehaviour
             instantObj.transform.localRotation = Quaternion.identity;
 
 
-            (instantObj.transform.Find("field1").GetComponent<UILabel>() as UILabel).text = pd.ctry;
-            (instantObj.transform.Find("field2").GetComponent<UILabel>() as UILabel).text = pd.name;
-            (instantObj.transform.Find("field3").GetComponent<UILabel>() as UILabel).text = pd.damages.ToString();
-            (instantObj.transform.Find("field4").GetComponent<UILabel>() as UILabel).text = pd.destroys.ToString();
-            (instantObj.transform.Find("field5").GetComponent<UILabel>() as UILabel).text = pd.money.ToString();
-            (instantObj.transform.Find("field6").GetComponent<UILabel>() as UILabel).text = pd.exp.ToString();
+            instantObj.transform.Find("field1").GetComponent<UILabel>().text = pd.ctry;
+            instantObj.transform.Find("field2").GetComponent<UILabel>().text = pd.name;
+            instantObj.transform.Find("field3").GetComponent<UILabel>().text = pd.damages.ToString();
+            instantObj.transform.Find("field4").GetComponent<UILabel>().text = pd.destroys.ToString();
+            instantObj.transform.Find("field5").GetComponent<UILabel>().text = pd.money.ToString();
+            instantObj.transform.Find("field6").GetComponent<UILabel>().text = pd.exp.ToString();
         }
 
-        (root.GetComponent<UIGrid>() as UIGrid).repositionNow = true;
+        root.GetComponent<UIGrid>().repositionNow = true;
     }
 
     void ON_BTN_RANKLIST_CANCEL_HANDLER()
