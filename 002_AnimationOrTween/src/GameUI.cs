@@ -318,7 +318,7 @@ public class GameUI : MonoBehaviour
         mGameInfoPanel.title.material.color = Color.white;
 
         // Room mode 5 shows the team balance screen while waiting; onGameStarted hides it again.
-        if (gameServer.myPlyData.roomMode == 5)
+        if (gameServer.myPlyData.roomMode == (int)RoomMode.NEWTD)
         {
             ShowNewMode5UI(true);
         }
