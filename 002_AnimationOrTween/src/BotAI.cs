@@ -974,7 +974,7 @@ public class BotAI : MonoBehaviour
 		}
 		Packet _msg = new Packet(68);
 
-		_msg.writeInt32(4106);
+		_msg.writeInt32((int)NetCode.CMD_SEND.USER_MOVE_START);
 		_msg.writeInt32(playerID);
 		_msg.writeFloat(curMoveSpd);
 
