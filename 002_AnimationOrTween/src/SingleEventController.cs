@@ -612,8 +612,6 @@ public class SingleEventController : MonoBehaviour {
 
     void ShowSplash()
     {
-        Transform _UIROOT = this._UIROOT;
-
         _UIROOT.Find("Loading").gameObject.SetActive(true);
 
         // Difficulty is always reset to 1 before the stage scene loads.
