@@ -113,11 +113,10 @@ public class GameInfoPanel : UIElement
 			}
 			case 1:
 			{
-				DateTime dateTime = new DateTime();
 				// timeLeft is turned into ticks from year one so "mm:ss" can format it; 75.5
 				// seconds shows as "01:15". The minutes field wraps at an hour, so 3700 seconds
 				// shows as "01:40".
-				dateTime = new DateTime(TimeSpan.FromSeconds((double)timeLeft).Ticks);
+				DateTime dateTime = new DateTime(TimeSpan.FromSeconds(timeLeft).Ticks);
 				Label_Time.text = dateTime.ToString("mm:ss");
 				if (GameMaster.Instance.singleGame)
 				{
@@ -135,9 +134,8 @@ public class GameInfoPanel : UIElement
 			}
 			case 2:
 			{
-				DateTime dateTime1 = new DateTime();
-				dateTime1 = new DateTime(TimeSpan.FromSeconds((double)timeLeft).Ticks);
-				Label_Time.text = dateTime1.ToString("mm:ss");
+				DateTime dateTime = new DateTime(TimeSpan.FromSeconds(timeLeft).Ticks);
+				Label_Time.text = dateTime.ToString("mm:ss");
 				break;
 			}
 			case 3:
@@ -162,9 +160,8 @@ public class GameInfoPanel : UIElement
 			}
 			case 5:
 			{
-				DateTime dateTime2 = new DateTime();
-				dateTime2 = new DateTime(TimeSpan.FromSeconds((double)timeLeft).Ticks);
-				Label_Time.text = dateTime2.ToString("mm:ss");
+				DateTime dateTime = new DateTime(TimeSpan.FromSeconds(timeLeft).Ticks);
+				Label_Time.text = dateTime.ToString("mm:ss");
 				if (GameMaster.Instance.singleGame)
 				{
 					Label_Kill.text = string.Concat("[FF0000]", kills1.ToString(), " / ", SingleGameInfoMaster.i.curLevel.enemys.ToString(), "[-]");
@@ -189,8 +186,8 @@ public class GameInfoPanel : UIElement
 					garvoTia.PreDefine.Level curLevel = SingleGameInfoMaster.i.curLevel;
 					// Single-player score is 600 per kill plus the level's coin bonus times the
 					// level number; 7 kills with coinAdd 50 on level 3 give 4200 + 150 = 4350.
-					int num = kills1 * 600 + curLevel.coinAdd * curLevel.level;
-					item.Find("Label_ScoreNum").GetComponent<UILabel>().text = num.ToString("0");
+					int score = kills1 * 600 + curLevel.coinAdd * curLevel.level;
+					item.Find("Label_ScoreNum").GetComponent<UILabel>().text = score.ToString("0");
 					// A level counts as won only when all of its enemies are down; anything less
 					// shows the loss text.
 					if (kills1 >= curLevel.enemys)
@@ -266,10 +263,10 @@ public class GameInfoPanel : UIElement
 		sysMsg = str;
 		sysColor = Color.red;
 		label_SYSMSG.text = str;
-		TweenTransform component = label_SYSMSG.transform.parent.GetComponent<TweenTransform>();
+		TweenTransform parentTween = label_SYSMSG.transform.parent.GetComponent<TweenTransform>();
 		// The parent's own from and to are reused, so each new message restarts the same slide,
 		// and the label fades out over the same 3 seconds.
-		TweenTransform.Begin(component.gameObject, 3f, component.from, component.to);
+		TweenTransform.Begin(parentTween.gameObject, 3f, parentTween.from, parentTween.to);
 		TweenAlpha.Begin(label_SYSMSG.gameObject, 3f, 0f);
 		TweenAlpha tweenAlpha = label_SYSMSG.GetComponent<TweenAlpha>();
 		tweenAlpha.from = 1f;
