@@ -5,7 +5,7 @@ using UnityEngine;
 public class ChatSystem
 {
     private GameObject itemPrefab;
-    private int num;
+    private int itemCount;
 
     public void AddMsg(int send_id, int to_id, string send_name, string msg, string cty, Transform root)
     {
@@ -24,10 +24,10 @@ public class ChatSystem
             msg = "[FFA500]" + send_name + "[-]:[FFFFFF]" + msg + "[-]";
 
 
-        // num only makes names unique, Item0, Item1 and so on.
+        // itemCount only makes names unique, Item0, Item1 and so on.
         Transform item = (UnityEngine.Object.Instantiate(itemPrefab) as GameObject).transform;
         item.parent = root;
-        item.name = "Item" + num.ToString();
+        item.name = "Item" + itemCount.ToString();
         item.localPosition = Vector3.zero;
         item.localRotation = Quaternion.identity;
         item.localScale = Vector3.one;
@@ -53,6 +53,6 @@ public class ChatSystem
         root.GetComponent<UITable>().repositionNow = true;
         root.GetComponent<UITable>().Reposition();
 
-        num++;
+        itemCount++;
     }
 }
