@@ -87,7 +87,7 @@ public class ComponentItem : ComponentButton
         Rect rect2 = rector(0, 0, DataMgr.x(130), DataMgr.y(30), this.rect, GUIAlign.Bottom, GUIAlign.Bottom);
         // GUI.skin is shared by every later IMGUI call, so alignment, colour and size are saved
         // here and restored on every return path below.
-        TextAnchor oldAlpha = GUI.skin.label.alignment;
+        TextAnchor oldAlignment = GUI.skin.label.alignment;
         Color oldColor = GUI.skin.label.normal.textColor;
         int oldFontSize = GUI.skin.label.fontSize;
         GUI.skin.label.alignment = TextAnchor.LowerCenter;
@@ -101,7 +101,7 @@ public class ComponentItem : ComponentButton
         // A bought part shows only its name; the price label is skipped.
         if (true == bBuy)
         {
-            GUI.skin.label.alignment = oldAlpha;
+            GUI.skin.label.alignment = oldAlignment;
             GUI.skin.label.fontSize = oldFontSize;
             GUI.skin.label.normal.textColor = oldColor;
             return;
@@ -109,7 +109,7 @@ public class ComponentItem : ComponentButton
 
         GUI.skin.label.normal.textColor = Color.white;
         GUI.Label(rect2, new GUIContent(price.ToString(), coin_tex));
-        GUI.skin.label.alignment = oldAlpha;
+        GUI.skin.label.alignment = oldAlignment;
         GUI.skin.label.fontSize = oldFontSize;
         GUI.skin.label.normal.textColor = oldColor;
     }
@@ -134,7 +134,7 @@ public class ComponentItem : ComponentButton
         this.rect = rect;
         Rect rect1 = rector(0, 0, DataMgr.x(200), DataMgr.y(30), this.rect, GUIAlign.Top, GUIAlign.Bottom);
         Rect rect2 = rector(0, 0, DataMgr.x(130), DataMgr.y(30), this.rect, GUIAlign.Bottom, GUIAlign.Bottom);
-        TextAnchor oldAlpha = GUI.skin.label.alignment;
+        TextAnchor oldAlignment = GUI.skin.label.alignment;
         Color oldColor = GUI.skin.label.normal.textColor;
         int oldFontSize = GUI.skin.label.fontSize;
         GUI.skin.label.alignment = TextAnchor.LowerCenter;
@@ -143,7 +143,7 @@ public class ComponentItem : ComponentButton
         GUI.Label(rect1, lan.str("part" + id));
         if (true == bBuy)
         {
-            GUI.skin.label.alignment = oldAlpha;
+            GUI.skin.label.alignment = oldAlignment;
             GUI.skin.label.fontSize = oldFontSize;
             GUI.skin.label.normal.textColor = oldColor;
             return;
@@ -152,7 +152,7 @@ public class ComponentItem : ComponentButton
         // bCoin is set above on each draw, so the price shows only for parts within reach.
         if (false == bCoin)
         {
-            GUI.skin.label.alignment = oldAlpha;
+            GUI.skin.label.alignment = oldAlignment;
             GUI.skin.label.fontSize = oldFontSize;
             GUI.skin.label.normal.textColor = oldColor;
             return;
@@ -160,7 +160,7 @@ public class ComponentItem : ComponentButton
 
         GUI.skin.label.normal.textColor = Color.white;
         GUI.Label(rect2, new GUIContent(price.ToString(), coin_tex));
-        GUI.skin.label.alignment = oldAlpha;
+        GUI.skin.label.alignment = oldAlignment;
         GUI.skin.label.fontSize = oldFontSize;
         GUI.skin.label.normal.textColor = oldColor;
     }
