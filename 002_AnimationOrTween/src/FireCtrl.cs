@@ -122,7 +122,7 @@ public class FireCtrl : MonoBehaviour {
 		if (mTurret.Count > 0) {			
 			switchTurret(0);
 		}
-		if((Transform)null == mMainMissile){
+		if(null == mMainMissile){
 			//调试用
 			mMainMissile = this.transform;
 		}
