@@ -49,7 +49,7 @@ public class JoyStickNGUI : MonoBehaviour {
 	/// </summary>
 	private int fingerId = -1;
 	private int finger2Id = -1;
-	private Vector2 deltaPos = Vector3.zero;
+	private Vector2 finger2Pos = Vector3.zero;
 	
 	RaycastHit hit;					//!!! the hit variable
 	
@@ -104,7 +104,7 @@ public class JoyStickNGUI : MonoBehaviour {
 						if(t.position.x > Screen.width * 0.5f)
 						{
 							finger2Id = Id;
-							deltaPos = t.position;
+							finger2Pos = t.position;
 							continue;
 						}
 					}
@@ -143,11 +143,11 @@ public class JoyStickNGUI : MonoBehaviour {
 						Vector2 tempPosition = t.position;
 						if( tempPosition.x > Screen.width * 0.5f)
 						{
-							// The pan applies only while the finger is on the right half. deltaPos
+							// The pan applies only while the finger is on the right half. finger2Pos
 							// still updates, so coming back to the right half causes no jump.
-							SmoothFollow.i.slipviewport(tempPosition - deltaPos);
+							SmoothFollow.i.slipviewport(tempPosition - finger2Pos);
 						}
-						deltaPos = tempPosition;
+						finger2Pos = tempPosition;
 					}
 					
 				}else if(t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled){
@@ -160,7 +160,7 @@ public class JoyStickNGUI : MonoBehaviour {
 					}else if(Id == finger2Id)
 					{
 						finger2Id = -1;
-						deltaPos = Vector2.zero;
+						finger2Pos = Vector2.zero;
 
 					}
 				}
