@@ -48,10 +48,10 @@ public class LabelDamageMgr : MonoBehaviour {
 	/// </summary>
 	private Vector3 WorldToUI(Vector3 point)
 	{
-		Vector3 minLimit = Camera.main.WorldToScreenPoint(point);
-		Vector3 gameFlickUiPos = UICamera.currentCamera.ScreenToWorldPoint(minLimit);
-		gameFlickUiPos.z = 0;
-		return gameFlickUiPos;		
+		Vector3 screenPos = Camera.main.WorldToScreenPoint(point);
+		Vector3 uiPos = UICamera.currentCamera.ScreenToWorldPoint(screenPos);
+		uiPos.z = 0;
+		return uiPos;		
 	}
 	
 	public void PlayDamageEffect(Transform target,float dropBlood)
