@@ -62,8 +62,8 @@ public class LandMine : MonoBehaviour {
 		} 
 	}
 	
-	public void setVisible(bool flag){
-		lodChecker.visible = flag;
+	public void setVisible(bool visible){
+		lodChecker.visible = visible;
 	}
 	
 	public bool isVisible(){
