@@ -61,7 +61,7 @@ public class Missile : MonoBehaviour {
 		// Skip the remaining branches: for two or more hits the shell stays in flight after
 		// reporting.
 		if (hit.transform == null) {
-			Debuger.Log((object)("onCollision   NULL " + hit.point));
+			Debuger.Log("onCollision   NULL " + hit.point);
 			if (maxHitCount > 1) {
             	GameMaster.Instance.onMissileBoom(this, 1);
 			}
@@ -79,12 +79,12 @@ public class Missile : MonoBehaviour {
 				effect.position = hit.point;
 				effect.rotation = hit.transform.rotation;
 				
-				// flag starts at 1. It keeps that value when the hit is exactly at 90 degrees,
+				// hitPos starts at 1. It keeps that value when the hit is exactly at 90 degrees,
 				// because CheckCollisionPos sets nothing there.
-				int flag = 1;
-				CheckCollisionPos(hit, ref flag);
+				int hitPos = 1;
+				CheckCollisionPos(hit, ref hitPos);
 				
-				GameMaster.Instance.onMissileBoom(this,flag);
+				GameMaster.Instance.onMissileBoom(this,hitPos);
 			} else if(layer == LayerMask.NameToLayer("Hitable")) {
 				effect = StaticPrefabs.i.getExplode(StaticPrefabs.WFX_EFFECT.EXPLODE2);
 				effect.position = hit.point;
@@ -121,24 +121,24 @@ public class Missile : MonoBehaviour {
 	/// </summary>
 	private void CheckCollisionPos(RaycastHit hit, ref int p)
 	{
-		Vector3 HitObjectHalfSize = hit.transform.root.Find("body/Body").GetComponent<BoxCollider>().size;
-		float distance = 10;
-		Vector3 a = hit.transform.position;
+		Vector3 hitObjectSize = hit.transform.root.Find("body/Body").GetComponent<BoxCollider>().size;
+		float angleMargin = 10;
+		Vector3 objPos = hit.transform.position;
 		Vector3 curDir = hit.transform.forward;	
 
-		Vector3 tarDir = hit.point;
-		Vector3 dir = tarDir - a;
+		Vector3 hitPoint = hit.point;
+		Vector3 dir = hitPoint - objPos;
 		dir.y = 0; 
 
 		float angle = Vector3.Angle(curDir, dir);
 		if(angle < 90){
-			if(angle < distance){
+			if(angle < angleMargin){
 				p = 1;
 			}else{
 				p = 2;
 			}
 		}else if(angle > 90){
-			if(180 - angle < distance){
+			if(180 - angle < angleMargin){
 				p = 3;
 			}else{
 				p = 4;
@@ -148,7 +148,7 @@ public class Missile : MonoBehaviour {
 
 	void onHitEffect(RaycastHit hit)
 	{
-		GameData data = hit.transform.GetComponent<GameData>() as GameData;
+		GameData data = hit.transform.GetComponent<GameData>();
 		if (data != null && creater != null) {
 			// The push direction runs from the shooter to the target and is kept flat.
 			Vector3 impulse = hit.transform.position - creater.position;
