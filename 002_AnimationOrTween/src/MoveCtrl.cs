@@ -236,22 +236,21 @@ public class MoveCtrl : MonoBehaviour {
 		// A new wake pair spawns only after the emitter has moved fDis, the interval has passed,
 		// and, driving forward, speed exceeds 20% of the target.
 		if (Vector3.Distance(WaterTran1.position, _LPOS) > fDis && Time.time - ftime > lifeTime  && TargetMoveSpdMax > 0 && (Mathf.Abs(curMoveSpd) > TargetMoveSpdMax * 0.2f)) {
-			Transform obj = GameMaster.Instance.getFreeWatereffect();
-			Transform obj1 = GameMaster.Instance.getFreeWatereffect();
-			Vector3 temp = Vector3.zero;
-			temp = WaterTran1.position;
+			Transform waterEffect1 = GameMaster.Instance.getFreeWatereffect();
+			Transform waterEffect2 = GameMaster.Instance.getFreeWatereffect();
+			Vector3 temp = WaterTran1.position;
 			temp.y = GameMaster.Instance.waterEffectPos.position.y;
 			WaterTran1.position = temp;
-			obj.position = WaterTran1.position;
+			waterEffect1.position = WaterTran1.position;
 			
 			temp = WaterTran2.position;
 			temp.y = GameMaster.Instance.waterEffectPos.position.y;
 			WaterTran2.position = temp;
-			obj1.position = WaterTran2.position;
+			waterEffect2.position = WaterTran2.position;
 			
-			Vector3 ext = transform.eulerAngles;
-			obj.eulerAngles = ext;
-			obj1.eulerAngles = ext;
+			Vector3 angles = transform.eulerAngles;
+			waterEffect1.eulerAngles = angles;
+			waterEffect2.eulerAngles = angles;
 
 			_LPOS = WaterTran1.position;
 			ftime = Time.time;
@@ -368,7 +367,7 @@ public class MoveCtrl : MonoBehaviour {
 		// 68 bytes: an opcode, an id and a speed (4 bytes each), the position (12), the rotation
 		// quaternion (16), the direction (12), the target (12) and the turn speed (4).
 		Packet pkt = new Packet(68);
-		pkt.writeInt32(4106);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_MOVE_START);
 		pkt.writeInt32(GameMaster.Instance.gameServer.myPlyData.id);
 		pkt.writeFloat(curMoveSpd);
 		pkt.writeVector3(fp.x, fp.y, fp.z);
@@ -385,10 +384,10 @@ public class MoveCtrl : MonoBehaviour {
 
 
 	public void sendMoveStop() {
-		Debuger.Log((object)("sendMoveStop\t\t" + Time.time));
+		Debuger.Log("sendMoveStop\t\t" + Time.time);
 		// 36 bytes: an opcode and an id (4 each), the position (12) and the rotation (16).
 		Packet pkt = new Packet(36);
-		pkt.writeInt32(4107);
+		pkt.writeInt32((int)NetCode.CMD_SEND.USER_MOVE_END);
 		pkt.writeInt32(GameMaster.Instance.gameServer.myPlyData.id);
 		pkt.writeVector3(transform.position.x, transform.position.y, transform.position.z);
 		pkt.writeVector4(transform.rotation.x, transform.rotation.y, transform.rotation.z, transform.rotation.w);
@@ -398,23 +397,23 @@ public class MoveCtrl : MonoBehaviour {
 
 	private void sendGrounded() {
 		Packet pkt = new Packet(32);
-        pkt.writeInt32(28);
+        pkt.writeInt32((int)NetCode.CMD_RELAY.RELAY_GAME_GROUNDED);
 		pkt.writeVector3(transform.position.x, transform.position.y, transform.position.z);
         pkt.writeVector4(transform.rotation.x, transform.rotation.y, transform.rotation.z, transform.rotation.w);
 	}
 	
 	private void sendFixPosition() {
 		Packet pkt = new Packet(32);
-        pkt.writeInt32(29);
+        pkt.writeInt32((int)NetCode.CMD_RELAY.RELAY_GAME_FIX_POS);
 		pkt.writeVector3(transform.position.x, transform.position.y, transform.position.z);
         pkt.writeVector4(transform.rotation.x, transform.rotation.y, transform.rotation.z, transform.rotation.w);
 	}
 	
-	private void playMoveSound(bool b) {
+	private void playMoveSound(bool play) {
 		if (!audio) {
 			return;
 		}
-		if (!b) {
+		if (!play) {
 			audio.Stop();
 		} else {
 			if (!audio.isPlaying) {
