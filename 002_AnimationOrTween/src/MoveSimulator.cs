@@ -101,10 +101,9 @@ public class MoveSimulator : MonoBehaviour
 		if( dis < 400 && Vector3.Distance(WaterTran1.position,_LPOS)>fDis && (Time.time-ftime) > lifeTime && curMoveSpd > 5 )
 		{
 			Transform waterobj = GameMaster.Instance.getFreeWatereffect();
-			Transform watertmp = GameMaster.Instance.getFreeWatereffect();
+			Transform waterobj2 = GameMaster.Instance.getFreeWatereffect();
 			
-			Vector3 tmppos = Vector3.zero;
-			tmppos = WaterTran1.position;
+			Vector3 tmppos = WaterTran1.position;
 			// Both splash points are snapped to the shared water height before the effects are
 			// placed on them.
 			tmppos.y = GameMaster.Instance.waterEffectPos.position.y;
@@ -114,11 +113,11 @@ public class MoveSimulator : MonoBehaviour
 			tmppos = WaterTran2.position;
 			tmppos.y = GameMaster.Instance.waterEffectPos.position.y;
 			WaterTran2.position = tmppos;
-			watertmp.position = WaterTran2.position;
+			waterobj2.position = WaterTran2.position;
 			
 			Vector3 tmp = transform.eulerAngles;
 			waterobj.eulerAngles = tmp;
-			watertmp.eulerAngles = tmp;	
+			waterobj2.eulerAngles = tmp;	
 			_LPOS =WaterTran1.position;
 			ftime = Time.time;
 		}
