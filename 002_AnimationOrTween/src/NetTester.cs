@@ -44,9 +44,9 @@ public class NetTester : MonoBehaviour
 		{
 			// Drains every queued packet on each connection in each frame. The slot index i tells
 			// the handlers which bot it is.
-			for(Packet loginPkt = mConns[i].handlePacket();loginPkt != null; loginPkt = mConns[i].handlePacket())
+			for(Packet pkt = mConns[i].handlePacket();pkt != null; pkt = mConns[i].handlePacket())
 			{
-				onReadPacketNetTester(loginPkt, i);
+				onReadPacketNetTester(pkt, i);
 			}
 		}
 	}
