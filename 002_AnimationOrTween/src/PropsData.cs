@@ -16,12 +16,12 @@ public class PropsData : XmlDataReader
 		foreach (XmlNode propNode in mXmlParser.root.childs)
 		{
 			Prop p = new Prop();
-			p.tmpl = int.Parse(propNode.attrValues[0] as string);
+			p.tmpl = int.Parse(propNode.attrValues[0]);
             p.name = "propname" + p.tmpl.ToString();
             p.desc = "propdesc" + p.tmpl.ToString();
-			p.icon = propNode.attrValues[1] as string;
-			p.btn = propNode.attrValues[2] as string;
-			p.type = propNode.attrValues[3] as string;
+			p.icon = propNode.attrValues[1];
+			p.btn = propNode.attrValues[2];
+			p.type = propNode.attrValues[3];
 			
 			// A template number that appears twice throws here.
 			props.Add(p.tmpl, p);

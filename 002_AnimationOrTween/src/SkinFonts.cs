@@ -15,9 +15,9 @@ public class SkinFonts : XmlDataReader
 		foreach (XmlNode skinFontNode in mXmlParser.root.childs)
 		{
 			SkinFont sf = new SkinFont();
-			sf.tmpl = int.Parse(skinFontNode.attrValues[0] as string);
-			sf.skin = skinFontNode.attrValues[1] as string;
-			sf.font = skinFontNode.attrValues[2] as string;
+			sf.tmpl = int.Parse(skinFontNode.attrValues[0]);
+			sf.skin = skinFontNode.attrValues[1];
+			sf.font = skinFontNode.attrValues[2];
 			
 			skinFonts.Add(sf.tmpl, sf);
 		}

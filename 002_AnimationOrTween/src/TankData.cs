@@ -15,13 +15,13 @@ public class TankData : XmlDataReader
 		
 		foreach (XmlNode meshNode in mXmlParser.root.childs)
 		{
-			int mesh = int.Parse(meshNode.attrValues[0] as string);
-			string mshFile = meshNode.attrValues[1] as string;
+			int mesh = int.Parse(meshNode.attrValues[0]);
+			string mshFile = meshNode.attrValues[1];
 			
 			foreach (XmlNode skinNode in meshNode.childs)
 			{
-				int skin = int.Parse(skinNode.attrValues[0] as string);
-				string sknFile = skinNode.attrValues[1] as string;
+				int skin = int.Parse(skinNode.attrValues[0]);
+				string sknFile = skinNode.attrValues[1];
 				
 				Tank t = new Tank();
 				t.mesh = mshFile;

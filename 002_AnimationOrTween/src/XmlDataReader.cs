@@ -12,7 +12,7 @@ public class XmlDataReader
 
     protected virtual void readDataImpl()
     {
-        mVersion = mXmlParser.root.attrValues[0] as string;
+        mVersion = mXmlParser.root.attrValues[0];
         Debuger.Log("Current Language Version : " + mVersion);
     }
 
