@@ -25,10 +25,10 @@ public class TankShow : MonoBehaviour
 			return ;
 		
 		mShow = false;
-		MeshRenderer[] muzzles = GetComponentsInChildren<MeshRenderer>();
-		foreach(MeshRenderer muzzle in muzzles)
+		MeshRenderer[] renderers = GetComponentsInChildren<MeshRenderer>();
+		foreach(MeshRenderer mr in renderers)
 		{
-			muzzle.enabled = false;
+			mr.enabled = false;
 		}		
 	}
 	
@@ -38,10 +38,10 @@ public class TankShow : MonoBehaviour
 			return ;
 		
 		mShow = true;
-		MeshRenderer[] muzzles = GetComponentsInChildren<MeshRenderer>();
-		foreach(MeshRenderer muzzle in muzzles)
+		MeshRenderer[] renderers = GetComponentsInChildren<MeshRenderer>();
+		foreach(MeshRenderer mr in renderers)
 		{
-			muzzle.enabled = true;
+			mr.enabled = true;
 		}	
 	}
 	
@@ -94,7 +94,7 @@ public class TankShow : MonoBehaviour
 				Object.DestroyImmediate(mTankBody.gameObject);
 			
 			mTankBody = Object.Instantiate(ts.mesh.transform,Vector3.zero,Quaternion.identity) as Transform;
-			(mTankBody.GetComponent<AnimationFloat>() as AnimationFloat).enabled = true;
+			mTankBody.GetComponent<AnimationFloat>().enabled = true;
 			mTankBody.name = "body";
 			mTankBody.parent = transform.GetChild(0);
 			mTankBody.localScale = Vector3.one;
@@ -102,10 +102,10 @@ public class TankShow : MonoBehaviour
 			mTankBody.localRotation = Quaternion.identity;
 			
 			//关闭Lod检测
-			LodChecker[] muzzles = mTankBody.GetComponentsInChildren<LodChecker>();
-			foreach(LodChecker  muzzle in muzzles)
+			LodChecker[] checkers = mTankBody.GetComponentsInChildren<LodChecker>();
+			foreach(LodChecker  checker in checkers)
 			{
-				muzzle.enabled = false;
+				checker.enabled = false;
 			}
 		}
 	}
