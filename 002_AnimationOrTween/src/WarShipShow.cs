@@ -16,8 +16,8 @@ public class WarShipShow : MonoBehaviour {
 			old = null;
 		}
 		
-		TankSkin tk1 = DataMgr.tank(meshid,2000);
-		old = (Instantiate(tk1.mesh) as GameObject).transform;
+		TankSkin ts = DataMgr.tank(meshid,(int)TankSkinTmpl.TST_Yellow);
+		old = (Instantiate(ts.mesh) as GameObject).transform;
 		old.parent = root;
 		// Resetting the local transform puts the new model at root's origin.
 		old.localScale = Vector3.one;
