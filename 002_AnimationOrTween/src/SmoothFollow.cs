@@ -180,10 +180,7 @@ public class SmoothFollow : MonoBehaviour
                 if (GameMaster.Instance.getMainPlayer() == mTarget)
                 {
                     Vector3 pos = mTargetCamTrans.position;
-                    Vector3 desPos=Vector3.zero;
-                  
-
-                    desPos = hit.point;
+                    Vector3 desPos = hit.point;
                     if (hit.point.y < pos.y)
                     {
                         desPos = new Vector3(hit.point.x, pos.y - 1, hit.point.z);//-1调节离墙大小
