@@ -85,9 +85,9 @@ public class StaticPrefabs : MonoBehaviour
             root.name = "_EXPOLDE";
         }
 
-        GameObject obj = Instantiate(resObject) as GameObject;
-        obj.transform.parent = root.transform;
-        aList.Add(obj);
-        return obj.transform;
+        GameObject instance = Instantiate(resObject) as GameObject;
+        instance.transform.parent = root.transform;
+        aList.Add(instance);
+        return instance.transform;
     }
 }
