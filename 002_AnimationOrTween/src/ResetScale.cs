@@ -12,10 +12,10 @@ public class ResetScale : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        float width = rt.manualHeight;
+        float height = rt.manualHeight;
         // With manualHeight 640 on a 1280x720 screen, rate is 0.889, so scale x is 1137.8 and y is
         // 435.6.
-        rate = width / Screen.height;
+        rate = height / Screen.height;
         // Y always keeps a fixed 98:256 ratio to X.
         Vector3 scale = new Vector3(Screen.width * rate, Screen.width * rate * 98f / 256f, 1f);
         transform.localScale = scale;
