@@ -117,7 +117,7 @@ public class UserSignIn : UIElement
 
         // Frame holds oneLine boxes with padding between them, plus margins, and two box heights
         // and two button heights regardless of row.
-        rPrizeFrame = rector(GUIAlign.Center, new Rect(0, 0, fBoxWidth * oneLine + fpaddingX * (oneLine - 1) + fMarginLeft + fMarginRight, fBoxHeight * 2f + fpaddingY * (float)(row - 1) + fMarginTop + fMarginButtom + fBtnHeight * 2f), rect);
+        rPrizeFrame = rector(GUIAlign.Center, new Rect(0, 0, fBoxWidth * oneLine + fpaddingX * (oneLine - 1) + fMarginLeft + fMarginRight, fBoxHeight * 2f + fpaddingY * (row - 1) + fMarginTop + fMarginButtom + fBtnHeight * 2f), rect);
 
         // Height uses fWelcomeLabelWidth, so the welcome label is square.
         rWelcome = rector(GUIAlign.RightTop, new Rect(-DataMgr.x(30), DataMgr.y(-50), fWelcomeLabelWidth, fWelcomeLabelWidth), rPrizeFrame);
@@ -245,7 +245,7 @@ public class UserSignIn : UIElement
                 int index = today + (i * oneLine) + (j);
 
                 string dayText = lan.str("Order") + (index + 1) + lan.str("daystring");
-                int isMesh = 0;
+                int mesh = 0;
                 if (iTodayIndex == index)
                 {
                     dayText = lan.str("Today");
@@ -271,11 +271,11 @@ public class UserSignIn : UIElement
                 {
                     money = gs.mDaySignedItems[index].iMoney.ToString();
                     // mesh must parse as an integer, and 0 means no prop icon.
-                    isMesh = int.Parse(gs.mDaySignedItems[index].mesh);
+                    mesh = int.Parse(gs.mDaySignedItems[index].mesh);
                 }
-                if (isMesh != 0)
+                if (mesh != 0)
                 {
-                    tmpTexture = DataMgr.prop(isMesh).icon1;
+                    tmpTexture = DataMgr.prop(mesh).icon1;
                 }
                 else
                 {
