@@ -123,7 +123,7 @@ public class Languager : XmlDataReader
             {
                 names.Add(strNode.value);
             }
-            strs.Add(strsNode.attrValues[0] as string, names);
+            strs.Add(strsNode.attrValues[0], names);
         }
     }
 

@@ -17,33 +17,33 @@ using System.Collections.Generic;
             foreach (XmlNode mapNode in mXmlParser.root.childs)
             {
                 MapDes md = new MapDes();
-                md.map = mapNode.attrValues[0] as string;
+                md.map = mapNode.attrValues[0];
 
                 foreach (XmlNode levelNode in mapNode.childs)
                 {
                     Level level = new Level();
 
-                    level.level = int.Parse(levelNode.attrValues[0] as string);
-                    level.enemys = int.Parse(levelNode.attrValues[1] as string);
-                    level.enemyKinds = int.Parse(levelNode.attrValues[2] as string);
-                    level.task = levelNode.attrValues[3] as string;
+                    level.level = int.Parse(levelNode.attrValues[0]);
+                    level.enemys = int.Parse(levelNode.attrValues[1]);
+                    level.enemyKinds = int.Parse(levelNode.attrValues[2]);
+                    level.task = levelNode.attrValues[3];
 
                     foreach (XmlNode enemyNode in levelNode.childs)
                     {
                         Enemy enemy = new Enemy();
 
-                        enemy.num = int.Parse(enemyNode.attrValues[0] as string);
-                        enemy.name = enemyNode.attrValues[1] as string;
-                        enemy.mesh = int.Parse(enemyNode.attrValues[2] as string);
-                        enemy.health = int.Parse(enemyNode.attrValues[3] as string);
-                        enemy.maxHealth = int.Parse(enemyNode.attrValues[4] as string);
-                        enemy.damage = int.Parse(enemyNode.attrValues[5] as string);
-                        enemy.armor = int.Parse(enemyNode.attrValues[6] as string);
-                        enemy.speed = int.Parse(enemyNode.attrValues[7] as string);
-                        enemy.htime = int.Parse(enemyNode.attrValues[8] as string);
-                        enemy.rank = int.Parse(enemyNode.attrValues[9] as string);
-                        enemy.aiLevel = int.Parse(enemyNode.attrValues[10] as string);
-                        enemy.pos = enemyNode.attrValues[11] as string;
+                        enemy.num = int.Parse(enemyNode.attrValues[0]);
+                        enemy.name = enemyNode.attrValues[1];
+                        enemy.mesh = int.Parse(enemyNode.attrValues[2]);
+                        enemy.health = int.Parse(enemyNode.attrValues[3]);
+                        enemy.maxHealth = int.Parse(enemyNode.attrValues[4]);
+                        enemy.damage = int.Parse(enemyNode.attrValues[5]);
+                        enemy.armor = int.Parse(enemyNode.attrValues[6]);
+                        enemy.speed = int.Parse(enemyNode.attrValues[7]);
+                        enemy.htime = int.Parse(enemyNode.attrValues[8]);
+                        enemy.rank = int.Parse(enemyNode.attrValues[9]);
+                        enemy.aiLevel = int.Parse(enemyNode.attrValues[10]);
+                        enemy.pos = enemyNode.attrValues[11];
 
                         level.Add(enemy);
                     }
