@@ -560,7 +560,7 @@ public class GameMaster : MonoBehaviour
         }
 
         // Room mode 2 always reports a timeout, whichever team won.
-        if (roomMode == 2) {
+        if (roomMode == (int)RoomMode.HZ) {
             str = "Time Out!";
         }
 
@@ -1302,7 +1302,7 @@ public class GameMaster : MonoBehaviour
 
         PlayMusic.i.PlayHOF3Sound();
 
-        if (gameServer.myPlyData.roomMode == 5) {
+        if (gameServer.myPlyData.roomMode == (int)RoomMode.NEWTD) {
             gameUI.UpdateBalanceUI(mPlayers);
         }
     }
@@ -1360,7 +1360,7 @@ public class GameMaster : MonoBehaviour
 
         createBlood(play);
 
-        if (gameServer.myPlyData.roomMode == 5) {
+        if (gameServer.myPlyData.roomMode == (int)RoomMode.NEWTD) {
             gameUI.UpdateBalanceUI(mPlayers);
         }
     }
