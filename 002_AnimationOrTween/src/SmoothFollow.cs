@@ -335,7 +335,7 @@ public class SmoothFollow : MonoBehaviour
 
     void LateUpdate()
     {
-        // Shaking runs last, so while it lasts it places the camera around where shake() found it.
+        // Shaking runs last so its offset applies on top of this frame's follow result.
         smoothFollow2();
         checkunder();
         Shaking();
@@ -368,6 +368,9 @@ public class SmoothFollow : MonoBehaviour
     {
         if (shake_intensity > 0)
         {
+            originPosition = transform.position;
+            originRotation = transform.rotation;
+
             transform.position = originPosition + Random.insideUnitSphere * shake_intensity;
             transform.rotation = new Quaternion(
                 originRotation.x + Random.Range(-shake_intensity, shake_intensity) * .2f,

@@ -89,6 +89,20 @@ public class BattleTests
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// A hit in the sight view shakes the camera on top of the follow: a sight button pressed while the shake runs still
+	// brings the camera to that turret's eye.
+	[Fact]
+	public void ASightButtonBringsTheCameraToItsTurretWhileAHitShakesIt()
+	{
+		Transform me = EnterLevel(null).getMainPlayer(), ui = GameObject.Find("UI Camera").transform;
+		Transform cam = Camera.main.transform, eye = me.Find("body/Body/Turret_1/pos");
+		Click(ui, "Alive/RightBottom/SIGHT/BTN_FORWARD");
+		Camera.main.SendMessage("shake");               // as GameMaster's hit on the main player sends it
+		float start = Vector3.Distance(cam.position, eye.position);
+		Host.Frames(20, 0.1f);                          // the shake lasts 25 frames
+		Assert.True(Vector3.Distance(cam.position, eye.position) < start / 2f);
+	}
+
 	// The function menu's option screen shows the saved settings, its slider shows its value, and its back button saves
 	// them and applies the stick's sensitivity; the exit leaves the level for the result and the garage.
 	[Fact]
